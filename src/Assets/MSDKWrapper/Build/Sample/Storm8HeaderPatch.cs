@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Storm8HeaderPatch : MonoBehaviour {
+	void Awake () {
+		gameObject.SetActive (false);
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class ActiveSkillTemplate : ActiveSkill {
+
+	
+	public ActiveSkillTemplate()
+	{
+	}
+	
+	
+	
+	public override void Activate(PlayerMonsterInstance playerMonster){
+	}	
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Data Item
+/// </summary>
+public abstract class DataItem {
+
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// GameObject Array
+/// </summary>
+public class GOArray : DataItem {
+	public GameObject [] x;
+	public int counter;
+	public GOArray ()
+	{
+		
+	}
+}

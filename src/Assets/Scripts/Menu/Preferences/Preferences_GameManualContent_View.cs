@@ -1,0 +1,50 @@
+using UnityEngine;
+
+public class Preferences_GameManualContent_View : View
+{
+  ScrollMessage _scrollMessage;
+
+  public override void Setup(View.ViewData data = null) { 
+    base.Setup(data);
+    _titleName = Game.runtimeData.manual_ContentTitle;
+  }
+
+  public override bool ShouldEnterScene () {
+
+    _scrollMessage = ScrollMessage.CreateBig();
+    _scrollMessage.Setup(Game.runtimeData.scrollText);
+    _scrollMessage.transform.parent = transform;
+    _scrollMessage.transform.localPosition = new Vector3(320, -480, -50);
+    _scrollMessage.container.transform.localPosition = new Vector3(_scrollMessage.container.ORIGIN_X, 0, 0);
+    _CalculateMessageCamera();
+    return base.ShouldEnterScene();
+  }
+  
+  private void _CalculateMessageCamera () {
+    Rect rect = new Rect(_scrollMessage.scrollCamera.rect);
+    float heightInPixel = Screen.height * MenuLayer.getCamera().rect.height;
+    float diffInPixel = Mathf.Abs((Screen.height - heightInPixel) / 2);
+    rect.y = (diffInPixel + heightInPixel * (480f - (_scrollMessage.sprite.dimensions.y / 2f)) / 960) / Screen.height;
+    _scrollMessage.scrollCamera.rect = rect;
+  }
+
+  public override void BackPressed() {
+    AudioController.sfx.Play(TOS.SfxId.BACK_PRESS);
+    ViewController.SwitchView(ViewIndex.PREFERENCES_GAME_MANUAL_SUB);
+    base.BackPressed();
+  }
+  
+  public override float OnEnter() { 
+    if (_scrollMessage != null) {
+      _scrollMessage.OnEnter();
+    }
+    return base.OnEnter();
+  }
+
+  public override float OnExit() { 
+    if (_scrollMessage != null) {
+      _scrollMessage.OnExit();
+    } 
+    return base.OnExit();
+  }
+}

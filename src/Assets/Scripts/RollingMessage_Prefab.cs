@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class RollingMessage_Prefab : MonoBehaviour {
+	public RollingMessage rm;
+	public GameObject container;
+	public tk2dBaseSprite bgSprite;
+	public tk2dBaseSprite bgSprite2;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class EnemyInstanceReference : MonoBehaviour
+{
+    public EnemyInstance enemyInstance;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Tencent_Testing_Button : MonoBehaviour {
+    void OnGUI () 
+    {
+
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class particalsSystem : MonoBehaviour {
+	
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

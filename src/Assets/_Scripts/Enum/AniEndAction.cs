@@ -1,0 +1,9 @@
+using UnityEngine;
+ public enum AniEndAction{
+    destroyGO,
+    destroyScript,
+    disableGO,
+    disableScript,
+    disableR,
+    doNothing,
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+ public enum AnimateType{
+    Translate,
+    Scale,
+    Rotation,
+}

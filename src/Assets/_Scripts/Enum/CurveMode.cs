@@ -1,0 +1,8 @@
+using UnityEngine;
+ public enum CurveMode{
+    vertical,
+    linear,
+    normalCurve,
+    smoothDampY,
+    pulse,
+}

@@ -1,0 +1,119 @@
+using UnityEngine;
+
+public class MovePuzzleGem:JO{
+	public static bool checkDetectWhenFinish=true;
+	
+	public static Transform[] gem=new Transform[30];
+	public static Vector3[] targetPos=new Vector3[30];
+	public static float[] halfDistance=new float[30];
+	public static float acceleration;
+	public static float[] velocityLastFrame=new float[30];
+	public static float[] travelledDistance=new float[30];
+	public static float[] timePassed=new float[30];
+	
+	public static int posCounter;
+	
+	static float tmpDistance;
+	
+	public static MovePuzzleGem instance;
+	
+	public static bool enableGUIButtonWhenEnd=false;
+	
+	void Awake(){
+		Puzzle.movePuzzleGem=this;
+		acceleration=5;
+	}
+	
+	void OnEnable(){
+		for(i=0; i<posCounter; i++){
+			halfDistance[i]=(gem[i].position.y-targetPos[i].y)/2;
+			velocityLastFrame[i]=0;
+			travelledDistance[i]=0;
+			timePassed[i]=0;
+		}
+	}
+	
+	void Update () {
+		for(i=0; (int) i<posCounter; i++){
+			if(gem[i].position.y>targetPos[i].y){
+				timePassed[i]+=Time.deltaTime;
+				if(travelledDistance[i]<=halfDistance[i]){
+					
+					velocityLastFrame[i]+=acceleration*timePassed[i];
+					tmpDistance=velocityLastFrame[i]*Time.deltaTime;
+					
+					travelledDistance[i]+=tmpDistance;
+					
+					if(travelledDistance[i]>=halfDistance[i]){
+						timePassed[i]=0;
+					}
+				}
+				else{
+					velocityLastFrame[i]-=acceleration*timePassed[i];
+					tmpDistance=velocityLastFrame[i]*Time.deltaTime;
+					
+					if(tmpDistance<=0.05f){
+						tmpDistance=0.05f;
+					}
+				}
+				
+				gem[i].position=new Vector3(gem[i].position.x, gem[i].position.y-tmpDistance, gem[i].position.z);
+				
+				if(gem[i].position.y<targetPos[i].y){  //calculate last distance
+					gem[i].position=targetPos[i];
+					posCounter-=1;
+					
+					gem[i]=gem[posCounter];  //replace with the last i for loop to run
+					
+					targetPos[i]=targetPos[posCounter];
+					
+					halfDistance[i]=halfDistance[posCounter];
+					velocityLastFrame[i]=velocityLastFrame[posCounter];
+					travelledDistance[i]=travelledDistance[posCounter];
+					timePassed[i]=timePassed[posCounter];
+					
+					
+					i=i-1; //-1 to offset the last <i+=1>   so that it is still using that i
+				}
+			}
+			else{
+				gem[i].position=targetPos[i];
+				posCounter-=1;
+				
+				gem[i]=gem[posCounter];  //replace with the last i for loop to run //cant be ==0 because minus posCounter earlier
+				
+				targetPos[i]=targetPos[posCounter];
+				
+				halfDistance[i]=halfDistance[posCounter];
+				velocityLastFrame[i]=velocityLastFrame[posCounter];
+				travelledDistance[i]=travelledDistance[posCounter];
+				timePassed[i]=timePassed[posCounter];
+				
+				
+				i=i-1; //-1 to offset the last <i+=1>   so that it is still using that i
+			}
+		}
+		
+		
+		
+		if(posCounter==0){
+			
+			
+			enabled=false;
+			
+			if(checkDetectWhenFinish){
+				
+				Puzzle.detect();
+			}
+			else{
+				checkDetectWhenFinish=true;
+				acceleration=5;
+				
+				if(enableGUIButtonWhenEnd){
+					GUILibObject.EnableGUIButton();
+					enableGUIButtonWhenEnd=false;
+				}
+			}
+		}
+    }
+}

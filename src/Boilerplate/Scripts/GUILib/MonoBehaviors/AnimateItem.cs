@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class AnimateItem : MonoBehaviour{
+
+	
+	void Start(){}
+	void Update(){}
+}

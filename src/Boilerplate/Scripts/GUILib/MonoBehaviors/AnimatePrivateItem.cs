@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class AnimatePrivateItem : MonoBehaviour{
+
+	
+	void Start(){}
+	void Update(){}
+}

@@ -1,0 +1,6 @@
+using System.Security.Cryptography;
+using UnityEngine;
+
+namespace P31RestKit
+{
+}

@@ -1,0 +1,4 @@
+public struct storyInfo { 
+	public string extraSpriteName;
+	public UnityEngine.Vector3 offset;
+}

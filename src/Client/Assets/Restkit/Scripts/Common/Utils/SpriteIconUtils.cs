@@ -1,0 +1,6 @@
+using P31RestKit;
+using UnityEngine;
+
+namespace P31RestKit
+{
+}

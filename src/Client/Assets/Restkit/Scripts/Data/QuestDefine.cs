@@ -1,0 +1,5 @@
+namespace P31RestKit
+{
+  
+
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+#if FRONTEND_API
+using TOS.API.Response.MockJSON;
+#endif
+
+namespace TOS.API.Response
+{
+}

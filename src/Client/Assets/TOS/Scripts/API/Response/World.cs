@@ -1,0 +1,5 @@
+using TOS.Model;
+
+namespace TOS.API.Response
+{
+}

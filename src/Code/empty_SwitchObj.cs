@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class SwitchObj : MonoBehaviour
+{
+    public GameObject[] go;
+    
+}

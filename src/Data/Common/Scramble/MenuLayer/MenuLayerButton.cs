@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class MenuLayerButton : MonoBehaviour {
+
+	void Start () {
+	
+	}
+
+	void Update () {
+	
+	}
+}

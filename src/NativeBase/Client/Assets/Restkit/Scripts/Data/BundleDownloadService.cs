@@ -1,0 +1,6 @@
+using UnityEngine;
+using P31RestKit;
+
+namespace P31RestKit
+{
+}

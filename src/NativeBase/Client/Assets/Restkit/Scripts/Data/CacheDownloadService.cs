@@ -1,0 +1,6 @@
+using UnityEngine;
+using EasyDriveU.Script;
+
+namespace P31RestKit
+{
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class Ten_Number : MonoBehaviour {
+
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class IconSelectedAura : iMonoBehaviour {
+	void Update(){
+		transform.localEulerAngles = PresetAnimation.selectedAura_V3;
+	}
+}

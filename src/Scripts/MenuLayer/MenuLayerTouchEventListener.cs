@@ -1,0 +1,5 @@
+using UnityEngine;
+using TOS;
+
+public class MenuLayerTouchEventListener : MonoBehaviour {
+}

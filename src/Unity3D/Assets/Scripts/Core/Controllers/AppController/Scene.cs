@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Scene : MonoBehaviour
+{
+    void Awake()
+    {
+        Application.LoadLevel("BootLoader");
+    }
+}

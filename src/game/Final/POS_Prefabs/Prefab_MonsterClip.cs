@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Prefab_MonsterClip : MonoBehaviour
+{
+	public Prefab_MonsterClip()
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Prefab_PowerUpClip : ContainerObject
+{
+	public Prefab_PowerUpClip()
+	{
+	}
+
+}
