@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Native;
-using Core;
+using static Core;
 using System.Linq;
 
 namespace ResourcesManager

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleJSON;
 using System.IO;
 
 public class Preferences_GameManual_Sub_View : ListView

@@ -12,7 +12,6 @@ public partial class Game {
 
 
 
-public static RuntimeData runtimeData;
 
 	/// <summary>
 	/// Clear Current Floor Request for changing Floor data

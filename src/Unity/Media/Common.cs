@@ -5,8 +5,6 @@ using System.Linq;
 using System;
 using System.IO;
 
-using GameStruct;
-using GameDataEditor;
 
 //share static functions
 public static class Common

@@ -2,12 +2,10 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using System;
-using ModeSystem;
 using OBDEZA;
-using Core;
+using static Core;
 using ResourcesManager;
-using ResourcesManager.BundleManager;
-using ResourcesManager.WebLoader;
+using static ResourcesManager.BundleManager;
 
 public partial class Game
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using P31;
 
 public class BottomGradient : MonoBehaviour {
 	public static BottomGradient instance;

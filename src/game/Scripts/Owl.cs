@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using P31;
 
 public class Owl : MonoBehaviour {
 	public static Owl instance;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using P31;
 
 public class TencentWrapper : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using P31;
 
 public static class TextureDisplay
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using ResourcesManager;
-using Global;
 using System.Collections.Generic;
 using System.Collections;
 using OBDEZA;

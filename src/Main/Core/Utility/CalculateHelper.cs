@@ -1,11 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Dialog;
-using GameStruct;
 using GameJSON;
-using GameJSON.Model;
-using GameJSON.Adapter;
 
 public class PluralFormatProvider : IFormatProvider, ICustomFormatter
 {

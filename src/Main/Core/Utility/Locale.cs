@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 
-using GameDataEditor;
 using UnityEngine;
 
-using GameStruct;
 
 using GameJSON;
-using GameJSON.Adapter;
 
 public class Locale
 {

@@ -128,10 +128,10 @@ public class CardOptions_View : MonoBehaviour {
             "from", 0.7f,
             "to", 0f,
             "time", 0.2f,
-            "onupdate", delegate(object newVal) {
+            "onupdate", (System.Action<object>)delegate(object newVal) {
                 background_Sprite.color = new Color(0, 0, 0, (float)newVal);
 		    },
-            "oncomplete", delegate(object newVal) {
+            "oncomplete", (System.Action<object>)delegate(object newVal) {
                 _promptBlock = false;
                 transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, 7000);
                 gameObject.SetActive(false);
@@ -210,10 +210,10 @@ public class CardOptions_View : MonoBehaviour {
             "from", 0f,
             "to", 0.7f,
             "time", 0.2f,
-            "onupdate", delegate(object newVal) {
+            "onupdate", (System.Action<object>)delegate(object newVal) {
                 background_Sprite.color = new Color(0, 0, 0, (float)newVal);
 		    },
-            "oncomplete", delegate(object newVal) {
+            "oncomplete", (System.Action<object>)delegate(object newVal) {
 			    ViewController.SetOverlayCardOptionBackPress(BackPressed);
                 _promptBlock = false;
                 if (Game.tutorialMode){

@@ -1,5 +1,4 @@
 using UnityEngine;
-using H2;
 using OBDEZA;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using Mix;
 using TOS;
 
 public class Preferences_ChangeName_View : View

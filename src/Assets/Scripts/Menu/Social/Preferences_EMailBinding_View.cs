@@ -1,5 +1,4 @@
 using UnityEngine;
-using Mix;
 using TOS;
 
 public class Preferences_EMailBinding_View : Register_EMailLogin_View

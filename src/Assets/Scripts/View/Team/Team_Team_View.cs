@@ -1,8 +1,6 @@
 using System.Linq;
 using UnityEngine;
-using I2.Loc;
 using TOS;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 public class Team_Team_View : View
 {

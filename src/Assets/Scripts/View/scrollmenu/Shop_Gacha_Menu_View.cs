@@ -1,7 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using SimpleJSON;
-using Spine.Unity;
 using TOS;
 
 public class Shop_Gacha_Menu_View : ListView

@@ -1,5 +1,3 @@
-using System.Runtime.Remoting.Contexts;
-using FullSerializer;
 using TOS;
 using UnityEngine;
 

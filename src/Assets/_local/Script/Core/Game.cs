@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ResourcesManager;
 using GameJSON;
-using Gardevan;
 
 public partial class Game
 {

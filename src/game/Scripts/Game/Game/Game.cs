@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using Core;
+using static Core;
 
 using ICSharpCode.SharpZipLib.Zip;
 

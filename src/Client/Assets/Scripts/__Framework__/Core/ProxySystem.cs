@@ -1,4 +1,3 @@
-using P31RestKit.API;
 using P31RestKit;
 using TOS.API.Response;
 

@@ -1,7 +1,6 @@
 using P31RestKit;
 using TOS.API.Response;
 using TOS.Manager;
-using TOS.Model;
 using TOS.UI;
 using UnityEngine;
 using System;

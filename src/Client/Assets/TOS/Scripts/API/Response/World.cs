@@ -1,4 +1,3 @@
-using TOS.Model;
 
 namespace TOS.API.Response
 {

@@ -2,8 +2,6 @@ using TOS.UI;
 using UnityEngine;
 using P31RestKit;
 using TOS.API.Response;
-using TOS.Record;
-using TOS.Model;
 using TOS.Manager;
 
 namespace TOS.UI

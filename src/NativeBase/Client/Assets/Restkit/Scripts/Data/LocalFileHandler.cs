@@ -1,5 +1,4 @@
 using UnityEngine;
-using EasyDriveU.Script;
 
 namespace P31RestKit
 {

@@ -3,7 +3,6 @@ using System;
 using UnityEngine;
 
 
-using UnityEngine.EventSystems;
 using OBDEZA;
 
 public class LeaderBoardItem : ScrollMenuOption

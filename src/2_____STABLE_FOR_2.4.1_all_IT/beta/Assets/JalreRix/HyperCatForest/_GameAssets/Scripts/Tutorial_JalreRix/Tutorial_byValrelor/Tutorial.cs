@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 
 using Native;
+using Input = UnityEngine.Input;
 
 /// <summary>
 /// Tutorial base class. All tutorial should inherit this class.

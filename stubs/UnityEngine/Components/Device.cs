@@ -1,0 +1,79 @@
+// Stand-in for UnityEngine's device-side APIs (GUI, TouchScreenKeyboard, Social, AndroidJNI, AndroidJavaClass/Object): no GUI events, no game service, no Java VM.
+using System;
+
+namespace UnityEngine
+{
+	public static class GUI
+	{
+		// Immediate-mode GUI gets no events here, so no button is ever clicked.
+		public static bool Button(Rect position, string text) { return false; }
+	}
+
+	public class TouchScreenKeyboard
+	{
+		// The keyboard opened last: the host types into it with Submit.
+		public static TouchScreenKeyboard current { get; private set; }
+
+		public string text { get; set; }
+		public bool active { get; set; }
+		public bool done { get; private set; }
+
+		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType = TouchScreenKeyboardType.Default, bool autocorrection = true, bool multiline = false, bool secure = false)
+		{
+			return current = new TouchScreenKeyboard { text = text, active = true };
+		}
+
+		// The player typed this and pressed Done.
+		public void Submit(string typed)
+		{
+			text = typed;
+			done = true;
+			active = false;
+		}
+	}
+
+	public static class Social
+	{
+		public static void ShowAchievementsUI() { Debug.Log("Social.ShowAchievementsUI: no game service here"); }
+		public static void ShowLeaderboardUI() { Debug.Log("Social.ShowLeaderboardUI: no game service here"); }
+	}
+
+	public static class AndroidJNI
+	{
+		public static int AttachCurrentThread()
+		{
+			Debug.Log("AndroidJNI.AttachCurrentThread: no Java VM");
+			return 0;
+		}
+	}
+
+	// Every call logs one line and returns default(T).
+	public class AndroidJavaObject : IDisposable
+	{
+		readonly string className;
+
+		public AndroidJavaObject(string className, params object[] args)
+		{
+			this.className = className;
+		}
+
+		T Nothing<T>(string what, string member)
+		{
+			Debug.Log("AndroidJavaObject " + className + "." + member + " (" + what + "): no Java VM");
+			return default(T);
+		}
+
+		public void Call(string methodName, params object[] args) { Nothing<object>("Call", methodName); }
+		public T Call<T>(string methodName, params object[] args) { return Nothing<T>("Call", methodName); }
+		public void CallStatic(string methodName, params object[] args) { Nothing<object>("CallStatic", methodName); }
+		public T CallStatic<T>(string methodName, params object[] args) { return Nothing<T>("CallStatic", methodName); }
+		public T Get<T>(string fieldName) { return Nothing<T>("Get", fieldName); }
+		public T GetStatic<T>(string fieldName) { return Nothing<T>("GetStatic", fieldName); }
+		public void Dispose() { }
+	}
+
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className) { }
+	}
+}
