@@ -12,6 +12,19 @@ namespace GameJSON
 
 	public class BaseJson
 	{
+		// 1 is success; 2, 3, 7, 12-15, 18 and 20 are answers the callers handle themselves
+		public const int RESPOND_FAILED = 0;
+		public const int RESPOND_ERROR = 4;
+		public const int RESPOND_FATAL = 5;
+		public const int RESPOND_BAD = 6;
+		public const int RESPOND_KICK = 8;
+		public const int RESPOND_MAINTAIN = 9;
+		public const int RESPOND_APP_UPDATE = 10;
+		public const int RESPOND_OPEN_DIALOG = 11;
+		public const int RESPOND_UNAVAILABLE = 16;
+		public const int RESPOND_RECEIPT_ERROR = 17;
+		public const int RESPOND_HEART_BEAT_ERROR = 19;
+
 		public int respond;
 
 		public string errorMessage;
@@ -196,6 +209,75 @@ namespace GameJSON
 			level = 1,
 			skillLevel = 1
 		};
+	}
+
+	public class User : BaseUser
+	{
+		public int exp;
+
+		public int coin;
+
+		public int diamond;
+
+		public int friendPoint;
+
+		public int currentStamina;
+
+		public int maxStamina;
+
+		public int lastStaminaRecharge;
+
+		public int inventoryCapacity;
+
+		public int teamSize;
+
+		public int teamRoom = 1;
+
+		public string team0Array = "0,0,0,0,0";
+
+		public string team1Array = "0,0,0,0,0";
+
+		public string team2Array = "0,0,0,0,0";
+
+		public string team3Array = "0,0,0,0,0";
+
+		public string team4Array = "0,0,0,0,0";
+
+		public string session;
+
+		public int servertime;
+
+		public int dailyUpdateExpire;
+
+		public int banned;
+
+		public int totalDraw;
+
+		public int newFriend;
+
+		public int newRequest;
+
+		public int newReward;
+
+		public int hasReward = -1;
+
+		public int hasPaymentRewardAny = -1;
+
+		public int[] bookmarks;
+
+		public int[] completedStageIds;
+
+		public int[] completedFloorIds;
+
+		public int[] playedFloorIds;
+
+		public int[] lockedFloorIds;
+
+		public int[] collectedMonsterIds;
+
+		public int[] appearedMonsterIds;
+
+		public DataArray dataArray;
 	}
 
 	public class RankingUser : BaseUser
@@ -535,8 +617,61 @@ namespace GameJSON
 		}
 	}
 
+	public class Login : BaseJson
+	{
+		public Data data;
+
+		public class Data : NewLogin.Data
+		{
+			public string[] monsters;
+
+			public string[] normalSkills;
+
+			public string[] teamSkills;
+		}
+	}
+
 	public class Register : Login
 	{
+	}
+
+	public class RollingMsg
+	{
+		public string message;
+
+		public int startTime;
+
+		public int endTime;
+	}
+
+	public class serverMessage
+	{
+		public int emergency;
+
+		public int rolling;
+
+		public string mail;
+	}
+
+	public class newEmergency : BaseJson
+	{
+		public Data data;
+
+		public class Data : BaseData
+		{
+			public class Emergency
+			{
+				public string message;
+
+				public int endTime;
+
+				public int lastUpdated;
+			}
+
+			public Emergency emergency;
+
+			public RollingMsg[] rolling;
+		}
 	}
 
 	public class CardMerge : BaseJson

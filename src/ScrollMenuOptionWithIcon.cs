@@ -18,11 +18,11 @@ public class ScrollMenuOptionWithIcon : ScrollMenuOption
 			this.badgeCount = badgeCount;
 			this.bonus = new Game.Bonus();
 		}
-		public Content(string title, MenuIcon.IconType iconType, Game.Bonus bonus, bool isSpecial = false, int badgeCount = 0)
+		public Content(string title, MenuIcon.IconType iconType, Game.Bonus bonus, bool isDiamond = false, int badgeCount = 0)
 		{
 			this.title = title;
 			this.iconType = iconType;
-			this.isSpecial = isSpecial;
+			this.isSpecial = isDiamond;
 			this.badgeCount = badgeCount;
 			this.bonus = bonus;
 		}

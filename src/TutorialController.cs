@@ -108,6 +108,13 @@ public class TutorialController {
 		PHASE_OVER
 	}
 
+	// Battle milestones of the tutorial: the intro battle, and the first step after it.
+	public static class TutorialStep
+	{
+		public const Step INTRO = Step.PHASE1_GAMEPLAY;
+		public const Step POST_BATTLE = Step.PHASE1_PLAY_RESULT;
+	}
+
 	public static bool isShownAnnouncement = false;
 
 	private static bool _tutorialMode = true;

@@ -457,7 +457,7 @@ public class FixedTimeRewardManager : MonoBehaviour, IManager, IMNotificationObs
             string strCountDown = string.Format("{0:D}:{1:D2}:{2:D2}", hr, min, sec);
             _chestObject.ShowIcon(true, true);
             _chestObject.SetIconStatus(WorldMap_FixedTime_Reward.IconDisplayType.COUNT_DOWN);
-            _chestObject.SetDisplayText(strCountDown);
+            _chestObject.SetDisplayText(strCountDown, WorldMap_FixedTime_Reward.TimeCountDownType.NORMAL, false);
         }
     }
 

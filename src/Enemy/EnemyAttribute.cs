@@ -2,6 +2,11 @@ using UnityEngine;
 
 public abstract class EnemyAttribute
 {
+	protected static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+	{
+		return Object.Instantiate(original, position, rotation);
+	}
+
 	public static EnemyAttributeDelegate[] initEnemyAttribute = new EnemyAttributeDelegate[]
 	{
 		() => null,

@@ -345,6 +345,17 @@ public partial class Game {
         d.Show();
     }
 
+    public static void LogoutAndBackToLandingPage() {
+        Watchdog.Log("*** Game.LogoutAndBackToLandingPage() ***");
+        TencentWrapper.GetInstance().Logout();
+        foreach (string key in new[] { "GAME_LOCAL_USER", "GAME_UNIQUE_KEY", "SOCIAL_TYPE", "SOCIAL_UID", "SOCIAL_TOKEN", "SOCIAL_SECRET", "SOCIAL_NAME" }) {
+            UnityEngine.PlayerPrefs.DeleteKey(key);
+        }
+        UnityEngine.PlayerPrefs.Save();
+        Session = string.Empty;
+        Core.Restart();
+    }
+
     public static void UpgradeMonster(Action onSuccess,string tc_user_id="") {
         List<string> targetCardIds = new List<string>();
         foreach (Card c in runtimeData.monsterUpgradeChildrens) {
@@ -464,10 +475,10 @@ public partial class Game {
 
         ViewController.SwitchView( () => {
             Game.NetworkWaiting();
-            Game.Core.gamePlayDataReady = false;
+            Core.gamePlayDataReady = false;
             Game.runtimeData.enterGameplayLoadingFlag = true;
-            Game.EnterCurrentFloor(() => {Game.Core.gamePlayDataReady = true;});
-            Game.Core.GamePlayEnter();   
+            Game.EnterCurrentFloor(() => {Core.gamePlayDataReady = true;});
+            Core.GamePlayEnter();   
         } );
     }
 

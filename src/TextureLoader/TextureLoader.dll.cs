@@ -16,7 +16,7 @@ namespace ResourcesManager
             {
                 if (_instance == null)
                 {
-                    _instance = Common.CreateObject<TextureLoader>("[ResourcesManager.TextureLoader]");
+                    _instance = TOS.Common.CreateObject<TextureLoader>("[ResourcesManager.TextureLoader]");
                     _instance._Init();
                 }
 
@@ -131,7 +131,7 @@ namespace ResourcesManager
 
         private static string _GetResourcesName(int monsterId, bool isBundle = false)
         {
-            return Common.GetPath.MonsterTexture(monsterId, isBundle);
+            return TOS.Common.GetPath.MonsterTexture(monsterId, isBundle);
         }
 
         public Texture2D _LoadFromCache(int id)

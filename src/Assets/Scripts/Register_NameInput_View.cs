@@ -1,4 +1,5 @@
 using UnityEngine;
+using TOS;
 using System;
 using TextMeshUnity = UnityEngine.TextMesh;
 

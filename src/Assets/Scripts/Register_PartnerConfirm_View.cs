@@ -1,4 +1,5 @@
 using UnityEngine;
+using TOS;
 using TextMeshUnity = UnityEngine.TextMesh;
 
 public class Register_PartnerConfirm_View : View

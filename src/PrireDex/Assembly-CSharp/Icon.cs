@@ -66,7 +66,7 @@ public class Icon : iMonoBehaviour {
 		get { return _iconIndex; }
 	}
 
-	public static Icon Create ( Transform parentTransform , IconIndex iconIndex , IconAnchor iconAnchor = IconAnchor.MiddleCenter ) {
+	public static Icon Create ( Transform parentTransform = null , IconIndex iconIndex = IconIndex.NONE , IconAnchor iconAnchor = IconAnchor.MiddleCenter ) {
 		return _Create( parentTransform , iconIndex , iconAnchor );
 	}
 

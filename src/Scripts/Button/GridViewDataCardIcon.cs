@@ -14,7 +14,9 @@ public class DataCardIcon {
 		MONSTER_CARD,
 		UNSEEN,
 		GALLERY,
-		FAKE_MONSTER_CARD
+		FAKE_MONSTER_CARD,
+		HUNTER,
+		ROBOT
 	}
 	public Type type;
 	public Card card;

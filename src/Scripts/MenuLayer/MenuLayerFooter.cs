@@ -233,7 +233,7 @@ public class MenuLayerFooter : iMonoBehaviour
         SetStaminaPercent();
     }
 
-    public void OnExit(float delay) {
+    public void OnExit(float delay = 0f) {
         iTween.Stop(this.gameObject);
         transform.localPosition = new Vector3(transform.localPosition.x, targetPositionY, transform.localPosition.z);
 
@@ -251,7 +251,7 @@ public class MenuLayerFooter : iMonoBehaviour
         transform.localPosition = new Vector3(transform.localPosition.x, startPositionY, transform.localPosition.z);
     }
 
-    public float OnEnter(float delay) {
+    public float OnEnter(float delay = 0f) {
         iTween.Stop(this.gameObject);
         transform.localPosition = new Vector3(transform.localPosition.x, startPositionY, transform.localPosition.z);
         

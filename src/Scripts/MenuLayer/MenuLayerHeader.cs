@@ -197,7 +197,7 @@ public class MenuLayerHeader : iMonoBehaviour
         goldTextMesh.Commit();
     }
 
-    public void OnExit(float delay) {
+    public void OnExit(float delay = 0f) {
 
         iTween.Stop(this.gameObject);
         transform.localPosition = new Vector3(transform.localPosition.x, targetPositionY, transform.localPosition.z);
@@ -217,7 +217,7 @@ public class MenuLayerHeader : iMonoBehaviour
         transform.localPosition = new Vector3(transform.localPosition.x, startPositionY, transform.localPosition.z);
     }
 
-    public void OnEnter(float delay) {
+    public void OnEnter(float delay = 0f) {
 
         iTween.Stop(this.gameObject);
         transform.localPosition = new Vector3(transform.localPosition.x, startPositionY, transform.localPosition.z);

@@ -102,7 +102,7 @@ public class SortingOptions : iMonoBehaviour
     }
 
 
-    public static void Prompt(bool showFilter, System.Action onUpdateList = null, System.Action onComplete = null)
+    public static void Prompt(bool showFilter = false, System.Action onUpdateList = null, System.Action onComplete = null)
     {
         if (_instance == null)
         {

@@ -183,6 +183,33 @@ for (int i=0;i<SkillUsedTimeSep.Count();i++)
 		}, API.Mode.NORMAL);}).Run();
 	}
 	
+	// Reply of floor/clear: the floor is over; keep the result for the result view and
+	// count the story items this clear added to the current stage.
+	static void checkFloorClear(URLRequest request, System.Action onSuccess)
+	{
+		RespondChecker.Validate<FloorClear>(request, (respondCode, json) => 
+		{
+			switch(respondCode)
+			{
+			case 1:
+				Stage stage = runtimeData.currentStage;
+				int itemsBefore = stage.itemCollected;
+				floorDataReady = false;
+				restoreOnResume = false;
+				ResetCurrentFloorWaves();
+				ResetOverrideTeam();
+				NewSetUser(json, false);
+				runtimeData.clearFloorData = json.data;
+				runtimeData.resultLastStageId = stage.stageId;
+				runtimeData.resultNewItemCount = stage.itemCollected - itemsBefore;
+				if (json.data.stageClear)
+					ReportStageClearedAchievementIfAvailable();
+				RunAction(onSuccess);
+				break;
+			}
+		});
+	}
+	
 	/// <summary>
 	/// Fail Current Floor Request for changing Floor data
 	/// </summary>

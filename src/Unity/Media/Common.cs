@@ -353,7 +353,7 @@ public static class Common
         return hex.ToLower();
     }
 
-    public static string ColorText(string text, int r, int g, int b, int a)
+    public static string ColorText(string text, int r, int g, int b, int a = 255)
     {
         return ColorText(text, new Color((float)r / 255, (float)g / 255, (float)b / 255, 1));
            

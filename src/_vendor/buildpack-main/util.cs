@@ -9,7 +9,8 @@ public class CombineNormalSkill
 	{
 		NONE,
 		SPECIFIC,
-		MULTIPLE
+		MULTIPLE,
+		ALL
 	}
 
 	public int skillId;

@@ -11,6 +11,124 @@ public partial class Game
 {
 	public partial class RuntimeData
 	{
+		#region Fields
+		// Backing fields of the properties below
+		private int _currentTeamIndex = -1, _currentWaveIndex, _indicator;
+		private int _maxAttack, _maxCombo, _maxCoin, _maxLevel, _maxInfinitveLoopWave, _totalDamage, _minHP, _maxHP, _appearedMonsterCount;
+		private bool _isNewCard;
+		private string _luckyDrawMessage, _gamePlayDecreaseCD;
+		private List<int> _userBookmarkCards, _viewedCardId;
+		private Card _monsterUpgradeTarget;
+		private DataBeforeGamePlay _dataBeforeGamePlay;
+
+		// User and login
+		public User user;
+		public GameJSON.BaseJson userJson = new GameJSON.BaseJson();
+		public int serverTimeOffset;
+		public int notificationOffset;
+		public int staminaRechargeSpan = 480;
+		public int InventoryExtendSize = 5;
+		public DiamondConsume userDiamondConsume = new DiamondConsume();
+		public Timer dailyUpdateTimer;
+		public float bootLoadingTime;
+		public List<string> cheatingBlackList = new List<string>();
+		public List<string> reportSuccessAchievements = new List<string>();
+		public GameJSON.TencentPurchase IAP_LastTransaction;
+		public Element.ID selectedPartner;
+		public bool hasReward, hasPaymentRewardAny;
+		public int isCLoginRewardDialog;
+		public string stageMessage, stageMessageCustom, dailyMessage, rewardMessage;
+		public bool showMessage, showFullScreenAdsAgain;
+		public string fullScreenAdsUrl, fullScreenAdsText;
+
+		// Progress copied from the user json
+		public List<int> completedStageIds = new List<int>(), completedFloorIds = new List<int>(), playedFloorIds = new List<int>(), lockedFloorIds = new List<int>();
+		public List<int> collectedMonsterIds = new List<int>(), appearedMonsterIds = new List<int>(), teamCardIds = new List<int>();
+		public Dictionary<int, int> materialMonstersCount = new Dictionary<int, int>();
+		public int clearedStoryStageCount;
+		public bool isPlayedAnyStoryStage, isPlayedAnyStoryChallenge;
+		public int worldmapBduckLastMessageIndex;
+		public GameJSON.StageBonus stageBonus;
+		public Bonus luckyDrawBonus, diamondStoreBonus;
+		public Dictionary<string, PurchaseOption> purchaseOptions = new Dictionary<string, PurchaseOption>();
+
+		// Current selection (zone, story, stage, floor, team, helper)
+		public Zone currentZone;
+		public Story currentStory;
+		public Stage currentStage;
+		public Floor currentFloor;
+		public string currentFloorHash;
+		public Helper currentSelectedHelper;
+		public List<Helper> helpers = new List<Helper>();
+		public Team overrideTeam = new Team();
+		public int userDeckCurrentIndex;
+		public bool teamChanged;
+		public GameJSON.FloorClear.Data clearFloorData;
+		public int resultLastStageId, resultNewItemCount;
+
+		// Gameplay session
+		public bool enterGameplayLoadingFlag;
+		public string[] overrideStartScript, overrideBossScript, overrideEndScript;
+		public string gamePlayData, gamePlayOverrideData;
+		public List<Int3> gamePlayDungeonWaypointData = new List<Int3>();
+		public List<string> gamePlayDungeonTagData = new List<string>();
+		public List<Loot> gamePlayLoot = new List<Loot>();
+		public ViewIndex afterGameplayView = ViewIndex.WORLDMAP_WORLD_MAP;
+
+		// Gameplay statistics and anti-cheat data (filled from RestoreGameplay)
+		public int eatGemRound, waveMovedTime, retryTime, restoreCount, gameplayTime, numOfwave, monsterNum, dieTime, monsterAttackTime, gamePlayError;
+		public string SkillUsedTime = string.Empty, currentGamePlayTeamData = string.Empty;
+		public int minDamageTaken, maxDamageTaken, totalDamageTaken, playerDamageTakenCount;
+		public int minRecoverHP, maxRecoverHP, totalRecoverHP, totalRecoverCount;
+		public int minDamageToEnemy, maxDamageToEnemy, totalDamageToEnemy, totalEnemyInitHP, totalEnemyNum;
+		public int minNormalDamageDealByPlayer, maxNormalDamageDealByPlayerInt, maxComboMultiplier, playerHPWhenExitGameplay;
+		public int startMoveGemPosX, startMoveGemPosY, endMoveGemPosX, endMoveGemPosY, numOfStraightLineMoveGem, numOfEqualPointMoveGem;
+		public float maxAttackPerRoundDuringBossWave;
+		public int[] playerAttackTimes = new int[6], totalNormalDamageDealByPlayer = new int[6], totalSkillDamageDealByPlayer = new int[6], maxNormalDamageDealByPlayer = new int[6];
+		public int[] fullAttackCount = new int[6], cardCD = new int[6], InstantSkillDamage = new int[6], activeAttackNumMax = new int[6];
+		public int[] enemyAttackCountPerWave = new int[0], enemyDamageTakenPerWave = new int[0], maxDamageTakenPerWave = new int[0];
+		public int[] maxComboPerWave = new int[0], minPlayerHPPerWave = new int[0], maxPlayerAttackPerWave = new int[0];
+
+		// Cards: inventory views, upgrade, evolve, lucky draw
+		public CurrentSortingType currentSortingType = new CurrentSortingType();
+		public List<Card> sortedInventory = new List<Card>();
+		public List<Helper> sortedHelper = new List<Helper>(), sortedFriend = new List<Helper>();
+		public List<GameObject> inventoryCardsPool = new List<GameObject>(), teamCardsPool = new List<GameObject>();
+		public InventoryFilter inventoryFilter;
+		public InventoryRequire inventoryRequire;
+		public DiamondRequire diamondRequire;
+		public SelectionGridView selectionGridView;
+		public Card monsterEvolveTarget;
+		public Card[] monsterUpgradeChildrens = new Card[5];
+		public int monsterUpgradeBonus;
+		public List<string> monsterEvolveSacrificesList = new List<string>();
+		public List<Card> lastLuckyDrawCards = new List<Card>();
+		public Card lastLuckyDrawExtraCard;
+		public List<int> storedCollectedMonstersId = new List<int>();
+		public bool isDiamondLuckyDraw, isRewardResult;
+		public ViewIndex afterLuckyDrawView = ViewIndex.SHOP_GACHA_MENU;
+		public int dialogLinearSubViewIndex;
+
+		// Menus: rewards, quests, manual, contact
+		public List<Reward> rewards = new List<Reward>();
+		public QuestType questType;
+		public RewardDisplayType rewardDisplayType;
+		public ViewIndex gotoRewardFrom = ViewIndex.EMPTY_VIEW;
+		public bool enterFromGiftBox;
+		public string manual_SubTitle, manual_ContentTitle, scrollText;
+		public int manual_Sub_Type;
+		public string contactContent_Title, contactContent_Message;
+		public Action contactContent_Action;
+		#endregion
+
+		public bool inGamePlay
+		{
+			get
+			{
+				return RestoreGameplay.isReady && RestoreGameplay.gameState == 0;
+			}
+		}
+
 		public int combinedTotalNormalDamageDealByPlayer
 		{
 			get

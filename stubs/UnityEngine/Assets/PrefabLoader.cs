@@ -167,6 +167,8 @@ namespace UnityEngine
 			Type found;
 			if (types.TryGetValue(name, out found))
 				return found;
+			foreach (string game in new[] { "Assembly-CSharp-firstpass", "Assembly-CSharp" })
+				try { Assembly.Load(game); } catch (IOException) { }
 			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
 			{
 				if (a != typeof(Component).Assembly && !a.GetReferencedAssemblies().Any(r => r.Name == "UnityEngine"))

@@ -10,6 +10,21 @@ public class Element {
 		HEART = 6,
 	}
 
+	// which runestones a stage drops (Stage.stoneType); Puzzle.GetCanOnlyDropElement gives each its set
+	public enum Type{
+		ALL = 0,
+		NO_HEART = 1,
+		NO_HEART_WATER = 2,
+		NO_HEART_FIRE = 3,
+		NO_HEART_WOOD = 4,
+		NO_FIRE = 5,
+		NO_WOOD = 6,
+		NO_FIRE_WOOD = 7,
+		NO_WATER = 8,
+		NO_WATER_WOOD = 9,
+		NO_WATER_FIRE = 10,
+	}
+
 
 	public const int numOfElement = 7;
 	public const int NONE = 0;

@@ -22,14 +22,14 @@ public class ListViewAdapter
 		dataList = new List<DataWithAction>();
 	}
 	
-	public void AddHeader(object data, Action tapAction)
+	public void AddHeader(object data, Action tapAction = null)
 	{
 		dataList.Insert(0, new DataWithAction(data, tapAction));
 	}
   
-	public void Add(object data, Action tapAction)
+	public void Add(object content, Action setupAction)
 	{
-		dataList.Add(new DataWithAction(data, tapAction));
+		dataList.Add(new DataWithAction(content, setupAction));
 	}
 	
   public void Add(object data)

@@ -137,7 +137,7 @@ public class MenuTitleBar : iMonoBehaviour
     mainTitle.Text = title;
   }
 
-	public float OnEnter(float delay)
+	public float OnEnter(float delay = 0f)
 	{
 		button.transform.localPosition = new Vector3(0, -85, -60);
 		iTween.MoveTo(gameObject, iTween.Hash(

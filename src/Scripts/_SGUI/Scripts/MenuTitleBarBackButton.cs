@@ -15,7 +15,7 @@ public class MenuTitleBarBackButton : Button {
 		onTap += () => { ViewController.Back(); };
 	}
 
-	public float OnEnter(float delay)
+	public float OnEnter(float delay = 0f)
 	{
 		iTween.Stop(gameObject);
 		transform.localPosition = START_POSITION;

@@ -166,7 +166,7 @@ public class OptionDialog_Prefab : iMonoBehaviour
 		}
 	}
 	
-	public float OnEnter(float delay) 
+	public float OnEnter(float delay = 0f) 
 	{
 		iTween.Stop(base.gameObject);
 		this.transform.localPosition = new Vector3(this.startPositionX, transform.localPosition.y, transform.localPosition.z);
@@ -174,7 +174,7 @@ public class OptionDialog_Prefab : iMonoBehaviour
 		return 0.2f;
 	}
 
-	public float OnExit(float delay) 
+	public float OnExit(float delay = 0f) 
 	{
 		iTween.Stop(base.gameObject);
 		this.transform.localPosition = new Vector3(this.targetPositionX, this.transform.localPosition.y, this.transform.localPosition.z);

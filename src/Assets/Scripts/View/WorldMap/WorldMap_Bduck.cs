@@ -73,7 +73,7 @@ public class WorldMap_Bduck : Button
 		int messageIndex = Game.runtimeData.worldmapBduckLastMessageIndex;
 		Game.runtimeData.worldmapBduckLastMessageIndex++;
 		
-		return TOS.Locale.t("LABEL_BDUCK_" + messageIndex);
+		return Locale.t("LABEL_BDUCK_" + messageIndex);
 	}
 	
 	public override void Hover()

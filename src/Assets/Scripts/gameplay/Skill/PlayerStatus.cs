@@ -1,4 +1,10 @@
 public abstract class PlayerStatus : Status {	
+	// Index of each player status's loader in Status.restoreStatus, saved first in its save data.
+	public enum PlayerStatusSavingCode
+	{
+		NewPlayerStatusAS = 45
+	}
+	
 	public abstract void Activate();
 	
 	public virtual void FunctionCalledEachEnemyRound(ref float delayTime) {

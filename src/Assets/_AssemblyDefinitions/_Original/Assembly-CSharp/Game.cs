@@ -337,6 +337,16 @@ public partial class Game
 // ------------------Social SDK Relative------------------
 public partial class Game
 {
+    public enum LoginType
+    {
+        Device,
+        Facebook,
+        Twitter,
+        Weibo,
+        Tencent_QQ,
+        Tencent_WeChat
+    }
+
     public static void InitSocial()
     {
         InitSocialEvents();

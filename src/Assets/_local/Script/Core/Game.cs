@@ -30,6 +30,57 @@ public partial class Game
 	public static RuntimeData runtimeData = new RuntimeData();
 
 	private static bool _DailyUpdateAvailable = false;
+	private static DateTime _lastDailyUpdateDate = DateTime.MinValue;
+
+	private static Inventory _sortInventorySource;
+
+	public static bool restoreOnResume = false;
+	public static bool floorDataReady = false;
+	public static string Session = string.Empty;
+
+	public static bool DailyUpdateAvailable
+	{
+		get
+		{
+			return _DailyUpdateAvailable || (_lastDailyUpdateDate != DateTime.MinValue && Common.Now.Date != _lastDailyUpdateDate);
+		}
+		set
+		{
+			_DailyUpdateAvailable = value;
+			if (!value)
+				_lastDailyUpdateDate = Common.Now.Date;
+		}
+	}
+
+	public static bool tutorialMode
+	{
+		get { return TutorialController.isTutorialMode; }
+	}
+
+	public static bool localUserExists
+	{
+		get { return PlayerPrefs.GetInt("GAME_LOCAL_USER", 0) > 0; }
+	}
+
+	public static bool isFirstInstall
+	{
+		get { return PlayerPrefs.GetInt("GAME_FIRST_INSTALL", 1) == 1; }
+		set
+		{
+			PlayerPrefs.SetInt("GAME_FIRST_INSTALL", value ? 1 : 0);
+			PlayerPrefs.Save();
+		}
+	}
+
+	public static string UniqueKey
+	{
+		get { return PlayerPrefs.GetString("GAME_UNIQUE_KEY", string.Empty); }
+		set
+		{
+			PlayerPrefs.SetString("GAME_UNIQUE_KEY", value);
+			PlayerPrefs.Save();
+		}
+	}
 
 	static Game _instance;
 	public static Game instance
@@ -46,6 +97,43 @@ public partial class Game
 	public Game()
 	{
 		this.InitEvents();
+	}
+
+	public static Game getInstance()
+	{
+		return instance;
+	}
+
+	// Starts the runtime state afresh (the BootLoader calls it on each boot or restart).
+	public static void Rebuild()
+	{
+		database = new Database();
+		runtimeData = new RuntimeData();
+		ResetSorting();
+	}
+
+	public static void RunAction(System.Action action)
+	{
+		if (action != null)
+			action();
+	}
+
+	public static void RunAction<T>(System.Action<T> action, T arg)
+	{
+		if (action != null)
+			action(arg);
+	}
+
+	public static void RunAction<T1, T2>(System.Action<T1, T2> action, T1 arg1, T2 arg2)
+	{
+		if (action != null)
+			action(arg1, arg2);
+	}
+
+	public static void RunAction<T1, T2, T3>(System.Action<T1, T2, T3> action, T1 arg1, T2 arg2, T3 arg3)
+	{
+		if (action != null)
+			action(arg1, arg2, arg3);
 	}
 
 	#region --------== EVENTS ==--------
@@ -84,6 +172,22 @@ public partial class Game
 				Watchdog.Log("Game.onListenerInitialized");
 			};
 		}
+	}
+
+	private void ResetUIEvents()
+	{
+		this.onSocialAuthSuccess = null;
+		this.onSocialAuthFailed = null;
+	}
+
+	private void AttachUIEvents()
+	{
+		this.onSocialAuthSuccess += delegate(string loginMethod, Dictionary<string, string> param){
+			Watchdog.Log("Game.onSocialAuthSuccess(" + loginMethod + ")");
+		};
+		this.onSocialAuthFailed += delegate(){
+			Watchdog.Log("Game.onSocialAuthFailed");
+		};
 	}
 
 	public static void NetworkWaiting()
@@ -230,6 +334,12 @@ public partial class Game
 
 	#region --------== [SortType.PLAYER] FRIENDS ==--------
 
+	public static void SortFriends(SortType sortType)
+	{
+		_sortFriendsType = sortType;
+		runtimeData.sortedFriend = _SortHelpers(runtimeData.user.friends, sortType);
+	}
+
 	/// <summary>
 	/// Gets the filtered friend.
 	/// </summary>
@@ -258,6 +368,12 @@ public partial class Game
 	#endregion
 
 	#region --------== [SortType.INVENTORY] HELPER ==--------
+
+	public static void SortHelpers(SortType sortType)
+	{
+		_sortHelpersType = sortType;
+		runtimeData.sortedHelper = _SortHelpers(runtimeData.helpers, sortType);
+	}
 
 	/// <summary>
 	/// Gets the filtered helper.
@@ -288,6 +404,23 @@ public partial class Game
 
 	#region --------== [SortType.INVENTORY] INVENTORY ==--------
 
+	// Sorts the user's cards into runtimeData.sortedInventory. With useCache the last order is kept
+	// while the sort type, the purpose and the inventory (replaced on each user update) are unchanged.
+	public static void SortInventory(SortType sortType, SortCardsFor purpose = SortCardsFor.INVENTORY, bool useCache = true)
+	{
+		Inventory inventory = runtimeData.user.inventory;
+		if (useCache && sortType == _sortInventoryType && purpose == _sortInventoryPurpose
+			&& inventory == _sortInventorySource && runtimeData.sortedInventory.Count == inventory.cards.Count)
+			return;
+
+		_sortInventoryType = sortType;
+		_sortInventoryPurpose = purpose;
+		_sortInventorySource = inventory;
+		List<Card> cards = inventory.cards.Values.ToList();
+		cards.Sort((a, b) => _CompareCards(a, b, sortType));
+		runtimeData.sortedInventory = cards;
+	}
+
 	/// <summary>
 	/// Gets the filtered inventory.
 	/// </summary>
@@ -316,6 +449,58 @@ public partial class Game
 	#endregion
 
 	#region --------== [INVENTORY] BOTH ==--------
+
+	static List<Helper> _SortHelpers(List<Helper> helpers, SortType sortType)
+	{
+		List<Helper> sorted = new List<Helper>(helpers);
+		sorted.Sort((a, b) => {
+			switch (sortType)
+			{
+				case SortType.LAST_ONLINE:
+					return b.lastlogin != a.lastlogin ? b.lastlogin.CompareTo(a.lastlogin) : a.uid.CompareTo(b.uid);
+				case SortType.USED_TIME:
+					return b.used != a.used ? b.used.CompareTo(a.used) : a.uid.CompareTo(b.uid);
+				case SortType.ID:
+					return a.uid.CompareTo(b.uid);
+				default:
+					int order = _CompareCards(a.helperCard, b.helperCard, sortType);
+					return order != 0 ? order : a.uid.CompareTo(b.uid);
+			}
+		});
+		return sorted;
+	}
+
+	// Card order of each sort type: the named value first (largest first for stats), then monster id, then card id.
+	static int _CompareCards(Card a, Card b, SortType sortType)
+	{
+		int order = 0;
+		switch (sortType)
+		{
+			case SortType.NEW_GET:		order = b.created.CompareTo(a.created); break;
+			case SortType.ATTRIBUTE:	order = ((int)a.element).CompareTo((int)b.element); break;
+			case SortType.ATTACK:		order = b.attack.CompareTo(a.attack); break;
+			case SortType.HP:			order = b.HP.CompareTo(a.HP); break;
+			case SortType.RECOVER:		order = b.recover.CompareTo(a.recover); break;
+			case SortType.PLUS:			order = b.bonus.CompareTo(a.bonus); break;
+			case SortType.FAVOUR:		order = b.bookmark.CompareTo(a.bookmark); break;
+			case SortType.RARITY:		order = ((int)b.rare).CompareTo((int)a.rare); break;
+			case SortType.LEVEL:		order = b.level.CompareTo(a.level); break;
+			case SortType.CARDID:
+			case SortType.ID:			order = a.cardId.CompareTo(b.cardId); break;
+			case SortType.CANUPGRADE:	order = b.readyForUpgrade.CompareTo(a.readyForUpgrade); break;
+			case SortType.CANEVOLVE:	order = b.readyForEvolution.CompareTo(a.readyForEvolution); break;
+			case SortType.SELL_COIN:	order = b.sellCoin.CompareTo(a.sellCoin); break;
+			case SortType.MERGE_EXP:	order = b.mergeExp.CompareTo(a.mergeExp); break;
+			case SortType.RACE:			order = ((int)a.type).CompareTo((int)b.type); break;
+			case SortType.IN_USED:		order = b.inUse.CompareTo(a.inUse); break;
+			case SortType.RECOMMAND_MERGE:
+				order = (a.inUse || a.bookmark).CompareTo(b.inUse || b.bookmark);
+				if (order == 0) order = b.mergeExp.CompareTo(a.mergeExp);
+				break;
+		}
+		if (order == 0) order = a.monsterId.CompareTo(b.monsterId);
+		return order != 0 ? order : a.cardId.CompareTo(b.cardId);
+	}
 
 	static bool _ContainsFlag(InventoryFilter.FilterType source, InventoryFilter.FilterType keyword)
 	{

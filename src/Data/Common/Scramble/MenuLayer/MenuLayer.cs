@@ -384,11 +384,11 @@ public class MenuLayer : MonoBehaviour {
 		ViewController.SwitchView(ViewIndex.WORLDMAP_WORLD_MAP);
 	}
 
-	public static void SetCamera(bool on)
+	public static void SetCamera(bool enabled)
 	{
 		if (_instance != null) {
-			_instance.interface_Camera.enabled = on;
-			SetMenuLayerActive(on);
+			_instance.interface_Camera.enabled = enabled;
+			SetMenuLayerActive(enabled);
 		}
 	}
 	public static void SetBaseCamera(bool on)

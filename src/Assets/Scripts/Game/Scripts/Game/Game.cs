@@ -21,6 +21,16 @@ public partial class Game
         if (!restore) GameStateManager.Write("RUNTIME_DATA_CURRENT_FLOOR", floor.floorId.ToString());
         runtimeData.currentFloor = floor;
     }
+    public static Floor FindFloorById(int floorId)
+    {
+        Floor floor;
+        return database.floors.TryGetValue(floorId, out floor) ? floor : null;
+    }
+    public static Stage FindStageById(int stageId)
+    {
+        Stage stage;
+        return database.stages.TryGetValue(stageId, out stage) ? stage : null;
+    }
     public static void SetCurrentSelectedHelper(Helper helper, bool restore = false)
     {
         if (_printWatchdog) Watchdog.Log("*** Game.SetCurrentSelectedHelper() ***");

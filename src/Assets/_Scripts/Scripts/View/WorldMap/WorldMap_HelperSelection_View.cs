@@ -1,4 +1,5 @@
 using UnityEngine;
+using TOS;
 using System.Collections.Generic;
 
 public class WorldMap_HelperSelection_View : ListView

@@ -1,4 +1,5 @@
 using UnityEngine;
+using TOS;
 using System.Linq;
 
 public class WorldMap_PlayConfirm_View : View

@@ -98,7 +98,8 @@ using System.ComponentModel;
 	public enum RewardDisplayType
 	{
 		BASIC,
-		DIAMOND_REWARD
+		DIAMOND_REWARD,
+		NONE
 	}
 
 	public enum TapjoyDisplayAdSize
@@ -285,6 +286,14 @@ using System.ComponentModel;
 		ICON148,
 		ICON149,
 		ICON150,
+		AccumulateAttackToNextRoundAS,
+		ChangeAtkDef_AS,
+		CombineDragonDamage_AS,
+		MaxAttackForRace,
+		MaxAttackForRaceForDragonAndDevil,
+		MaxAttackForRaceForGodAndMaterial,
+		ReduceDragonDamage_AS,
+		heartEmblemAS,
 	}
 
 	public enum IconPresetScaleType

@@ -92,7 +92,7 @@ public class LeaderBoardDataGroup
     }
 }
 
-public class LeaderBoard : TOS.ListView, OBDEZA.IMNotificationObserver
+public class LeaderBoard : ListView, OBDEZA.IMNotificationObserver
 {
     private int sendBalance = 0;
 

@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+using System.Linq;
+
+// A story of the story zone: storyId|name. Its stages are the stages whose storyId is this story's.
+public class Story
+{
+	public int storyId;
+
+	public string name;
+
+	public Story(string[] data)
+	{
+		storyId = MParser.ArrayItemParseToInt(ref data, 0, 0);
+		name = MParser.ArrayItemParseToString(ref data, 1, string.Empty);
+	}
+
+	public Dictionary<int, Stage> stages
+	{
+		get { return Game.database.stages.Values.Where(stage => stage.storyId == storyId).ToDictionary(stage => stage.stageId); }
+	}
+
+	public IEnumerable<Stage> availableStages
+	{
+		get { return stages.Values.OrderBy(stage => stage.displayOrder).ThenBy(stage => stage.stageId); }
+	}
+
+	public bool isAvailable
+	{
+		get { return availableStages.Any(); }
+	}
+}

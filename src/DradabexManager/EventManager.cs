@@ -1,0 +1,10 @@
+namespace TOS
+{
+    // Only its EventType is named (by an alias in FixedTimeRewardManager); no event kinds are used yet.
+    public class EventManager
+    {
+        public enum EventType
+        {
+        }
+    }
+}

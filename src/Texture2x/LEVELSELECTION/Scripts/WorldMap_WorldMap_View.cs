@@ -1,0 +1,91 @@
+using UnityEngine;
+using OBDEZA;
+
+// The world map: one button per zone (locked zones under cloud); a finger on a zone lights it up and shows its name,
+// a tap enters its stage list (or the story list). Tells the managers when the map is entered and left.
+public class WorldMap_WorldMap_View : View
+{
+	private static WorldMap_WorldMap_View _instance;
+
+	public WorldMapZoneButton[] zoneButtons;
+	public tk2dSprite worldMapHighLight_Sprite;
+	public WorldMap_WorldMap_Name zoneName;
+	public WorldMap_Bduck bduck;
+	public WorldMap_Reward reward;
+	public WorldMap_FixedTime_Reward fixedTimeReward;
+
+	public Zone.Type _currentZoneType = Zone.Type.NONE;
+
+	public static void ButtonHover(WorldMapZoneButton button)
+	{
+		_instance._currentZoneType = button.identifier;
+		_instance.worldMapHighLight_Sprite.SetSprite(button.highLightSpriteName);
+		_instance.worldMapHighLight_Sprite.renderer.enabled = true;
+		_instance.zoneName.ShowName(button.zone.name);
+	}
+
+	public static void ButtonLeave()
+	{
+		_instance._currentZoneType = Zone.Type.NONE;
+		_instance.worldMapHighLight_Sprite.renderer.enabled = false;
+		_instance.zoneName.Dismiss();
+	}
+
+	public WorldMap_FixedTime_Reward GetFixedTimeReward()
+	{
+		return fixedTimeReward;
+	}
+
+	public override void Setup(ViewData data)
+	{
+		haveTitleBar = false;
+		haveBackButton = false;
+		base.Setup(data);
+		_instance = this;
+	}
+
+	public override bool ShouldEnterScene()
+	{
+		worldMapHighLight_Sprite.renderer.enabled = false;
+		foreach (WorldMapZoneButton button in zoneButtons)
+		{
+			WorldMapZoneButton zoneButton = button;
+			zoneButton.zone = Game.database.zones[(int)zoneButton.identifier];
+			bool available = zoneButton.zone.isAvailable;
+			zoneButton.enable = available;
+			zoneButton.cloud_Sprite.gameObject.SetActive(!available);
+			zoneButton.onTap = () => _OnZoneTapped(zoneButton);
+		}
+		bduck.Setup();
+		reward.Setup();
+		fixedTimeReward.Setup();
+		return base.ShouldEnterScene();
+	}
+
+	public override float OnEnter()
+	{
+		MNotificationController.Instance().PostNotification(MNotificationIndex.GameFlow_Enter_WorldMap, this);
+		return base.OnEnter();
+	}
+
+	public override float OnExit()
+	{
+		MNotificationController.Instance().PostNotification(MNotificationIndex.GameFlow_Exit_WorldMap, this);
+		return base.OnExit();
+	}
+
+	private void _OnZoneTapped(WorldMapZoneButton button)
+	{
+		AudioController.sfx.Play(TOS.SfxId.MENUOPTION_CLICK);
+		Game.SetCurrentZone((int)button.identifier);
+		ViewController.SwitchView(button.identifier == Zone.Type.STORY ? ViewIndex.WORLDMAP_STORYLIST : ViewIndex.WORLDMAP_STAGE);
+	}
+
+	private void OnDestroy()
+	{
+		if (_instance == this)
+		{
+			_instance = null;
+		}
+	}
+}

@@ -1,0 +1,163 @@
+// The game server stand-in: boot config, accounts (verify, register, login, email/social binding), game data
+// and server messages.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace GameServer
+{
+	public partial class Server
+	{
+		// config/{namespace}/{version}/{platform}.json: the GameJSON.Config of gamedata.json, "{base}" being this server's address.
+		object Config()
+		{
+			return Data.config.ToDictionary(kv => kv.Key, kv => kv.Value is string s ? s.Replace("{base}", BaseUrl) : kv.Value);
+		}
+
+		object Verify(Dictionary<string, string> q)
+		{
+			string type = Get(q, "type");
+			string key = type == "device" ? Get(q, "device") : KeyOf(type, Get(q, "args").Split('|')[0]);
+			return new { respond = OK, data = new { exist = key != null && state.players.Any(u => u.uniqueKey == key) } };
+		}
+
+		string KeyOf(string type, string id)
+		{
+			var b = state.bindings.FirstOrDefault(x => x.type == type && x.id == id);
+			return b == null ? null : b.uniqueKey;
+		}
+
+		object Register(Dictionary<string, string> q)
+		{
+			string key = Get(q, "uniqueKey");
+			int partner;
+			Check(key.Length > 0 && !state.players.Any(u => u.uniqueKey == key), "this account is registered already");
+			Check(Data.newUser.partners.TryGetValue(Int(q, "attribute"), out partner), "no such partner");
+			var n = Data.newUser;
+			var p = new Player
+			{
+				uid = state.nextUid++, name = Get(q, "name"), uniqueKey = key, loginType = Get(q, "type"), deviceKey = Get(q, "deviceKey"),
+				attribute = Int(q, "attribute"), coin = n.coin, diamond = n.diamond, friendPoint = n.friendPoint, teamRoom = n.teamRoom,
+				inventoryCapacity = n.inventoryCapacity, friendsCapacity = n.friendsCapacity, created = Now,
+			};
+			SetLevelStats(p);
+			p.currentStamina = p.maxStamina;
+			p.lastStaminaRecharge = Now;
+			var starters = new[] { partner }.Concat(n.extraCards).Select(m => Give(p, m, 1).cardId).ToList();
+			p.helperCardId = starters[0];
+			p.teams[0] = string.Join(",", starters.Concat(Enumerable.Repeat(0, 5)).Take(5));
+			state.players.Add(p);
+			return SignIn(p, true);
+		}
+
+		object Login(Dictionary<string, string> q)
+		{
+			var p = state.players.FirstOrDefault(u => u.uniqueKey == Get(q, "uniqueKey"));
+			Check(p != null, "no account for this key");
+			if (Get(q, "type").Length > 0) p.loginType = Get(q, "type");
+			return SignIn(p, false);
+		}
+
+		object SignIn(Player p, bool isNewUser)
+		{
+			p.session = NewKey();
+			p.lastLogin = Now;
+			Recharge(p);
+			return Reply(p, new
+			{
+				p.uid, p.session, isNewUser, isCLoginRewardDialog = 0, showMessage = false,
+				stageList = OpenStages(p).Select(s => Wire.Join(s.stageId, s.startTime, s.endTime)),
+				floorList = OpenFloors(p).Select(f => f.floorId.ToString()),
+				storyList = new string[0], asci = new string[0], notifications = new object[0], floorRemainList = new object[0],
+				stageBonus = new { zone = 0, stages = new object[0] },
+				limitations = Data.limitations, diamondConsume = Data.diamondConsume,
+				loginVersion = Data.version, currentTimestamp = Now, expiryTimestamp = Now + 86400,
+			});
+		}
+
+		// Stages open in order: each once the one before it is cleared; floors likewise within an open stage.
+		IEnumerable<Stage> OpenStages(Player p)
+		{
+			foreach (var s in Data.stages)
+			{
+				yield return s;
+				if (!p.completedStageIds.Contains(s.stageId)) yield break;
+			}
+		}
+
+		IEnumerable<Floor> OpenFloors(Player p)
+		{
+			foreach (var s in OpenStages(p))
+				foreach (var f in Data.FloorsOf(s))
+				{
+					yield return f;
+					if (!p.completedFloorIds.Contains(f.floorId)) break;
+				}
+		}
+
+		object GameStaticData(Dictionary<string, string> q)
+		{
+			return new
+			{
+				respond = OK,
+				data = new
+				{
+					expiryTimestamp = Now + 86400, currentTimestamp = Now, combineNormalSkills = new string[0],
+					monsters = Data.monsters.Select(m => m.ToWire()), normalSkills = Data.normalSkills.Select(s => s.ToWire()),
+					teamSkills = Data.teamSkills.Select(s => s.ToWire()),
+				}
+			};
+		}
+
+		object StageData(Dictionary<string, string> q)
+		{
+			return new
+			{
+				respond = OK,
+				data = new
+				{
+					expiryTimestamp = Now + 86400, currentTimestamp = Now,
+					allStageList = Data.stages.Select(s => s.ToWire()), allFloorList = Data.floors.Select(f => f.ToWire()),
+				}
+			};
+		}
+
+		// server_message?serverMsg=1[&emergency=1][&rolling=1]: the messages whose stamps the client saw change.
+		object ServerMessages(Dictionary<string, string> q)
+		{
+			var m = Data.messages;
+			return new { respond = OK, data = new { emergency = q.ContainsKey("emergency") ? m.emergency : null, rolling = q.ContainsKey("rolling") ? m.rolling : null } };
+		}
+
+		// user/bind: the account key an email and password (or a social id) leads to; a new one for a new sign-in.
+		object Bind(Dictionary<string, string> q)
+		{
+			string type = Get(q, "type"), id = Get(q, "user_id"), password = Get(q, "user_token");
+			Check(id.Length > 0, "no sign-in id");
+			var b = state.bindings.FirstOrDefault(x => x.type == type && x.id == id);
+			if (b == null) state.bindings.Add(b = new Binding { type = type, id = id, password = password, uniqueKey = type + "-" + NewKey() });
+			else if (!state.players.Any(u => u.uniqueKey == b.uniqueKey)) b.password = password;
+			else Check(type != "email" || b.password == password, "wrong password");
+			return new { respond = OK, data = new { b.uniqueKey } };
+		}
+
+		// user/rebind: binds the signed-in player's account to an email and password (or a social id).
+		object Rebind(Dictionary<string, string> q)
+		{
+			var p = Me(q);
+			string type = Get(q, "type"), id = Get(q, "user_id");
+			Check(id.Length > 0, "no sign-in id");
+			var b = state.bindings.FirstOrDefault(x => x.type == type && x.id == id);
+			Check(b == null || b.uniqueKey == p.uniqueKey || !state.players.Any(u => u.uniqueKey == b.uniqueKey), "bound to another player");
+			if (b == null) state.bindings.Add(b = new Binding { type = type, id = id });
+			b.password = Get(q, "user_token");
+			b.uniqueKey = p.uniqueKey;
+			p.loginType = type;
+			return Reply(p);
+		}
+
+		object CheckExist(Dictionary<string, string> q)
+		{
+			return new { respond = OK, data = new { exist = state.players.Any(u => u.uniqueKey == Get(q, "uniqueKey")) } };
+		}
+	}
+}
