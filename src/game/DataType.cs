@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Colours = TOS.Colours;
 
 
 public class Race

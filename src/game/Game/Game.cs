@@ -57,7 +57,7 @@ public partial class Game
 		public Story currentStory;
 		public Stage currentStage;
 		public Floor currentFloor;
-		public string currentFloorHash;
+		public string currentFloorHash, registerName;
 		public Helper currentSelectedHelper;
 		public List<Helper> helpers = new List<Helper>();
 		public Team overrideTeam = new Team();

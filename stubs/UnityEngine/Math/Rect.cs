@@ -9,6 +9,7 @@ public struct Rect
 	public float x, y, width, height;
 
 	public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+	public Rect(Rect source) : this(source.x, source.y, source.width, source.height) { }
 
 	public float xMin { get => x; set { width += x - value; x = value; } }
 	public float yMin { get => y; set { height += y - value; y = value; } }

@@ -1583,7 +1583,7 @@ public class Puzzle : JO
 	
 	public static List<ChangeDropChanceObject> changeDropChanceObject;
 	
-	public static ChangeDropChanceObject ActivateChangeDropChanceSkill(VoidDelegate activateDelegate, VoidDelegate deactivateDelegate, int priority)
+	public static ChangeDropChanceObject ActivateChangeDropChanceSkill(VoidDelegate activateDelegate, VoidDelegate deactivateDelegate, int priority = 0)
 	{
 		if(changeDropChanceObject == null)
 		{

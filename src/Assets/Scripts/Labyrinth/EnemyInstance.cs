@@ -467,7 +467,7 @@ public class EnemyInstance : MonoBehaviour {
 		mData.UpdateRound();
 	}
 	
-	public void AppearFromTransparent(float time) {
+	public void AppearFromTransparent(float time = 1f) {
 		Ani xx = 
 		AniLib.ColorOnce_ConstVelocity(new Transform[] {rd_JText.myT, monsterFaceT, roundLeft_JText.myT, shadowGO.transform}, 1, 1);
 		xx.CreateEnd(1, AniEndAction.doNothing);

@@ -16,4 +16,10 @@ public class Float4
 		this.z = z;
 		this.w = w;
 	}
+
+	// The four UVs of a quad over this rect, in the order of MathLib.FindUV.
+	public static implicit operator UnityEngine.Vector2[](Float4 rect)
+	{
+		return rect == null ? null : MathLib.FindUV(rect);
+	}
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 using TOS;
 
 // The two players of the game: sfx (one-shot sounds) and bgm (one looping track), each an AudioSource
-// on an object that lives across scenes. The clip for an id is Resources "Audio/SFX/<id>" or "Audio/BGM/<id>".
+// on an object that lives across scenes. The clip for an id is Resources "SFX/<id>" or "BGM/<id>" (as TOS.Common.GetPath.BackgroundMusic).
 public class AudioController : MonoBehaviour
 {
     private const float fadeTime = 1f;
@@ -51,7 +51,7 @@ public class AudioController : MonoBehaviour
         DontDestroyOnLoad(go);
         AudioController controller = go.AddComponent<AudioController>();
         controller.source = go.AddComponent<AudioSource>();
-        controller.folder = "Audio/" + kind + "/";
+        controller.folder = kind + "/";
         controller.defaultVolume = startVolume;
         controller.volume = startVolume;
         return controller;

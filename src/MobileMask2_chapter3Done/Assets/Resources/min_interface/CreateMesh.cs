@@ -534,7 +534,7 @@ public class CreateMesh
 		return tmpGO;
 	}
 	
-	public static GameObject CreateMaskBlock( Float4 outterRect , int facingDirection, float innerMaskWidth , float alpha = 0.8f )
+	public static GameObject CreateMaskBlock( Float4 outterRect , int facingDirection, float innerMaskWidth = 0.1f, float alpha = 0.8f )
 	{
         Vector3[] vertices = null;
 		int[] triangles = null;

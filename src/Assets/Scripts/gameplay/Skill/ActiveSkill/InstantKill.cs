@@ -23,7 +23,7 @@ public class InstantKill : ActiveSkill {
 			Labyrinth.BattleZoneEnemy[i].Hurt(0, 0, playerMonsterInstance, false, null, true, false, false, true, 8);
 				
 				if (Labyrinth.BattleZoneEnemy[i].waitingToDie) {
-					CoroutineControl.instance.StartCoroutine(Labyrinth.BattleZoneEnemy[i].Die());
+					CoroutineControl.instance.StartCoroutine(Labyrinth.BattleZoneEnemy[i].Die(0));
 				}
 			
 				killCounter++;
