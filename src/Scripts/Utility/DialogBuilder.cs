@@ -105,7 +105,12 @@ public class DialogBuilder
 	#endregion
 
 	#region Showing
-	public void Show(bool withOwl = false)
+	public void Show()
+	{
+		Show(false);
+	}
+
+	public void Show(bool withOwl)
 	{
 		_Show(withOwl ? OWL_OFFSET : Vector3.zero);
 	}

@@ -52,6 +52,15 @@ public class Preferences_MainMenu_View : ListView
 			}
 		);
 		
+		//-------<SwitchView>---<Social Binding>-----
+		adapter.Add (
+			new ScrollMenuOptionBasic.Content (
+				Locale.t ("MENU_85"), -1, false, 0),
+			() => { // <-------Click Callback
+				ViewController.SwitchView (ViewIndex.PREFERENCES_SOCIAL_BINDING);
+			}
+		);
+		
 		//-------<SwitchView>---<Gallery>-----
 		adapter.Add (
 			new ScrollMenuOptionBasic.Content (

@@ -39,6 +39,11 @@ public class Register_Selection_View : View
         {
             Game.Connect(Game.LoginType.Tencent_WeChat);
         }
+        else if (loginsContainer.transform.childCount == 0)
+        {
+            _BuildNormalLogin();
+            _BuildSocialLogin();
+        }
 
         return base.ShouldEnterScene();
     }

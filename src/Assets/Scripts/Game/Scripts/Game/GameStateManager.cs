@@ -97,6 +97,7 @@ public class GameStateManager
 
     private static bool Load()
     {
+        committed.Clear();
         if (!File.Exists(FilePath)) return false;
         string text = File.ReadAllText(FilePath);
         int split = text.IndexOf('\n');
@@ -113,11 +114,11 @@ public class GameStateManager
         return true;
     }
 
-    // Puts the saved state back into Game, through its setters in restore mode. False if there is no
+    // Reads the saved state and puts it back into Game, through its setters in restore mode. False if there is no
     // saved state, it is corrupted, or it cannot be applied.
     public static bool Restore()
     {
-        if (!loaded) return false;
+        if (!Load()) return false;
         try
         {
             GameJSON.NewLogin.Data loginData = null;
