@@ -47,7 +47,7 @@ namespace UnityEngine
 		}
 	}
 
-	// Every call logs one line and returns default(T).
+	// Every call logs one line and returns default(T), or an empty Java object where a Java object is asked for.
 	public class AndroidJavaObject : IDisposable
 	{
 		readonly string className;
@@ -60,7 +60,8 @@ namespace UnityEngine
 		T Nothing<T>(string what, string member)
 		{
 			Debug.Log("AndroidJavaObject " + className + "." + member + " (" + what + "): no Java VM");
-			return default(T);
+			// A Java object asked for is an empty one of its own, so call chains go on and end in a default value.
+			return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(member) : default(T);
 		}
 
 		public void Call(string methodName, params object[] args) { Nothing<object>("Call", methodName); }
