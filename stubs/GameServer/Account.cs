@@ -13,6 +13,12 @@ namespace GameServer
 			return Data.config.ToDictionary(kv => kv.Key, kv => kv.Value is string s ? s.Replace("{base}", BaseUrl) : kv.Value);
 		}
 
+		// patch/patchInfo.json and patch/dlc/info.json (the config's patch_url_android is {base}patch): the patcher's file lists, empty here.
+		object Patch(string path)
+		{
+			return path.EndsWith("dlc/info.json") ? (object)new Dictionary<string, string>() : new { items = new object[0] };
+		}
+
 		object Verify(Dictionary<string, string> q)
 		{
 			string type = Get(q, "type");
@@ -57,14 +63,17 @@ namespace GameServer
 			return SignIn(p, false);
 		}
 
+		// The day's message comes with the first sign-in of a day (dayLength seconds, from UTC midnight); the lucky draw and stage messages with every one.
 		object SignIn(Player p, bool isNewUser)
 		{
+			bool newDay = p.lastLogin / Data.dayLength < Now / Data.dayLength;
 			p.session = NewKey();
 			p.lastLogin = Now;
 			Recharge(p);
 			return Reply(p, new
 			{
 				p.uid, p.session, isNewUser, isCLoginRewardDialog = 0, showMessage = false,
+				dailyMessage = newDay ? Data.messages.daily : null, luckyDrawMessage = Data.messages.luckyDraw, stageMessage = Data.messages.stage,
 				stageList = OpenStages(p).Select(s => Wire.Join(s.stageId, s.startTime, s.endTime)),
 				floorList = OpenFloors(p).Select(f => f.floorId.ToString()),
 				storyList = new string[0], asci = new string[0], notifications = new object[0], floorRemainList = new object[0],

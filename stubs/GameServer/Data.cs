@@ -73,12 +73,12 @@ namespace GameServer
 		public Emergency emergency;
 		public List<Rolling> rolling = new List<Rolling>();
 		public int rollingUpdated;
-		public string mail = "";
+		public string mail = "", daily, luckyDraw, stage;
 	}
 
 	public class GameData
 	{
-		public int version, staminaRechargeSpan = 300, stageClearDiamonds, friendFriendPoint, strangerFriendPoint;
+		public int version, dayLength = 86400, staminaRechargeSpan = 300, stageClearDiamonds, friendFriendPoint, strangerFriendPoint;
 		public Dictionary<string, object> config, limitations, diamondConsume;
 		public int[] expTable;
 		public NewUser newUser;

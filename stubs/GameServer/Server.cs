@@ -107,6 +107,7 @@ namespace GameServer
 				try
 				{
 					if (path.StartsWith("config/")) answer = Config();
+					else if (path.StartsWith("patch/")) answer = Patch(path);
 					else if (routes.TryGetValue(path, out handler)) answer = handler(fields);
 					else { status = 404; answer = new { respond = 0, errorMessage = "no such endpoint: " + path }; }
 				}
@@ -175,7 +176,7 @@ namespace GameServer
 
 		object UserJson(Player p)
 		{
-			int midnight = (int)(DateTimeOffset.UtcNow.Date.AddDays(1) - DateTimeOffset.UtcNow).TotalSeconds;
+			int midnight = Data.dayLength - Now % Data.dayLength;	// seconds to the next day (UTC midnight for a day of 86400 s)
 			return new
 			{
 				p.uid, p.name, p.loginType, p.lastLogin, p.attribute, p.level, totalFriends = p.friends.Count, p.friendsCapacity,

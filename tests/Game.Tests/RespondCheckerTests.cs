@@ -56,9 +56,9 @@ public class RespondCheckerTests : IDisposable
 		server.Stop();
 	}
 
-	static bool Shows(string text)
+	static bool Shows(string key)
 	{
-		return Host.AllObjects().Any(g => g.activeInHierarchy && g.GetComponents<TextMesh>().Any(t => t.text == text));
+		return Host.AllObjects().Any(g => g.activeInHierarchy && g.GetComponents<TextMesh>().Any(t => t.text == Locale.t(key)));
 	}
 
 	[Fact]

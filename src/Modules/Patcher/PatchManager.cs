@@ -119,7 +119,7 @@ namespace ResourcesManager
 			}
 			private set {
 				if (_status != value) {
-					onStateChanged(mode, value);
+					Game.RunAction(onStateChanged, mode, value);
 				}
 
 				_status = value;
@@ -132,7 +132,7 @@ namespace ResourcesManager
 			}
 			set {
 				if (_mode != value) {
-					onStateChanged(value, status);
+					Game.RunAction(onStateChanged, value, status);
 				}
 
 				_mode = value;

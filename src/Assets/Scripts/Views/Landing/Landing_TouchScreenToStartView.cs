@@ -59,12 +59,12 @@ public class Landing_TouchScreenToStartView : View
 				ResourcesManager.PatchManager.Start(() => {
 					if (Game.tutorialMode)
 					{
-						MenuLayer.OnEnterUI(() => { ViewController.SwitchView(ViewIndex.WORLDMAP_WORLD_MAP); });
+						MenuLayer.OnEnterUI(MenuLayer.BackToWorldMap);
 					}
 					else
 					{
 						Core.ShowAnnouncemnetAndMessage(() => {
-							MenuLayer.OnEnterUI(() => { ViewController.SwitchView(ViewIndex.WORLDMAP_WORLD_MAP); });
+							MenuLayer.OnEnterUI(MenuLayer.BackToWorldMap);
 						});
 					}
 				});

@@ -1,0 +1,183 @@
+// The Unity player's part: settings, the scenes' root components, the frame loop, and typed commands
+// that stand for the player's finger and eyes.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+public class GamePlayer : IDisposable
+{
+	public const int SettleFrames = 90;
+	public GameServer.Server Server;
+	public readonly string DataFolder;
+	public string ConfigUrl;
+	readonly TextWriter output;
+
+	public GamePlayer(string dataFolder, string configUrl, TextWriter output)
+	{
+		DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "puzzle-rpg-player");
+		ConfigUrl = configUrl;
+		this.output = output;
+	}
+
+	public static string RepoRoot()
+	{
+		var dir = new DirectoryInfo(AppContext.BaseDirectory);
+		while (dir != null && !File.Exists(Path.Combine(dir.FullName, "Game.sln"))) dir = dir.Parent;
+		return dir == null ? Directory.GetCurrentDirectory() : dir.FullName;
+	}
+
+	public void Boot()
+	{
+		if (ConfigUrl == null)
+		{
+			Server = new GameServer.Server(Path.Combine(RepoRoot(), "stubs", "GameServer", "gamedata.json"), Path.Combine(DataFolder, "server-state.json"));
+			Server.Start(0);
+			ConfigUrl = Server.BaseUrl;
+		}
+		Host.Reset();
+		Host.DataPath = DataFolder;
+		Host.ResourceRoots.Clear();
+		Host.ResourceRoots.Add(Path.Combine(RepoRoot(), "src"));
+		Core.Config.API_Config_Base_URL = ConfigUrl;
+		// Game.SetConfig does not read the config's api_url, so the build sets the API address itself (as the real build's Core.Config did)
+		Core.Config.API_Base_URL = ConfigUrl;
+		// The ad and analytics ids the build carries (test ids; the AdMob and Analytics ids come with the server's config)
+		Core.Config.InMobi_AppId = "test-inmobi-app";
+		Core.Config.Tapjoy_AppId = "test-tapjoy-app";
+		Core.Config.Tapjoy_Secret = "test-tapjoy-secret";
+		Scenes.Register();
+		Host.LoadScene(Core.Config.SceneName.BOOTLOADER);
+		Host.RunFrames(SettleFrames);
+	}
+
+	// One typed command; false ends the run.
+	public bool Command(string line)
+	{
+		string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) return true;
+		string arg = words.Length > 1 ? words[1] : "";
+		switch (words[0])
+		{
+			case "frames": Host.RunFrames(int.Parse(arg)); break;
+			case "tap": Act(arg, go => Host.Tap(go)); break;
+			case "hold": Act(arg, go => { Host.Press(go); Host.RunFrames(60); Host.Release(go); }); break;
+			case "back": Host.PressKey(KeyCode.Escape); Host.RunFrames(SettleFrames); break;
+			case "type":
+				if (TouchScreenKeyboard.current == null) output.WriteLine("no keyboard is open");
+				else { TouchScreenKeyboard.current.Submit(arg); Host.RunFrames(SettleFrames); }
+				break;
+			case "drag": Drag(arg.Split(' ').Select(float.Parse).ToArray()); break;
+			case "pause": Host.SendPause(true); Host.RunFrames(1); Host.SendPause(false); Host.RunFrames(SettleFrames); break;
+			case "screen": output.Write(Screen()); break;
+			case "quit": return false;
+			default: output.WriteLine("commands: frames N | tap NAME | hold NAME | back | type TEXT | drag X1 Y1 X2 Y2 | pause | screen | quit"); break;
+		}
+		return true;
+	}
+
+	void Act(string name, Action<GameObject> act)
+	{
+		GameObject go = Find(name);
+		if (go == null) { output.WriteLine("nothing to tap named '" + name + "'"); return; }
+		act(go);
+		Host.RunFrames(SettleFrames);
+	}
+
+	void Drag(float[] p)
+	{
+		var from = new Vector2(p[0], p[1]);
+		var to = new Vector2(p[2], p[3]);
+		Host.SetTouch(from, TouchPhase.Began);
+		Host.RunFrames(1);
+		for (int i = 1; i <= 10; i++)
+		{
+			Host.SetTouch(Vector2.Lerp(from, to, i / 10f), TouchPhase.Moved);
+			Host.RunFrames(1);
+		}
+		Host.SetTouch(to, TouchPhase.Ended);
+		Host.RunFrames(1);
+		Host.ClearTouch();
+		Host.RunFrames(SettleFrames);
+	}
+
+	// A button or tappable object by its name or by the text it shows; the newest match wins.
+	public GameObject Find(string name)
+	{
+		GameObject found = null;
+		foreach (GameObject go in Host.AllObjects())
+		{
+			if (!go.activeInHierarchy || !IsTappable(go) || !OnScreen(go)) continue;
+			if (go.name == name || Texts(go).Contains(name)) found = go;
+		}
+		return found;
+	}
+
+	static bool IsTappable(GameObject go)
+	{
+		return go.GetComponent<Collider>() != null || go.GetComponents<MonoBehaviour>().Any(c => IsA(c, "Button"));
+	}
+
+	// Seen by a camera: inside the view of an enabled camera (everything counts when there is no camera).
+	static bool OnScreen(GameObject go)
+	{
+		var cams = UnityEngine.Object.FindObjectsOfType(typeof(Camera)).Cast<Camera>().Where(c => c.enabled).ToList();
+		return cams.Count == 0 || cams.Any(c =>
+		{
+			Vector3 v = c.WorldToViewportPoint(go.transform.position);
+			return v.x >= -0.01f && v.x <= 1.01f && v.y >= -0.01f && v.y <= 1.01f;
+		});
+	}
+
+	static bool IsA(object o, string typeName)
+	{
+		for (Type t = o.GetType(); t != null; t = t.BaseType) if (t.Name == typeName) return true;
+		return false;
+	}
+
+	static IEnumerable<string> Texts(GameObject go)
+	{
+		foreach (var t in go.GetComponentsInChildren<tk2dTextMesh>()) if (!string.IsNullOrEmpty(t.text)) yield return t.text;
+		foreach (var t in go.GetComponentsInChildren<TextMesh>()) if (!string.IsNullOrEmpty(t.text)) yield return t.text;
+	}
+
+	// The eyes: the active views, dialogs, texts and buttons, in the order of the object tree.
+	public string Screen()
+	{
+		var sb = new System.Text.StringBuilder();
+		sb.AppendLine("== frame " + Time.frameCount);
+		foreach (GameObject root in Host.AllObjects().Where(g => g.transform.parent == null && g.activeInHierarchy))
+			Print(root.transform, 0, sb);
+		return sb.ToString();
+	}
+
+	// A button shows with the texts inside it; a text shows on its own when no button holds it.
+	void Print(Transform t, int depth, System.Text.StringBuilder sb, bool inButton = false)
+	{
+		if (!t.gameObject.activeInHierarchy) return;
+		string pad = new string(' ', depth * 2);
+		var view = t.GetComponents<MonoBehaviour>().FirstOrDefault(c => IsA(c, "View"));
+		if (view != null) { sb.AppendLine(pad + "view " + view.GetType().Name); depth++; pad += "  "; }
+		bool shown = OnScreen(t.gameObject);
+		if (shown && IsTappable(t.gameObject) && t.GetComponents<MonoBehaviour>().Any(c => IsA(c, "Button")))
+		{
+			sb.AppendLine(pad + "button " + t.name + string.Concat(Texts(t.gameObject).Select(x => " \"" + x + "\"")));
+			inButton = true;
+		}
+		else if (shown && !inButton)
+		{
+			var tk = t.GetComponent<tk2dTextMesh>();
+			var tm = t.GetComponent<TextMesh>();
+			string text = tk != null ? tk.text : tm != null ? tm.text : null;
+			var r = t.GetComponent<Renderer>();
+			if (!string.IsNullOrEmpty(text) && (r == null || r.enabled)) sb.AppendLine(pad + "\"" + text + "\"");
+		}
+		for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth, sb, inButton);
+	}
+
+	public void Dispose()
+	{
+		if (Server != null) Server.Stop();
+	}
+}

@@ -1,0 +1,96 @@
+// The scenes the scripts load, as set-ups the host registers: each builds the scene's root objects inactive,
+// puts the game's components on them with the serialized values and prefab references the scene gives them,
+// then activates them, so that Awake runs after the fields are set, as in Unity. The game's code builds the rest.
+using UnityEngine;
+
+static class Scenes
+{
+	public static void Register()
+	{
+		Host.RegisterScene(Core.Config.SceneName.BOOTLOADER, BootLoaderScene);
+		Host.RegisterScene(Core.Config.SceneName.CORE, CoreScene);
+		Host.RegisterScene(Core.Config.SceneName.GAMEPLAY_SCENE, GamePlayScene);
+	}
+
+	static GameObject Root(string name)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		return go;
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	static GameObject Prefab(string path)
+	{
+		return Resources.Load<GameObject>(path);
+	}
+
+	// The boot camera with BootLoader (its logo and the restore dialog's object), the prefab library and the input listeners.
+	static void BootLoaderScene()
+	{
+		GameObject library = Object.Instantiate(Prefab("Prefabs/Boot_Prefab_Library")) as GameObject;
+		library.name = "Boot_Prefab_Library";
+
+		GameObject input = Root("Input");
+		input.AddComponent<InputListener>();
+		input.AddComponent<FingerGestures>();
+		input.SetActive(true);
+
+		GameObject boot = Root("BootCam");
+		boot.AddComponent<Camera>().orthographic = true;
+		BootLoader loader = boot.AddComponent<BootLoader>();
+		loader.MHLogoPrefab = Child(boot, "MHLogo");
+		loader.MHLogoPrefab.AddComponent<tk2dSprite>();
+		loader.tempDialog_GO = Child(boot, "TempDialog");
+		boot.SetActive(true);
+	}
+
+	// Core with its view controller, the menu frame (MenuLayer prefab) and the global prefabs.
+	static void CoreScene()
+	{
+		GameObject core = Root("Core");
+		Core c = core.AddComponent<Core>();
+		c.viewController = core.AddComponent<ViewController>();
+		GameObject menu = Object.Instantiate(Prefab("Prefabs/MenuLayer")) as GameObject;
+		menu.name = "MenuLayer";
+		menu.transform.parent = core.transform;
+		c.menulayer = menu.GetComponent<MenuLayer>();
+		c.importGlobalPrefab = new GlobalPrefab
+		{
+			CardIcon = Prefab("Prefabs/CardIcon"),
+			MenuTitleBar = Prefab("Prefabs/MenuTitleBar"),
+			MenuBackButton = Prefab("Prefabs/MenuBackButton"),
+			menuBtn_Left = Prefab("Prefabs/MenuButton"),
+			menuBtn_Right = Prefab("Prefabs/MenuButton"),
+			GridViewDataCardIcon = Prefab("Prefabs/GridViewDataCardIcon_Prefab"),
+			Owl = Prefab("Prefabs/Owl"),
+			BottomGradient = Prefab("Prefabs/BottomGradient"),
+			SingleButton = Prefab("Prefabs/SingleButton"),
+			ListPrefab = Prefab("Prefabs/ListPrefab"),
+			ScrollMenuOptionPanel = Prefab("Prefabs/ScrollMenuOptionPanel"),
+			ScrollMenuOptionBasic = Prefab("Prefabs/ScrollMenuOptionBasic"),
+			ScrollMenuOptionWithIcon = Prefab("Prefabs/ScrollMenuOptionWithIcon"),
+		};
+		menu.SetActive(true);
+		core.SetActive(true);
+	}
+
+	// The battle scene: RestoreGameplay marks it ready; the materials, the battle controller and then the board
+	// (whose Awake takes Labyrinth.instance) wait for StartGame.
+	static void GamePlayScene()
+	{
+		GameObject play = Root("GamePlay");
+		play.AddComponent<GamePlay>();
+		play.AddComponent<RestoreGameplay>();
+		play.AddComponent<MaterialLib>();
+		play.AddComponent<Labyrinth>();
+		play.AddComponent<Puzzle>();
+		play.SetActive(true);
+	}
+}
