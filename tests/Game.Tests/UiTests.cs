@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -21,6 +22,44 @@ public class UiTests
 		Host.ResourceRoots.Clear();
 		Host.ResourceRoots.Add(Path.Combine(RepoRoot(), "src"));
 		ViewController.waiting = false;
+	}
+
+	// The empty view, as the test's Resources/Views/Empty_View prefab gives it: it records its life cycle.
+	public class RecordingView : View
+	{
+		public static readonly List<string> calls = new List<string>();
+		public override bool ShouldEnterScene() { calls.Add("ShouldEnterScene"); return base.ShouldEnterScene(); }
+		public override void WillEnter() { calls.Add("WillEnter"); base.WillEnter(); }
+		public override float OnEnter() { calls.Add("OnEnter"); return base.OnEnter(); }
+		public override void OnEnterDidFinish() { calls.Add("OnEnterDidFinish"); base.OnEnterDidFinish(); }
+		public override bool ShouldExitScene() { calls.Add("ShouldExitScene"); return base.ShouldExitScene(); }
+		public override void WillExit() { calls.Add("WillExit"); base.WillExit(); }
+		public override float OnExit() { calls.Add("OnExit"); return base.OnExit(); }
+		public override void OnExitDidFinish() { calls.Add("OnExitDidFinish"); base.OnExitDidFinish(); }
+	}
+
+	[Fact]
+	public void AViewOpensFromItsIndexAndBackReturnsToTheViewBefore()
+	{
+		using (var player = new GamePlayer(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")), null, TextWriter.Null))
+		{
+			player.Boot();
+			Host.ResourceRoots.Add(AppContext.BaseDirectory.Substring(0, AppContext.BaseDirectory.IndexOf("bin")));
+			Assert.Equal(ViewIndex.LANDING_START, ViewController.currentViewIndex);
+			RecordingView.calls.Clear();
+
+			ViewController.SwitchView(ViewIndex.EMPTY_VIEW);
+			Host.RunFrames(60);
+			Assert.Equal(ViewIndex.EMPTY_VIEW, ViewController.currentViewIndex);
+			Assert.Equal(new[] { "ShouldEnterScene", "WillEnter", "OnEnter", "OnEnterDidFinish" }, RecordingView.calls);
+
+			RecordingView.calls.Clear();
+			ViewController.Back();	// what the back key does outside the tutorial
+			Host.RunFrames(60);
+			Assert.Equal(ViewIndex.LANDING_START, ViewController.currentViewIndex);
+			Assert.Equal(new[] { "ShouldExitScene", "WillExit", "OnExit", "OnExitDidFinish" }, RecordingView.calls);
+			Assert.Contains("view Landing_TouchScreenToStartView", player.Screen());
+		}
 	}
 
 	[Fact]
