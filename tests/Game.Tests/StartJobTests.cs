@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -26,6 +27,31 @@ public class StartJobTests
 		return screen.ToString();
 	}
 
+	// Commands with the keys of the texts they name, as the screen shows them.
+	static void Run(GamePlayer player, params string[] commands)
+	{
+		foreach (string command in commands)
+		{
+			string[] words = command.Split(new[] { ' ' }, 2);
+			player.Command(words[0] == "tap" && words[1].Contains('_') ? "tap " + Locale.t(words[1]) : command);
+		}
+	}
+
+	static string NewFolder()
+	{
+		return Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+	}
+
+	// Taps OK on the messages of the day, if any, until the world map shows.
+	void PastTheMessages(GamePlayer player)
+	{
+		for (int i = 0; i < 3 && !Screen(player).Contains("view WorldMap_WorldMap_View"); i++)
+			Run(player, "tap LABEL_OK");
+	}
+
+	// J02's steps after the login choice: name, partner (fire), confirm.
+	static readonly string[] NameAndPartner = { "tap NameField", "type Hero", "tap OkButton", "tap LABEL_OK", "tap MONSTER_5", "tap OkButton", "frames 200" };
+
 	[Fact]
 	public void J01_BootLoadsTheRemoteConfigAndTheCoreSceneAndShowsTheLandingScreen()
 	{
@@ -49,6 +75,80 @@ public class StartJobTests
 			Assert.Contains("InMobi", lines);
 			Assert.Contains("test-inmobi-app", lines);
 			Assert.Contains("test-tapjoy-app", lines);
+		}
+	}
+
+	[Fact]
+	public void J02_ANewPlayerChoosesALoginANameAndAPartnerAndReachesTheWorldMap()
+	{
+		using (GamePlayer player = Boot())
+		{
+			Run(player, "tap LABEL_TOUCH_SCREEN_TO_START", "tap MENU_67");
+			Run(player, NameAndPartner);
+			string shown = Screen(player);
+			Assert.Contains("view WorldMap_WorldMap_View", shown);
+			Assert.Contains("\"Hero\"", shown);
+
+			GameServer.Player stored = player.Server.Users.Single();
+			Assert.Equal("Hero", stored.name);
+			Assert.Equal("device", stored.loginType);
+			Assert.Contains(stored.cards, c => c.monsterId == 5);
+			Assert.Equal(stored.uid, Game.runtimeData.user.uid);
+		}
+	}
+
+	[Fact]
+	public void J03_ASavedPlayerLogsInAgainLoadsTheGameDataAndSeesTheMessagesOfTheDay()
+	{
+		string folder = NewFolder();
+		using (GamePlayer player = Boot(folder))
+		{
+			Run(player, "tap LABEL_TOUCH_SCREEN_TO_START", "tap MENU_67");
+			Run(player, NameAndPartner);
+			GameServer.Player registered = player.Server.Users.Single();
+			registered.totalDraw = 1;	// past the tutorial, which skips the messages
+			registered.completedFloorIds.AddRange(player.Server.Data.floors.Select(f => f.floorId));
+			registered.playedFloorIds.AddRange(registered.completedFloorIds);
+			registered.completedStageIds.AddRange(player.Server.Data.stages.Select(st => st.stageId));
+			new System.Net.Http.HttpClient().GetStringAsync(player.Server.BaseUrl + "config/save").Wait();	// the server keeps its state after each request
+		}
+		using (GamePlayer player = Boot(folder))
+		{
+			GameServer.Player stored = player.Server.Users.Single();
+			Assert.Contains("view Landing_TouchScreenToStartView", Screen(player));
+
+			Run(player, "tap LABEL_TOUCH_SCREEN_TO_START");
+			PastTheMessages(player);	// mail, announcement, news
+			Assert.Contains("view WorldMap_WorldMap_View", Screen(player));
+			Assert.NotNull(stored.session);
+
+			// the login data of the server's shape is in the model
+			Assert.Equal(stored.cards.Select(c => c.monsterId).OrderBy(i => i), Game.runtimeData.user.inventory.cards.Values.Select(c => c.monsterId).OrderBy(i => i));
+			Assert.Equal(player.Server.Data.stages.Count, Game.database.stages.Count);
+			Assert.Equal(player.Server.Data.floors.Count, Game.database.floors.Count);
+		}
+	}
+
+	[Fact]
+	public void J04_AnEmailAccountLogsInOnANewDeviceWithItsPassword()
+	{
+		string first = NewFolder(), second = NewFolder();
+		string[] email = { "tap LABEL_TOUCH_SCREEN_TO_START", "tap MENU_106", "tap EMailField", "type hero@example.com", "tap PasswordField", "type secret12", "tap OkButton", "tap LABEL_OK" };
+		using (GamePlayer player = Boot(first))
+		{
+			Run(player, email);
+			Run(player, NameAndPartner);
+			Assert.Equal("email", player.Server.Users.Single().loginType);
+		}
+		Directory.CreateDirectory(second);
+		File.Copy(Path.Combine(first, "server-state.json"), Path.Combine(second, "server-state.json"));
+		using (GamePlayer player = Boot(second))
+		{
+			Run(player, email);
+			Run(player, "tap LABEL_OK", "frames 200");	// the account exists: log in to it
+			PastTheMessages(player);
+			Assert.Contains("view WorldMap_WorldMap_View", Screen(player));
+			Assert.Equal(player.Server.Users.Single().uid, Game.runtimeData.user.uid);
 		}
 	}
 }
