@@ -151,4 +151,49 @@ public class StartJobTests
 			Assert.Equal(player.Server.Users.Single().uid, Game.runtimeData.user.uid);
 		}
 	}
+
+	[Fact]
+	public void StaminaComesBackOneForEachRechargeSpanThatPassed()
+	{
+		using (GamePlayer player = Boot())
+		{
+			Run(player, "tap LABEL_TOUCH_SCREEN_TO_START", "tap MENU_67");
+			Run(player, NameAndPartner);
+			User user = Game.runtimeData.user;
+			user.currentStamina = user.maxStamina - 5;
+			DateTime last = Common.UtcNow.AddSeconds(-(2 * Game.runtimeData.staminaRechargeSpan + 5));
+			user.lastStaminaRecharge = last;
+			player.Command("frames 45");	// the footer's timer ticks each second
+			Assert.Equal(user.maxStamina - 3, user.currentStamina);
+			Assert.Equal(last.AddSeconds(2 * Game.runtimeData.staminaRechargeSpan), user.lastStaminaRecharge);
+		}
+	}
+
+	[Fact]
+	public void CardsAndHelpersSortByTheChosenOrderWithTiesByIdentity()
+	{
+		using (GamePlayer player = Boot())
+		{
+			Run(player, "tap LABEL_TOUCH_SCREEN_TO_START", "tap MENU_67");
+			Run(player, NameAndPartner);
+			Game.SortInventory(SortType.ATTACK, SortCardsFor.INVENTORY, false);
+			var cards = Game.runtimeData.sortedInventory;
+			Assert.Equal(Game.runtimeData.user.inventory.cards.Count, cards.Count);
+			for (int i = 1; i < cards.Count; i++)
+				Assert.True(cards[i - 1].attack > cards[i].attack || cards[i - 1].attack == cards[i].attack && cards[i - 1].monsterId < cards[i].monsterId);
+
+			DateTime now = DateTime.Now;
+			Game.runtimeData.helpers = new System.Collections.Generic.List<Helper> {
+				new Helper { uid = 3, lastlogin = now.AddHours(-5), used = 1 },
+				new Helper { uid = 1, lastlogin = now.AddHours(-1), used = 4 },
+				new Helper { uid = 2, lastlogin = now.AddHours(-3), used = 4 } };
+			Game.SortHelpers(SortType.LAST_ONLINE);
+			Assert.Equal(new[] { 1, 2, 3 }, Game.runtimeData.sortedHelper.Select(h => h.uid));
+			Game.SortHelpers(SortType.USED_TIME);
+			Assert.Equal(new[] { 1, 2, 3 }, Game.runtimeData.sortedHelper.Select(h => h.uid));
+			Game.runtimeData.helpers[0].used = 9;
+			Game.SortHelpers(SortType.USED_TIME);
+			Assert.Equal(new[] { 3, 1, 2 }, Game.runtimeData.sortedHelper.Select(h => h.uid));
+		}
+	}
 }
