@@ -312,10 +312,10 @@ public class ViewController : MonoBehaviour
 		View view;
 		if (_pool.TryGetValue(index, out view))
 		{
+			// The views build their contents in Setup: a view left before is entered as a new one
 			_pool.Remove(index);
 			_poolOrder.Remove(index);
-			view.gameObject.SetActive(true);
-			return view;
+			Destroy(view.gameObject);
 		}
 		string className;
 		_viewClasses.TryGetValue(index, out className);
