@@ -76,6 +76,21 @@ static class Scenes
 			ScrollMenuOptionPanel = Prefab("Prefabs/ScrollMenuOptionPanel"),
 			ScrollMenuOptionBasic = Prefab("Prefabs/ScrollMenuOptionBasic"),
 			ScrollMenuOptionWithIcon = Prefab("Prefabs/ScrollMenuOptionWithIcon"),
+			ScrollMenuOptionStage = Prefab("Prefabs/ScrollMenuOptionStage"),
+			ScrollMenuOptionFloor = Prefab("Prefabs/ScrollMenuOptionFloor"),
+			ScrollMenuOptionHelper = Prefab("Prefabs/ScrollMenuOptionHelper"),
+			ScrollMenuOptionReward = Prefab("Prefabs/ScrollMenuOptionReward"),
+			ScrollMenuOptionBuyDiamond = Prefab("Prefabs/ScrollMenuOptionBuyDiamond"),
+			StoryPanel = Prefab("Prefabs/StoryPanel"),
+			Icon = Prefab("Prefabs/Icon"),
+			GridPrefab = Prefab("Prefabs/GridPrefab"),
+			SettingDialog = Prefab("Prefabs/SettingDialog"),
+			ScrollMessage_Big = Prefab("Prefabs/ScrollMessage_Big"),
+			CardInfoOption = Prefab("Prefabs/CardInfoOption"),
+			LeaderBoardItem = Prefab("Prefabs/LeaderBoardItem"),
+			LeaderBoardInBoxItem = Prefab("Prefabs/LeaderBoardInBoxItem"),
+			MenuTitleBarSize = Prefab("Prefabs/MenuTitleBarSize"),
+			Finger = Prefab("Prefabs/Finger"),
 		};
 		menu.SetActive(true);
 		core.SetActive(true);

@@ -49,7 +49,7 @@ public partial class Game
 		public bool isPlayedAnyStoryStage, isPlayedAnyStoryChallenge;
 		public int worldmapBduckLastMessageIndex;
 		public GameJSON.StageBonus stageBonus;
-		public Bonus luckyDrawBonus, diamondStoreBonus;
+		public Bonus luckyDrawBonus = new Bonus(), diamondStoreBonus = new Bonus();	// no bonus runs until the server sends one
 		public Dictionary<string, PurchaseOption> purchaseOptions = new Dictionary<string, PurchaseOption>();
 
 		// Current selection (zone, story, stage, floor, team, helper)

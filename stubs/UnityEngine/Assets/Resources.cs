@@ -82,9 +82,11 @@ namespace UnityEngine
 			return index;
 		}
 
-		// Missing art: one blank object of the asked type per path, announced once.
+		// Missing art: one blank object of the asked type per path, announced once. Missing text is data, not art: null, as in Unity.
 		static Object Placeholder(string path, Type type)
 		{
+			if (type == typeof(TextAsset))
+				return null;
 			string key = "?" + type.FullName + ":" + path;
 			Object asset;
 			if (loaded.TryGetValue(key, out asset) && asset != null)
