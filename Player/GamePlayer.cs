@@ -32,7 +32,7 @@ public class GamePlayer : IDisposable
 	{
 		if (ConfigUrl == null)
 		{
-			Server = new GameServer.Server(Path.Combine(RepoRoot(), "stubs", "GameServer", "gamedata.json"), Path.Combine(DataFolder, "server-state.json"));
+			Server = new GameServer.Server(GameServer.Server.DefaultDataFile, Path.Combine(DataFolder, "server-state.json"));
 			Server.Start(0);
 			ConfigUrl = Server.BaseUrl;
 		}
@@ -106,23 +106,33 @@ public class GamePlayer : IDisposable
 	public GameObject Find(string name)
 	{
 		GameObject found = null;
+		List<Camera> cams = Cameras();
 		foreach (GameObject go in Host.AllObjects())
 		{
-			if (!go.activeInHierarchy || !IsTappable(go) || !OnScreen(go)) continue;
+			if (!go.activeInHierarchy || !IsTappable(go) || !OnScreen(go, cams)) continue;
 			if (go.name == name || Texts(go).Contains(name)) found = go;
 		}
 		return found;
 	}
 
+	static bool IsButton(GameObject go)
+	{
+		return go.GetComponents<MonoBehaviour>().Any(c => IsA(c, "Button"));
+	}
+
 	static bool IsTappable(GameObject go)
 	{
-		return go.GetComponent<Collider>() != null || go.GetComponents<MonoBehaviour>().Any(c => IsA(c, "Button"));
+		return go.GetComponent<Collider>() != null || IsButton(go);
+	}
+
+	static List<Camera> Cameras()
+	{
+		return UnityEngine.Object.FindObjectsOfType(typeof(Camera)).Cast<Camera>().Where(c => c.enabled).ToList();
 	}
 
 	// Seen by a camera: inside the view of an enabled camera (everything counts when there is no camera).
-	static bool OnScreen(GameObject go)
+	static bool OnScreen(GameObject go, List<Camera> cams)
 	{
-		var cams = UnityEngine.Object.FindObjectsOfType(typeof(Camera)).Cast<Camera>().Where(c => c.enabled).ToList();
 		return cams.Count == 0 || cams.Any(c =>
 		{
 			Vector3 v = c.WorldToViewportPoint(go.transform.position);
@@ -147,20 +157,21 @@ public class GamePlayer : IDisposable
 	{
 		var sb = new System.Text.StringBuilder();
 		sb.AppendLine("== frame " + Time.frameCount);
+		List<Camera> cams = Cameras();
 		foreach (GameObject root in Host.AllObjects().Where(g => g.transform.parent == null && g.activeInHierarchy))
-			Print(root.transform, 0, sb);
+			Print(root.transform, 0, sb, cams);
 		return sb.ToString();
 	}
 
 	// A button shows with the texts inside it; a text shows on its own when no button holds it.
-	void Print(Transform t, int depth, System.Text.StringBuilder sb, bool inButton = false)
+	void Print(Transform t, int depth, System.Text.StringBuilder sb, List<Camera> cams, bool inButton = false)
 	{
 		if (!t.gameObject.activeInHierarchy) return;
 		string pad = new string(' ', depth * 2);
 		var view = t.GetComponents<MonoBehaviour>().FirstOrDefault(c => IsA(c, "View"));
 		if (view != null) { sb.AppendLine(pad + "view " + view.GetType().Name); depth++; pad += "  "; }
-		bool shown = OnScreen(t.gameObject);
-		if (shown && IsTappable(t.gameObject) && t.GetComponents<MonoBehaviour>().Any(c => IsA(c, "Button")))
+		bool shown = OnScreen(t.gameObject, cams);
+		if (shown && IsButton(t.gameObject))
 		{
 			sb.AppendLine(pad + "button " + t.name + string.Concat(Texts(t.gameObject).Select(x => " \"" + x + "\"")));
 			inButton = true;
@@ -173,11 +184,12 @@ public class GamePlayer : IDisposable
 			var r = t.GetComponent<Renderer>();
 			if (!string.IsNullOrEmpty(text) && (r == null || r.enabled)) sb.AppendLine(pad + "\"" + text + "\"");
 		}
-		for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth, sb, inButton);
+		for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth, sb, cams, inButton);
 	}
 
 	public void Dispose()
 	{
+		Host.SendQuit();
 		if (Server != null) Server.Stop();
 	}
 }

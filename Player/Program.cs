@@ -18,7 +18,7 @@ static class Program
 			string line;
 			while ((line = Console.ReadLine()) != null)
 			{
-				if (!player.Command(line)) break;
+				if (!player.Command(line) || UnityEngine.Host.QuitRequested) break;
 			}
 		}
 		return 0;

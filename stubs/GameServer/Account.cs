@@ -22,21 +22,25 @@ namespace GameServer
 		object Verify(Dictionary<string, string> q)
 		{
 			string type = Get(q, "type");
-			string key = type == "device" ? Get(q, "device") : KeyOf(type, Get(q, "args").Split('|')[0]);
-			return new { respond = OK, data = new { exist = key != null && state.players.Any(u => u.uniqueKey == key) } };
+			string key = type == "device" ? Get(q, "device") : BindingOf(type, Get(q, "args").Split('|')[0])?.uniqueKey;
+			return new { respond = OK, data = new { exist = key != null && Registered(key) } };
 		}
 
-		string KeyOf(string type, string id)
+		Binding BindingOf(string type, string id)
 		{
-			var b = state.bindings.FirstOrDefault(x => x.type == type && x.id == id);
-			return b == null ? null : b.uniqueKey;
+			return state.bindings.FirstOrDefault(x => x.type == type && x.id == id);
+		}
+
+		bool Registered(string uniqueKey)
+		{
+			return state.players.Any(u => u.uniqueKey == uniqueKey);
 		}
 
 		object Register(Dictionary<string, string> q)
 		{
 			string key = Get(q, "uniqueKey");
 			int partner;
-			Check(key.Length > 0 && !state.players.Any(u => u.uniqueKey == key), "this account is registered already");
+			Check(key.Length > 0 && !Registered(key), "this account is registered already");
 			Check(Data.newUser.partners.TryGetValue(Int(q, "attribute"), out partner), "no such partner");
 			var n = Data.newUser;
 			var p = new Player
@@ -142,9 +146,9 @@ namespace GameServer
 		{
 			string type = Get(q, "type"), id = Get(q, "user_id"), password = Get(q, "user_token");
 			Check(id.Length > 0, "no sign-in id");
-			var b = state.bindings.FirstOrDefault(x => x.type == type && x.id == id);
+			var b = BindingOf(type, id);
 			if (b == null) state.bindings.Add(b = new Binding { type = type, id = id, password = password, uniqueKey = type + "-" + NewKey() });
-			else if (!state.players.Any(u => u.uniqueKey == b.uniqueKey)) b.password = password;
+			else if (!Registered(b.uniqueKey)) b.password = password;
 			else Check(type != "email" || b.password == password, "wrong password");
 			return new { respond = OK, data = new { b.uniqueKey } };
 		}
@@ -155,8 +159,8 @@ namespace GameServer
 			var p = Me(q);
 			string type = Get(q, "type"), id = Get(q, "user_id");
 			Check(id.Length > 0, "no sign-in id");
-			var b = state.bindings.FirstOrDefault(x => x.type == type && x.id == id);
-			Check(b == null || b.uniqueKey == p.uniqueKey || !state.players.Any(u => u.uniqueKey == b.uniqueKey), "bound to another player");
+			var b = BindingOf(type, id);
+			Check(b == null || b.uniqueKey == p.uniqueKey || !Registered(b.uniqueKey), "bound to another player");
 			if (b == null) state.bindings.Add(b = new Binding { type = type, id = id });
 			b.password = Get(q, "user_token");
 			b.uniqueKey = p.uniqueKey;
@@ -166,7 +170,7 @@ namespace GameServer
 
 		object CheckExist(Dictionary<string, string> q)
 		{
-			return new { respond = OK, data = new { exist = state.players.Any(u => u.uniqueKey == Get(q, "uniqueKey")) } };
+			return new { respond = OK, data = new { exist = Registered(Get(q, "uniqueKey")) } };
 		}
 	}
 }

@@ -12,9 +12,14 @@ namespace GameServer
 		{
 			var c = new Card { cardId = state.nextCardId++, monsterId = monsterId, level = level, exp = Data.CardExp(Data.MonsterOf(monsterId), level), created = Now };
 			p.cards.Add(c);
+			Collected(p, monsterId);
+			return c;
+		}
+
+		static void Collected(Player p, int monsterId)
+		{
 			Seen(p.collectedMonsterIds, monsterId);
 			Seen(p.appearedMonsterIds, monsterId);
-			return c;
 		}
 
 		static void Seen(List<int> ids, int id)
@@ -174,8 +179,7 @@ namespace GameServer
 			target.monsterId = m.evolveMonsterId;
 			target.level = 1;
 			target.exp = 0;
-			Seen(p.collectedMonsterIds, target.monsterId);
-			Seen(p.appearedMonsterIds, target.monsterId);
+			Collected(p, target.monsterId);
 			return Reply(p, new { evolveMonsterId = target.monsterId, target.cardId, coin = m.evolveCoin, target.level, ultimateEvolve = false });
 		}
 

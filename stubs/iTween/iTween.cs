@@ -207,7 +207,7 @@ public class iTween : MonoBehaviour
 	object Apply(float e)
 	{
 		Transform tr = transform;
-		Vector3 v = new Vector3(v0.x + (v1.x - v0.x) * e, v0.y + (v1.y - v0.y) * e, v0.z + (v1.z - v0.z) * e);
+		Vector3 v = Vector3.LerpUnclamped(v0, v1, e);
 		switch (kind)
 		{
 			case Kind.Move:
@@ -236,24 +236,17 @@ public class iTween : MonoBehaviour
 				if (b is Color)
 					return Mix((Color)a, (Color)b, e);
 				if (b is Vector3)
-				{
-					Vector3 p = (Vector3)a, q = (Vector3)b;
-					return new Vector3(p.x + (q.x - p.x) * e, p.y + (q.y - p.y) * e, p.z + (q.z - p.z) * e);
-				}
+					return Vector3.LerpUnclamped((Vector3)a, (Vector3)b, e);
 				if (b is Vector2)
-				{
-					Vector2 p = (Vector2)a, q = (Vector2)b;
-					return new Vector2(p.x + (q.x - p.x) * e, p.y + (q.y - p.y) * e);
-				}
-				float f = Convert.ToSingle(a), t = Convert.ToSingle(b);
-				return f + (t - f) * e;
+					return (Vector2)a + ((Vector2)b - (Vector2)a) * e;
+				return Mathf.LerpUnclamped(Convert.ToSingle(a), Convert.ToSingle(b), e);
 		}
 		return null;
 	}
 
 	static Color Mix(Color p, Color q, float e)
 	{
-		return new Color(p.r + (q.r - p.r) * e, p.g + (q.g - p.g) * e, p.b + (q.b - p.b) * e, p.a + (q.a - p.a) * e);
+		return p + (q - p) * e;
 	}
 
 	void Call(string key, object value)

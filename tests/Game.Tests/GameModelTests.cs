@@ -8,10 +8,8 @@ public class GameModelTests
 {
 	static string NewDataFolder()
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-		Host.Reset();
-		Host.DataPath = dir;
-		return dir;
+		GameCollection.NewEngine();
+		return Host.DataPath;
 	}
 
 	[Fact]

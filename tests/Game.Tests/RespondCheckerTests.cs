@@ -40,12 +40,7 @@ public class RespondCheckerTests : IDisposable
 			}
 		}) { IsBackground = true }.Start();
 
-		Host.Reset();
-		Host.DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-		var dir = new DirectoryInfo(AppContext.BaseDirectory);
-		while (!File.Exists(Path.Combine(dir.FullName, "Game.sln"))) dir = dir.Parent;
-		Host.ResourceRoots.Clear();
-		Host.ResourceRoots.Add(Path.Combine(dir.FullName, "src"));
+		GameCollection.NewEngine();
 		UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Boot_Prefab_Library"));
 		Game.Rebuild();
 		Core.Config.API_Base_URL = url;

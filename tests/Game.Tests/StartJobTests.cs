@@ -15,7 +15,7 @@ public class StartJobTests
 	GamePlayer Boot(string dataFolder = null)
 	{
 		Host.Log = log;
-		var player = new GamePlayer(dataFolder ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")), null, screen);
+		var player = new GamePlayer(dataFolder ?? GameCollection.NewFolder(), null, screen);
 		player.Boot();
 		return player;
 	}
@@ -35,11 +35,6 @@ public class StartJobTests
 			string[] words = command.Split(new[] { ' ' }, 2);
 			player.Command(words[0] == "tap" && words[1].Contains('_') ? "tap " + Locale.t(words[1]) : command);
 		}
-	}
-
-	static string NewFolder()
-	{
-		return Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 	}
 
 	// Taps OK on the messages of the day, if any, until the world map shows.
@@ -100,7 +95,7 @@ public class StartJobTests
 	[Fact]
 	public void J03_ASavedPlayerLogsInAgainLoadsTheGameDataAndSeesTheMessagesOfTheDay()
 	{
-		string folder = NewFolder();
+		string folder = GameCollection.NewFolder();
 		using (GamePlayer player = Boot(folder))
 		{
 			Run(player, "tap LABEL_TOUCH_SCREEN_TO_START", "tap MENU_67");
@@ -132,7 +127,7 @@ public class StartJobTests
 	[Fact]
 	public void J04_AnEmailAccountLogsInOnANewDeviceWithItsPassword()
 	{
-		string first = NewFolder(), second = NewFolder();
+		string first = GameCollection.NewFolder(), second = GameCollection.NewFolder();
 		string[] email = { "tap LABEL_TOUCH_SCREEN_TO_START", "tap MENU_106", "tap EMailField", "type hero@example.com", "tap PasswordField", "type secret12", "tap OkButton", "tap LABEL_OK" };
 		using (GamePlayer player = Boot(first))
 		{

@@ -8,19 +8,9 @@ using Xunit;
 [Collection("Game")]
 public class UiTests
 {
-	static string RepoRoot()
-	{
-		var dir = new DirectoryInfo(AppContext.BaseDirectory);
-		while (!File.Exists(Path.Combine(dir.FullName, "Game.sln"))) dir = dir.Parent;
-		return dir.FullName;
-	}
-
 	static void NewEngine()
 	{
-		Host.Reset();
-		Host.DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-		Host.ResourceRoots.Clear();
-		Host.ResourceRoots.Add(Path.Combine(RepoRoot(), "src"));
+		GameCollection.NewEngine();
 		ViewController.waiting = false;
 	}
 
@@ -41,7 +31,7 @@ public class UiTests
 	[Fact]
 	public void AViewOpensFromItsIndexAndBackReturnsToTheViewBefore()
 	{
-		using (var player = new GamePlayer(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")), null, TextWriter.Null))
+		using (var player = new GamePlayer(GameCollection.NewFolder(), null, TextWriter.Null))
 		{
 			player.Boot();
 			Host.ResourceRoots.Add(AppContext.BaseDirectory.Substring(0, AppContext.BaseDirectory.IndexOf("bin")));

@@ -2,9 +2,6 @@
 using System;
 using System.Collections.Generic;
 
-// The game's Game Center wrapper: achievements and leaderboard scores. This build has no Game Center service
-// (Core.Config.enableGameCenter is off), so the service part is a stand-in that keeps what is reported and logs it;
-// each new achievement is also listed in Game.runtimeData.reportSuccessAchievements, which Game reports to the server.
 public class GameCenter
 {
 	public enum Achievement

@@ -4,9 +4,6 @@ using System;
 using System.Collections.Generic;
 using GameJSON;
 
-// The game's wrapper of the Tencent MSDK: QQ / WeChat sign-in, Midas pay and share. These machines have neither the
-// SDK nor the QQ and WeChat apps, so its SDK part is a plain stand-in: a device account is signed in as the device's
-// guest, a QQ or WeChat sign-in fails as "app not installed", pay answers unpaid, and share calls only log.
 public class TencentManager : MonoBehaviour
 {
 	public enum TC_LoginType { NONE, QQ, WeChat, QQHALL }

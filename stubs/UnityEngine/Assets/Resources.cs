@@ -105,8 +105,6 @@ namespace UnityEngine
 				asset = new Texture2D(1, 1);
 			else if (type == typeof(Material))
 				asset = new Material(Shader.Find("Diffuse"));
-			else if (type == typeof(TextAsset))
-				asset = new TextAsset("");
 			else
 				asset = (Object)Activator.CreateInstance(type, true);
 			asset.name = name;

@@ -15,14 +15,14 @@ namespace UnityEngine
 		public int cullingMask { get; set; } = -1;
 		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
 
-		// The first enabled camera tagged MainCamera, else the first enabled camera.
+		// The first enabled camera tagged MainCamera, else the first enabled camera (FindObjectsOfType gives only active objects).
 		public static Camera main
 		{
 			get
 			{
 				Camera first = null;
 				foreach (Camera c in FindObjectsOfType(typeof(Camera)))
-					if (c.enabled && c.gameObject.activeInHierarchy)
+					if (c.enabled)
 					{
 						if (c.tag == "MainCamera")
 							return c;

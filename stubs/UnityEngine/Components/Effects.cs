@@ -169,8 +169,6 @@ namespace UnityEngine
 
 		public bool isPlaying { get { Advance(); return states.Any(s => s.enabled); } }
 
-		public bool IsPlaying(string name) { Advance(); return states.Any(s => s.name == name && s.enabled); }
-
 		public bool Play() { return states.Length > 0 && Play(states[0].name); }
 
 		public bool Play(string name)

@@ -99,7 +99,7 @@ namespace UnityEngine
 			foreach (Collider c in Object.FindObjectsOfType(typeof(Collider)))
 			{
 				float d;
-				if (c.enabled && c.gameObject.activeInHierarchy && (layerMask & 1 << c.gameObject.layer) != 0 && c.Hit(ray, out d) && d <= maxDistance)
+				if (c.enabled && (layerMask & 1 << c.gameObject.layer) != 0 && c.Hit(ray, out d) && d <= maxDistance)
 					hits.Add(new RaycastHit { collider = c, distance = d, point = ray.origin + ray.direction.normalized * d });
 			}
 			return hits.OrderBy(h => h.distance).ToArray();

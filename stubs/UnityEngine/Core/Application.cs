@@ -8,9 +8,7 @@ namespace UnityEngine
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
 		public static string persistentDataPath { get { return Host.DataPath; } }
-		public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isEditor { get { return false; } }
 		public static int targetFrameRate { get; set; } = -1;
 		public static ThreadPriority backgroundLoadingPriority { get; set; }
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
@@ -29,8 +27,7 @@ namespace UnityEngine
 			Debug.Log("Application.Quit");
 		}
 
-		public static void RegisterLogCallback(LogCallback handler) { Host.LogCallback = handler == null ? null : new Action<string, string, LogType>(handler); }
-		public static void RegisterLogCallbackThreaded(LogCallback handler) { RegisterLogCallback(handler); }
+		public static void RegisterLogCallbackThreaded(LogCallback handler) { Host.LogCallback = handler; }
 	}
 
 	public static class Debug

@@ -61,9 +61,9 @@ namespace UnityEngine
 
 		public Component AddComponent(Type type)
 		{
-			foreach (Attribute a in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type need in a.GetType().GetFields().Select(f => f.GetValue(a)).OfType<Type>())
-					if (typeof(Component).IsAssignableFrom(need) && !need.IsAbstract && GetComponent(need) == null)
+			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+				foreach (Type need in new[] { r.m_Type0, r.m_Type1 })
+					if (need != null && typeof(Component).IsAssignableFrom(need) && !need.IsAbstract && GetComponent(need) == null)
 						AddComponent(need);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);

@@ -39,7 +39,7 @@ namespace UnityEngine
 
 		public static List<string> ResourceRoots { get; set; } = new List<string>();
 		public static TextWriter Log { get; set; } = Console.Error;
-		public static Action<string, string, LogType> LogCallback { get; set; }
+		internal static Application.LogCallback LogCallback;
 		public static bool QuitRequested { get; internal set; }
 
 		public static void RegisterScene(string name, Action setup) { scenes[name] = setup; }
@@ -231,7 +231,7 @@ namespace UnityEngine
 				line += " " + stack.Split('\n')[0].Trim();
 			lock (sync)
 				Log.WriteLine(line);
-			Action<string, string, LogType> callback = LogCallback;
+			Application.LogCallback callback = LogCallback;
 			if (callback != null)
 				callback(text, stack, type);
 		}

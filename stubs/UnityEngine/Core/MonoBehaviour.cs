@@ -63,12 +63,6 @@ namespace UnityEngine
 		public void CancelInvoke() { Host.invokes.RemoveAll(i => i.owner == this); }
 
 		public void CancelInvoke(string methodName) { Host.invokes.RemoveAll(i => i.owner == this && i.name == methodName); }
-
-		public bool IsInvoking() { return Host.invokes.Any(i => i.owner == this); }
-
-		public bool IsInvoking(string methodName) { return Host.invokes.Any(i => i.owner == this && i.name == methodName); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }
@@ -86,7 +80,6 @@ namespace UnityEngine
 		public bool isDone { get; internal set; } = true;
 		public float progress { get { return isDone ? 1f : 0f; } }
 		public int priority { get; set; }
-		public bool allowSceneActivation { get; set; } = true;
 	}
 
 	// A yield that holds its coroutine while keepWaiting is true (WWW derives from it).

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Object: name, id, Unity's "fake null" after Destroy, Destroy/Instantiate/FindObjectsOfType.
+// Stand-in for UnityEngine.Object: name, Unity's "fake null" after Destroy, Destroy/Instantiate/FindObjectsOfType.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,16 +9,13 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		static int lastId;
 		static readonly List<WeakReference<Object>> others = new List<WeakReference<Object>>();
 		static int othersLive = 64;
-		int id;
 		string objName = "";
 		internal bool destroyed, dying;
 
 		public Object()
 		{
-			id = ++lastId;
 			if (!(this is GameObject) && !(this is Component))
 				Track(this);
 		}
@@ -45,8 +42,6 @@ namespace UnityEngine
 		}
 
 		public HideFlags hideFlags { get; set; }
-
-		public int GetInstanceID() { return id; }
 
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
@@ -109,7 +104,7 @@ namespace UnityEngine
 		{
 			List<Object> found = new List<Object>();
 			foreach (GameObject g in Host.objects)
-				if (!g.destroyed && g.activeInHierarchy && !g.IsAsset)
+				if (g.activeInHierarchy && !g.IsAsset)
 				{
 					if (type.IsInstanceOfType(g))
 						found.Add(g);
@@ -126,8 +121,6 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 
-		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
-
 		// Instantiate: copies the GameObject hierarchy (or a plain object), re-points references inside the copy, then runs the life cycle.
 		static Object Clone(Object original, bool placed, Vector3 position, Quaternion rotation)
 		{
@@ -137,7 +130,6 @@ namespace UnityEngine
 			if (src == null)
 			{
 				Object copy = (Object)original.MemberwiseClone();
-				copy.id = ++lastId;
 				copy.objName = original.objName + "(Clone)";
 				Track(copy);
 				return copy;

@@ -31,19 +31,14 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get { return new Vector3(last.x, last.y, 0f); } }
 		public static Vector3 acceleration { get; internal set; } = new Vector3(0f, 0f, -1f);
 
-		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return keys.Contains(key); }
 
 		static bool Down { get { return touching && touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled; } }
 		public static bool GetMouseButton(int button) { return button == 0 && Down; }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && touching && touch.phase == TouchPhase.Began; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && touching && touch.phase == TouchPhase.Ended; }
 
 		internal static void Set(Vector2 pos, TouchPhase phase)
 		{
 			Touch t = new Touch();
-			t.fingerId = 0;
 			t.position = pos;
 			t.deltaPosition = touching ? pos - last : Vector2.zero;
 			t.phase = phase;

@@ -32,15 +32,14 @@ namespace UnityEngine
 		}
 
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 lossyScale { get { return parentT == null ? ls : Mul(parentT.lossyScale, ls); } }
+		public Vector3 lossyScale { get { return parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls); } }
 
-		static Vector3 Mul(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 		static Vector3 Div(Vector3 a, Vector3 b) { return new Vector3(Div(a.x, b.x), Div(a.y, b.y), Div(a.z, b.z)); }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
-			Vector3 v = lp + lr * Mul(ls, p);
+			Vector3 v = lp + lr * Vector3.Scale(ls, p);
 			return parentT == null ? v : parentT.TransformPoint(v);
 		}
 
@@ -50,8 +49,6 @@ namespace UnityEngine
 				p = parentT.InverseTransformPoint(p);
 			return Div(Quaternion.Inverse(lr) * (p - lp), ls);
 		}
-
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
 		public Transform root { get { return parentT == null ? this : parentT.root; } }
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Mathf: float maths helpers with Unity's semantics (clamped Lerp, banker's Round, tolerant Approximately).
+// Stand-in for UnityEngine's Mathf: float maths helpers with Unity's semantics (clamped Lerp, banker's RoundToInt, tolerant Approximately).
 using System;
 
 namespace UnityEngine;
@@ -7,7 +7,6 @@ public static class Mathf
 {
 	public const float PI = MathF.PI;
 	public const float Infinity = float.PositiveInfinity;
-	public const float NegativeInfinity = float.NegativeInfinity;
 	public const float Deg2Rad = MathF.PI / 180f;
 	public const float Rad2Deg = 180f / MathF.PI;
 	public static readonly float Epsilon = float.Epsilon;
@@ -20,14 +19,9 @@ public static class Mathf
 	public static float Sin(float f) => MathF.Sin(f);
 	public static float Cos(float f) => MathF.Cos(f);
 	public static float Tan(float f) => MathF.Tan(f);
-	public static float Asin(float f) => MathF.Asin(f);
-	public static float Acos(float f) => MathF.Acos(f);
 	public static float Atan(float f) => MathF.Atan(f);
-	public static float Atan2(float y, float x) => MathF.Atan2(y, x);
 
-	public static float Floor(float f) => MathF.Floor(f);
 	public static float Ceil(float f) => MathF.Ceiling(f);
-	public static float Round(float f) => MathF.Round(f);
 	public static int FloorToInt(float f) => (int)MathF.Floor(f);
 	public static int CeilToInt(float f) => (int)MathF.Ceiling(f);
 	public static int RoundToInt(float f) => (int)MathF.Round(f);
@@ -46,7 +40,6 @@ public static class Mathf
 	public static float Clamp01(float v) => v < 0f ? 0f : v > 1f ? 1f : v;
 	public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 	public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
-	public static float InverseLerp(float a, float b, float v) => a != b ? Clamp01((v - a) / (b - a)) : 0f;
 	public static float Repeat(float t, float length) => Clamp(t - MathF.Floor(t / length) * length, 0f, length);
 	public static float MoveTowards(float current, float target, float maxDelta) =>
 		MathF.Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;

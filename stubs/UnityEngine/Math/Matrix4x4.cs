@@ -34,7 +34,6 @@ public struct Matrix4x4
 	public static Matrix4x4 identity => new Matrix4x4 { m00 = 1f, m11 = 1f, m22 = 1f, m33 = 1f };
 
 	public Vector4 GetRow(int r) => new Vector4(this[r, 0], this[r, 1], this[r, 2], this[r, 3]);
-	public Vector4 GetColumn(int c) => new Vector4(this[0, c], this[1, c], this[2, c], this[3, c]);
 
 	public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
 	{
@@ -46,8 +45,6 @@ public struct Matrix4x4
 		};
 	}
 
-	public static Matrix4x4 Scale(Vector3 s) => new Matrix4x4 { m00 = s.x, m11 = s.y, m22 = s.z, m33 = 1f };
-
 	public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
 	{
 		Matrix4x4 m = new Matrix4x4();
@@ -55,56 +52,6 @@ public struct Matrix4x4
 			for (int c = 0; c < 4; c++)
 				m[r, c] = a[r, 0] * b[0, c] + a[r, 1] * b[1, c] + a[r, 2] * b[2, c] + a[r, 3] * b[3, c];
 		return m;
-	}
-
-	public static Vector4 operator *(Matrix4x4 m, Vector4 v) => new Vector4(
-		m.m00 * v.x + m.m01 * v.y + m.m02 * v.z + m.m03 * v.w,
-		m.m10 * v.x + m.m11 * v.y + m.m12 * v.z + m.m13 * v.w,
-		m.m20 * v.x + m.m21 * v.y + m.m22 * v.z + m.m23 * v.w,
-		m.m30 * v.x + m.m31 * v.y + m.m32 * v.z + m.m33 * v.w);
-
-	public Vector3 MultiplyPoint(Vector3 p)
-	{
-		Vector4 v = this * new Vector4(p.x, p.y, p.z, 1f);
-		return new Vector3(v.x, v.y, v.z) / v.w;
-	}
-
-	public Vector3 MultiplyPoint3x4(Vector3 p) => new Vector3(
-		m00 * p.x + m01 * p.y + m02 * p.z + m03,
-		m10 * p.x + m11 * p.y + m12 * p.z + m13,
-		m20 * p.x + m21 * p.y + m22 * p.z + m23);
-
-	public Vector3 MultiplyVector(Vector3 v) => new Vector3(
-		m00 * v.x + m01 * v.y + m02 * v.z,
-		m10 * v.x + m11 * v.y + m12 * v.z,
-		m20 * v.x + m21 * v.y + m22 * v.z);
-
-	// Gauss-Jordan elimination with partial pivoting; a singular matrix gives zero, as in Unity.
-	public Matrix4x4 inverse
-	{
-		get
-		{
-			double[,] a = new double[4, 8];
-			for (int r = 0; r < 4; r++) { for (int c = 0; c < 4; c++) a[r, c] = this[r, c]; a[r, r + 4] = 1; }
-			for (int c = 0; c < 4; c++)
-			{
-				int p = c;
-				for (int r = c + 1; r < 4; r++) if (Math.Abs(a[r, c]) > Math.Abs(a[p, c])) p = r;
-				if (Math.Abs(a[p, c]) < 1e-12) return zero;
-				for (int k = 0; k < 8; k++) (a[c, k], a[p, k]) = (a[p, k], a[c, k]);
-				double d = a[c, c];
-				for (int k = 0; k < 8; k++) a[c, k] /= d;
-				for (int r = 0; r < 4; r++)
-				{
-					if (r == c || a[r, c] == 0) continue;
-					double f = a[r, c];
-					for (int k = 0; k < 8; k++) a[r, k] -= f * a[c, k];
-				}
-			}
-			Matrix4x4 m = new Matrix4x4();
-			for (int r = 0; r < 4; r++) for (int c = 0; c < 4; c++) m[r, c] = (float)a[r, c + 4];
-			return m;
-		}
 	}
 }
 

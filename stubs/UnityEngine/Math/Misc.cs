@@ -22,15 +22,12 @@ public struct LayerMask
 	public static implicit operator LayerMask(int v) => new LayerMask { value = v };
 
 	public static int NameToLayer(string name) => string.IsNullOrEmpty(name) ? -1 : System.Array.IndexOf(names, name);
-	public static string LayerToName(int layer) => layer >= 0 && layer < names.Length ? names[layer] : "";
 }
 
 public struct Touch
 {
-	public int fingerId { get; set; }
 	public Vector2 position { get; set; }
 	public Vector2 deltaPosition { get; set; }
 	public float deltaTime { get; set; }
-	public int tapCount { get; set; }
 	public TouchPhase phase { get; set; }
 }

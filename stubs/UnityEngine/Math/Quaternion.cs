@@ -49,9 +49,6 @@ public struct Quaternion
 
 	public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 
-	public static float Angle(Quaternion a, Quaternion b) =>
-		MathF.Acos(MathF.Min(MathF.Abs(Dot(a, b)), 1f)) * 2f * Mathf.Rad2Deg;
-
 	public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
 	{
 		t = Mathf.Clamp01(t);

@@ -18,20 +18,13 @@ public struct Vector2
 
 	public static Vector2 zero => new Vector2(0f, 0f);
 	public static Vector2 one => new Vector2(1f, 1f);
-	public static Vector2 up => new Vector2(0f, 1f);
-	public static Vector2 down => new Vector2(0f, -1f);
-	public static Vector2 left => new Vector2(-1f, 0f);
-	public static Vector2 right => new Vector2(1f, 0f);
 
 	public float sqrMagnitude => x * x + y * y;
 	public float magnitude => MathF.Sqrt(sqrMagnitude);
 	public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 	public void Normalize() { this = normalized; }
 
-	public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
-	public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
 	public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-	public static Vector2 Scale(Vector2 a, Vector2 b) => new Vector2(a.x * b.x, a.y * b.y);
 
 	public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
 	public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);

@@ -24,33 +24,19 @@ public struct Vector3
 	public static Vector3 left => new Vector3(-1f, 0f, 0f);
 	public static Vector3 right => new Vector3(1f, 0f, 0f);
 	public static Vector3 forward => new Vector3(0f, 0f, 1f);
-	public static Vector3 back => new Vector3(0f, 0f, -1f);
 
 	public float sqrMagnitude => x * x + y * y + z * z;
 	public float magnitude => MathF.Sqrt(sqrMagnitude);
 	public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 	public void Normalize() { this = normalized; }
-	public void Scale(Vector3 s) { x *= s.x; y *= s.y; z *= s.z; }
 
 	public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-	public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 	public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 	public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 	public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
 	public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
 	public static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(MathF.Min(a.x, b.x), MathF.Min(a.y, b.y), MathF.Min(a.z, b.z));
 	public static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(MathF.Max(a.x, b.x), MathF.Max(a.y, b.y), MathF.Max(a.z, b.z));
-	public static float Angle(Vector3 from, Vector3 to)
-	{
-		float d = MathF.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-		return d < 1e-15f ? 0f : MathF.Acos(Mathf.Clamp(Dot(from, to) / d, -1f, 1f)) * Mathf.Rad2Deg;
-	}
-	public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDelta)
-	{
-		Vector3 d = target - current;
-		float m = d.magnitude;
-		return m <= maxDelta || m == 0f ? target : current + d / m * maxDelta;
-	}
 
 	public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 	public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);

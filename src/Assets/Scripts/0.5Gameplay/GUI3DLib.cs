@@ -53,9 +53,7 @@ public class GUI3DLib : GUILibObject
 
 	public static Transform addPic(float x, float y, float w, float h, Texture tex, Vector2[] uv)
 	{
-		Material mat = new Material(currentGUIShader);
-		mat.mainTexture = tex;
-		return addPic(x, y, w, h, mat, uv);
+		return addPic(x, y, w, h, NewMaterial(tex), uv);
 	}
 
 	// Puts t at the point, as it is.
@@ -76,13 +74,5 @@ public class GUI3DLib : GUILibObject
 		t.localScale = new Vector3(size.x > 0 ? Vector3.Distance(lowerLeft, ViewPoint(x + w, y + h)) / size.x : 1, size.y > 0 ? Vector3.Distance(lowerLeft, ViewPoint(x, y)) / size.y : 1, 1);
 		t.position = ViewPoint(x + w / 2, y + h / 2) - t.rotation * Vector3.Scale(t.localScale, local.center);
 		return Keep(t);
-	}
-
-	static Transform Keep(Transform t)
-	{
-		tmpT = t;
-		tmpGO = t.gameObject;
-		tmpR = t.renderer;
-		return t;
 	}
 }

@@ -97,9 +97,15 @@ public class GUILib : GUILibObject
 		return ScreenRect(groupRect.x + x * groupRect.width, groupRect.y + y * groupRect.height, w * groupRect.width, h * groupRect.height);
 	}
 
+	// The fraction of the group's height as long as w of its width.
+	static float AsHigh(float w)
+	{
+		return w * widthToHeight * groupRect.width / groupRect.height;
+	}
+
 	static Rect GroupRectRelateToWidth(float x, float y, float w, float h)
 	{
-		return GroupRect(x, y * widthToHeight * groupRect.width / groupRect.height, w, h * widthToHeight * groupRect.width / groupRect.height);
+		return GroupRect(x, AsHigh(y), w, AsHigh(h));
 	}
 
 	static Vector3 AnchorPoint(Rect r, TextAnchor anchor, int layer)
@@ -137,21 +143,12 @@ public class GUILib : GUILibObject
 	static GameObject Register(GameObject go)
 	{
 		go.layer = guiObjectLayer;
-		tmpGO = go;
-		tmpT = go.transform;
-		tmpR = go.renderer;
+		Keep(go.transform);
 		if (currentGroup != null)
 		{
 			currentGroup.objects.Add(go);
 		}
 		return go;
-	}
-
-	static Material NewMaterial(Texture tex)
-	{
-		Material mat = new Material(currentGUIShader);
-		mat.mainTexture = tex;
-		return mat;
 	}
 
 	static float TextureAspect(Texture tex)
@@ -194,13 +191,13 @@ public class GUILib : GUILibObject
 	// w wide and as high as the texture's shape makes it.
 	public static Transform addPic(float x, float y, float w, Texture tex, Float4 uv)
 	{
-		return CreatePic(GroupRect(x, y, w, w * TextureAspect(tex) * widthToHeight * groupRect.width / groupRect.height), currentGUILayer, NewMaterial(tex), uv).transform;
+		return CreatePic(GroupRect(x, y, w, AsHigh(w * TextureAspect(tex))), currentGUILayer, NewMaterial(tex), uv).transform;
 	}
 
 	// A square w wide.
 	public static Transform addPic(float x, float y, float w, Material mat, Float4 uv)
 	{
-		return CreatePic(GroupRect(x, y, w, w * widthToHeight * groupRect.width / groupRect.height), currentGUILayer, mat, uv).transform;
+		return CreatePic(GroupRect(x, y, w, AsHigh(w)), currentGUILayer, mat, uv).transform;
 	}
 
 	public static Transform addPicRelateToWidth(float x, float y, float w, Material mat, Float4 uv)
@@ -226,7 +223,7 @@ public class GUILib : GUILibObject
 	// A square button w wide.
 	public static Transform addButtonM(float x, float y, float w, Material mat, VoidDelegateT down, VoidDelegateT up, VoidDelegateT over)
 	{
-		return addButtonM(x, y, w, w * widthToHeight * groupRect.width / groupRect.height, mat, down, up, over);
+		return addButtonM(x, y, w, AsHigh(w), mat, down, up, over);
 	}
 
 	// Puts t on the rect, scaled to it (StretchToFill: both ways; ScaleToFit / ScaleAndCrop: keeping its shape, inside / covering).
@@ -279,7 +276,7 @@ public class GUILib : GUILibObject
 	public static Transform addTKText(float x, float y, float w, float fontSize, string text, int layer = -1, TextAnchor anchor = TextAnchor.UpperLeft)
 	{
 		GameObject go = new GameObject("GUITKText");
-		go.transform.position = AnchorPoint(GroupRect(x, y, w, fontSize * widthToHeight * groupRect.width / groupRect.height), anchor, layer);
+		go.transform.position = AnchorPoint(GroupRect(x, y, w, AsHigh(fontSize)), anchor, layer);
 		go.AddComponent<tk2dTextMesh>().text = text;
 		Register(go);
 		return go.transform;
@@ -304,7 +301,7 @@ public class GUILib : GUILibObject
 	// The same, in a square w wide.
 	public static Transform addJText(float x, float y, float w, string text, float size, TextAnchor anchor)
 	{
-		return addJText(x, y, w, w * widthToHeight * groupRect.width / groupRect.height, text, size, anchor);
+		return addJText(x, y, w, AsHigh(w), text, size, anchor);
 	}
 
 	// A nine-sliced border picture over the rect.

@@ -95,6 +95,23 @@ public class GUILibObject : JO
 		}
 	}
 
+	// A material of the current GUI shader showing tex.
+	public static Material NewMaterial(Texture tex)
+	{
+		Material mat = new Material(currentGUIShader);
+		mat.mainTexture = tex;
+		return mat;
+	}
+
+	// Leaves t as the last object made.
+	protected static Transform Keep(Transform t)
+	{
+		tmpT = t;
+		tmpGO = t.gameObject;
+		tmpR = t.renderer;
+		return t;
+	}
+
 	// Each DisableGUIButton needs its own EnableGUIButton before the buttons work again.
 	public static void DisableGUIButton()
 	{

@@ -45,8 +45,7 @@ public class CutInGroup : MonoBehaviour
 
 	Transform AddQuad(Vector3 a, Vector3 b, Vector3 c, Vector3 d, Material mat)
 	{
-		Transform t = CreateRect.Create(new Vector3[] { a, b, c, d }, null).transform;
-		t.renderer.sharedMaterial = mat;
+		Transform t = CreateRect.Create(new Vector3[] { a, b, c, d }, null, mat).transform;
 		t.parent = transform;
 		t.localPosition = Vector3.zero;
 		return t;

@@ -30,20 +30,13 @@ public class CreateRect
 
 	public static GameObject Create(float halfWidth, float halfHeight, Texture tex, Vector2[] uv, int layerMask)
 	{
-		return Create(halfWidth, halfHeight, TextureMaterial(tex), uv, layerMask);
+		return Create(halfWidth, halfHeight, GUILibObject.NewMaterial(tex), uv, layerMask);
 	}
 
 	// A quad through four given corners, the texture over it whole.
 	public static GameObject Create(Vector3[] corners, Texture tex)
 	{
-		return Create(corners, null, TextureMaterial(tex));
-	}
-
-	static Material TextureMaterial(Texture tex)
-	{
-		Material mat = new Material(GUILibObject.currentGUIShader);
-		mat.mainTexture = tex;
-		return mat;
+		return Create(corners, null, GUILibObject.NewMaterial(tex));
 	}
 
 	// A quad through four corners with their four UVs (the whole texture when uv is null).

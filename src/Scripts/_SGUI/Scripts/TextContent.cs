@@ -141,19 +141,23 @@ public class TextContent : iMonoBehaviour
 	}
 
 	// A glyph's width as the TextMesh draws it: an em is characterSize x fontSize / 10 (font size 0 = 13), a narrow glyph half of it.
-	private float _GlyphWidth(char c)
+	private float _Em()
 	{
 		TextMesh tm = textmesh;
-		float em = tm == null ? 1.3f : tm.characterSize * (tm.fontSize > 0 ? tm.fontSize : 13) * 0.1f;
+		return tm == null ? 1.3f : tm.characterSize * (tm.fontSize > 0 ? tm.fontSize : 13) * 0.1f;
+	}
+
+	private static float _GlyphWidth(char c, float em)
+	{
 		return _IsWide(c) ? em : em * 0.5f;
 	}
 
-	private float _Width(string s)
+	private static float _Width(string s, float em)
 	{
 		float width = 0f;
 		foreach (char c in s)
 		{
-			width += _GlyphWidth(c);
+			width += _GlyphWidth(c, em);
 		}
 		return width;
 	}
@@ -161,6 +165,7 @@ public class TextContent : iMonoBehaviour
 	private string _BreakLines(string text)
 	{
 		StringBuilder result = new StringBuilder();
+		float em = _Em();
 		string[] paragraphs = text.Split('\n');
 		for (int p = 0; p < paragraphs.Length; p++)
 		{
@@ -168,7 +173,7 @@ public class TextContent : iMonoBehaviour
 			{
 				result.Append('\n');
 			}
-			_BreakParagraph(paragraphs[p], result);
+			_BreakParagraph(paragraphs[p], result, em);
 		}
 		return result.ToString();
 	}
@@ -183,7 +188,7 @@ public class TextContent : iMonoBehaviour
 	}
 
 	// Tokens: rich-text tags such as <color=#ff0000> (no width), runs of spaces, single wide characters, words.
-	private void _BreakParagraph(string line, StringBuilder result)
+	private void _BreakParagraph(string line, StringBuilder result, float em)
 	{
 		float width = 0f;
 		foreach (Match token in Regex.Matches(line, "<[^<>]*>|[\u2E80-\uFFFF]| +|[^ <\u2E80-\uFFFF]+|<"))
@@ -194,7 +199,7 @@ public class TextContent : iMonoBehaviour
 				result.Append(s);
 				continue;
 			}
-			float w = _Width(s);
+			float w = _Width(s, em);
 			if (s[0] == ' ')
 			{
 				if (width + w > lineLength)
@@ -222,7 +227,7 @@ public class TextContent : iMonoBehaviour
 			}
 			foreach (char c in s)
 			{
-				float cw = _GlyphWidth(c);
+				float cw = _GlyphWidth(c, em);
 				if (width > 0f && width + cw > lineLength)
 				{
 					result.Append('\n');

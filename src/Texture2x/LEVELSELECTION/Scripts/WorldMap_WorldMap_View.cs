@@ -49,12 +49,11 @@ public class WorldMap_WorldMap_View : View
 		worldMapHighLight_Sprite.renderer.enabled = false;
 		foreach (WorldMapZoneButton button in zoneButtons)
 		{
-			WorldMapZoneButton zoneButton = button;
-			zoneButton.zone = Game.database.zones[(int)zoneButton.identifier];
-			bool available = zoneButton.zone.isAvailable;
-			zoneButton.enable = available;
-			zoneButton.cloud_Sprite.gameObject.SetActive(!available);
-			zoneButton.onTap = () => _OnZoneTapped(zoneButton);
+			button.zone = Game.database.zones[(int)button.identifier];
+			bool available = button.zone.isAvailable;
+			button.enable = available;
+			button.cloud_Sprite.gameObject.SetActive(!available);
+			button.onTap = () => _OnZoneTapped(button);
 		}
 		bduck.Setup();
 		reward.Setup();

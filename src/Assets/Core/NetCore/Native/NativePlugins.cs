@@ -4,9 +4,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 
-// The game's calls into the device. The device here is the machine the game runs on: free space is the
-// real file system's, it has no SIM (no operator) and is not rooted, the game is its only app, local
-// notifications are kept in a list and logged, and a web view only logs its address.
 public class NativePlugins
 {
     public class LocalNotification

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using OBDEZA;
 
-// The game's wrapper of the social network (QQ / WeChat). Here the network is a stand-in that is never
-// signed in: no profile or friend comes from it, and the manager answers from the mappings the game stored.
 public class SocialPlatformManager
 {
 	private static SocialPlatformManager _instance = null;

@@ -78,11 +78,7 @@ public class Floor
 
 	public Stage stage
 	{
-		get
-		{
-			Stage result;
-			return Game.database.stages.TryGetValue(stageId, out result) ? result : null;
-		}
+		get { return Game.FindStageById(stageId); }
 	}
 
 	public bool isLimitedCost

@@ -187,7 +187,11 @@ public class Stage
 	// The running bonus's type, else the stage's own.
 	public BonusType bonusType
 	{
-		get { return bonus != null ? (BonusType)bonus.bonusType : _bonusType; }
+		get
+		{
+			GameJSON.StageBonus.StageBonusItem running = bonus;
+			return running != null ? (BonusType)running.bonusType : _bonusType;
+		}
 	}
 
 	public string bonusMessage

@@ -25,7 +25,12 @@ public class GameStateManager
     private static Dictionary<string, string> pending = new Dictionary<string, string>();
     private static Dictionary<string, string> committed = new Dictionary<string, string>();
     private static bool unsaved;
-    private static bool loaded = Load();
+
+    // The state a restart finds is committed from the start, so Dump and later saves keep it.
+    static GameStateManager()
+    {
+        Load();
+    }
 
     private static string FilePath
     {
@@ -72,7 +77,7 @@ public class GameStateManager
 
     public static string IntArrayToString(int[] values)
     {
-        return string.Join(",", values.Select(v => v.ToString()).ToArray());
+        return Lib.ToString(values);
     }
 
     private static int[] StringToIntArray(string text)
