@@ -110,9 +110,11 @@ public class StartJobTests
 		using (GamePlayer player = Boot(folder))
 		{
 			GameServer.Player stored = player.Server.Users.Single();
-			Assert.Contains("view Landing_TouchScreenToStartView", Screen(player));
+			string landing = Screen(player);
+			Assert.Contains("view Landing_TouchScreenToStartView", landing);
+			Assert.Contains(Locale.t("DIALOG_EMERGENCY"), landing);	// the server's emergency notice, over the landing
 
-			Run(player, "tap LABEL_TOUCH_SCREEN_TO_START");
+			Run(player, "tap LABEL_OK", "tap LABEL_TOUCH_SCREEN_TO_START");
 			PastTheMessages(player);	// mail, announcement, news
 			Assert.Contains("view WorldMap_WorldMap_View", Screen(player));
 			Assert.NotNull(stored.session);

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's WWW: a real HTTP GET/POST (System.Net.Http) on a background task; `file://` reads a local file.
-// A coroutine that yields it waits for the request when it is next resumed, so a run takes the same frames whatever the network's speed.
+// A request takes a fixed 0.2 s of game time, as over a real network: a coroutine that yields it waits for the
+// request when that time is up, so a run takes the same frames whatever the network's speed.
 using System;
 using System.Collections;
 using System.IO;
@@ -23,11 +24,13 @@ namespace UnityEngine
 
 		readonly string url;
 		public string error { get; private set; }
-		public bool isDone { get { return done; } }
+		const float Latency = 0.2f;
+		readonly float due = Time.time + Latency;
+		public bool isDone { get { return done && Time.time >= due; } }
 		public float progress { get { return done ? 1f : expected > 0 ? (float)Interlocked.Read(ref received) / expected : 0f; } }
 		public byte[] bytes { get { return data; } }
 		public string text { get { return data == null ? null : Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); } }
-		public override bool keepWaiting { get { fetch.Wait(); return false; } }
+		public override bool keepWaiting { get { fetch.Wait(); return Time.time < due; } }
 
 		public Texture2D texture
 		{
