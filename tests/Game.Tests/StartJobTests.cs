@@ -193,4 +193,29 @@ public class StartJobTests
 			Assert.Equal(new[] { 3, 1, 2 }, Game.runtimeData.sortedHelper.Select(h => h.uid));
 		}
 	}
+
+	[Fact]
+	public void J03_OnResumeAfterTheServersDayHasTurnedTheGameRunsTheDailyUpdate()
+	{
+		var server = new GameServer.Server(GameServer.Server.DefaultDataFile, null);
+		server.Data.dayLength = 2;	// seconds
+		server.Start(0);
+		try
+		{
+			using (var player = new GamePlayer(GameCollection.NewFolder(), server.BaseUrl, screen))
+			{
+				player.Boot();
+				Run(player, "tap LABEL_TOUCH_SCREEN_TO_START", "tap MENU_67");
+				Run(player, NameAndPartner);
+				Assert.DoesNotContain(Locale.t("DIALOG_DAILY_UPDATE"), Screen(player));
+				System.Threading.Thread.Sleep(2100);	// the server's day turns
+				Run(player, "frames 90", "pause");
+				Assert.Contains(Locale.t("DIALOG_DAILY_UPDATE"), Screen(player));
+			}
+		}
+		finally
+		{
+			server.Stop();
+		}
+	}
 }
