@@ -92,6 +92,10 @@ static class Scenes
 			MenuTitleBarSize = Prefab("Prefabs/MenuTitleBarSize"),
 			Finger = Prefab("Prefabs/Finger"),
 		};
+		GameObject cardOptions = Object.Instantiate(Prefab("Prefabs/CardOptions")) as GameObject;
+		cardOptions.name = "CardOptions";
+		cardOptions.transform.parent = menu.transform;
+		cardOptions.SetActive(true);
 		menu.SetActive(true);
 		core.SetActive(true);
 	}

@@ -274,7 +274,7 @@ public class Card
 
 	public LeaderSkill leaderSkill
 	{
-		get { return monster.leaderSkill > 0 ? new LeaderSkill(monster.leaderSkill) : null; }
+		get { return new LeaderSkill(monster.leaderSkill); }
 	}
 	#endregion
 
