@@ -160,7 +160,28 @@ public class GamePlayer : IDisposable
 		List<Camera> cams = Cameras();
 		foreach (GameObject root in Host.AllObjects().Where(g => g.transform.parent == null && g.activeInHierarchy))
 			Print(root.transform, 0, sb, cams);
+		PrintBoard(sb);
 		return sb.ToString();
+	}
+
+	// The battle board: each stone's element, row by row, at the screen pixel of its cell's centre (what `drag` takes),
+	// the cell that Puzzle reads from a touch.
+	static void PrintBoard(System.Text.StringBuilder sb)
+	{
+		if (RestoreGameplay.gameState != GameState.menu || Puzzle.instance == null) return;
+		sb.AppendLine("board");
+		float w = Puzzle.puzzleWorldWidth;
+		int rows = Puzzle.numOfPuzzleGem / Puzzle.horiLineCount;
+		for (int r = 0; r < rows; r++)
+		{
+			var row = new List<string>();
+			for (int c = 0; c < Puzzle.horiLineCount; c++)
+			{
+				Vector3 p = GUILibObject.guiCamera.WorldToScreenPoint(new Vector3((c + 0.5f) * w, w * (rows - 5) - Puzzle.puzzleUpperPartWorldHeight - (r + 0.5f) * w, 0));
+				row.Add(((Element.ID)Puzzle.puzzleGems[r * Puzzle.horiLineCount + c].element) + "@" + (int)p.x + "," + (int)p.y);
+			}
+			sb.AppendLine("  " + string.Join(" ", row));
+		}
 	}
 
 	// A button shows with the texts inside it; a text shows on its own when no button holds it.
@@ -180,7 +201,8 @@ public class GamePlayer : IDisposable
 		{
 			var tk = t.GetComponent<tk2dTextMesh>();
 			var tm = t.GetComponent<TextMesh>();
-			string text = tk != null ? tk.text : tm != null ? tm.text : null;
+			var jt = t.GetComponent<JText>();
+			string text = tk != null ? tk.text : tm != null ? tm.text : jt != null ? jt.text : null;
 			var r = t.GetComponent<Renderer>();
 			if (!string.IsNullOrEmpty(text) && (r == null || r.enabled)) sb.AppendLine(pad + "\"" + text + "\"");
 		}

@@ -101,15 +101,57 @@ static class Scenes
 	}
 
 	// The battle scene: RestoreGameplay marks it ready; the materials, the battle controller and then the board
-	// (whose Awake takes Labyrinth.instance) wait for StartGame.
+	// (whose Awake takes Labyrinth.instance) wait for StartGame. Textures and materials are art: blank placeholders.
 	static void GamePlayScene()
 	{
+		GameObject cameraParent = Root("LabyrinthCameraParent");
+		cameraParent.AddComponent<Animation>();
+		GameObject cam = Child(cameraParent, "LabyrinthCamera");
+		cam.AddComponent<Camera>().enabled = false;
+		cam.AddComponent<LabyrinthCamera>();
+		cameraParent.SetActive(true);
+
 		GameObject play = Root("GamePlay");
 		play.AddComponent<GamePlay>();
 		play.AddComponent<RestoreGameplay>();
-		play.AddComponent<MaterialLib>();
-		play.AddComponent<Labyrinth>();
-		play.AddComponent<Puzzle>();
+		MaterialLib materials = play.AddComponent<MaterialLib>();
+		materials.puzzleMat_ = Art<Material>("Materials/Puzzle");
+		materials.puzzleAlpha35Mat_ = Art<Material>("Materials/PuzzleAlpha35");
+		materials.puzzleAlpha20Mat_ = Art<Material>("Materials/PuzzleAlpha20");
+		materials.iconMat_ = Art<Material>("Materials/Icon");
+		materials.gamePlayMat_ = Art<Material>("Materials/GamePlay");
+		materials.gamePlayMatWithColor_ = Art<Material>("Materials/GamePlayWithColor");
+		materials.shadowMatWithColor_ = Art<Material>("Materials/ShadowWithColor");
+		materials.freezeMat = Art<Material>("Materials/Freeze");
+		materials.petrifyMat = Art<Material>("Materials/Petrify");
+		materials.burningMat = Art<Material>("Materials/Burning");
+		materials.alternativeActiveSkillReadyMat = Art<Material>("Materials/ActiveSkillReady");
+		materials.canUseActiveSkillIndicator_Mat = Art<Material>("Materials/CanUseActiveSkillIndicator");
+		materials.playerIconAttack_Mat = Art<Material>("Materials/PlayerIconAttack");
+		materials.activeSkillJustReadyIndicator_Mat = Art<Material>("Materials/ActiveSkillJustReadyIndicator");
+		Labyrinth labyrinth = play.AddComponent<Labyrinth>();
+		labyrinth.Glow_Mat = Art<Material>("Materials/Glow");
+		labyrinth.card_Prefab = Prefab("GamePlay/card_Prefab");
+		Puzzle puzzle = play.AddComponent<Puzzle>();
+		puzzle.boardTexture = Art<Texture>("Textures/Board");
+		puzzle.comboBorderTex = Art<Texture>("Textures/ComboBorder");
+		puzzle.menuIconTexture = Art<Texture>("Textures/MenuIcon");
+		puzzle.handTKPrefab = Prefab("GamePlay/Hand").transform;
+		puzzle.clockTKPrefab = Prefab("GamePlay/Clock").transform;
+		puzzle.timeBarPrefab = Prefab("GamePlay/TimeBar").transform;
+		play.AddComponent<InactivatePuzzle>();
+		play.AddComponent<MovePuzzleGem>().enabled = false;
+		play.AddComponent<ActiveSkillInfoBox>();
+		play.AddComponent<EnemyAttributeDescription>();
 		play.SetActive(true);
+
+		GameObject pauseMenu = Root("GameMenuLayer");
+		pauseMenu.AddComponent<GameMenuLayer>().overlay_Sprite = Child(pauseMenu, "Overlay").AddComponent<tk2dSprite>();
+		pauseMenu.SetActive(true);
+	}
+
+	static T Art<T>(string path) where T : Object
+	{
+		return Resources.Load<T>(path);
 	}
 }

@@ -49,7 +49,7 @@ namespace tk2dRuntime
 	}
 }
 
-[RequireComponent(typeof(MeshRenderer))]
+[RequireComponent(typeof(MeshFilter), typeof(MeshRenderer))]
 public class tk2dBaseSprite : MonoBehaviour
 {
 	public enum Anchor { LowerLeft, UpperLeft }
