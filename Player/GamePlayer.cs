@@ -72,7 +72,7 @@ public class GamePlayer : IDisposable
 			case "pause": Host.SendPause(true); Host.RunFrames(1); Host.SendPause(false); Host.RunFrames(SettleFrames); break;
 			case "screen": output.Write(Screen()); break;
 			case "quit": return false;
-			default: output.WriteLine("commands: frames N | tap NAME | hold NAME | back | type TEXT | drag X1 Y1 X2 Y2 | pause | screen | quit"); break;
+			default: output.WriteLine("commands: frames N | tap NAME | hold NAME | back | type TEXT | drag X1 Y1 X2 Y2 [X3 Y3 ...] | pause | screen | quit"); break;
 		}
 		return true;
 	}
@@ -85,18 +85,23 @@ public class GamePlayer : IDisposable
 		Host.RunFrames(SettleFrames);
 	}
 
+	// A finger down at the first point, moving through the others (10 frames from one to the next), and up at the last.
 	void Drag(float[] p)
 	{
 		var from = new Vector2(p[0], p[1]);
-		var to = new Vector2(p[2], p[3]);
 		Host.SetTouch(from, TouchPhase.Began);
 		Host.RunFrames(1);
-		for (int i = 1; i <= 10; i++)
+		for (int k = 2; k + 1 < p.Length; k += 2)
 		{
-			Host.SetTouch(Vector2.Lerp(from, to, i / 10f), TouchPhase.Moved);
-			Host.RunFrames(1);
+			var to = new Vector2(p[k], p[k + 1]);
+			for (int i = 1; i <= 10; i++)
+			{
+				Host.SetTouch(Vector2.Lerp(from, to, i / 10f), TouchPhase.Moved);
+				Host.RunFrames(1);
+			}
+			from = to;
 		}
-		Host.SetTouch(to, TouchPhase.Ended);
+		Host.SetTouch(from, TouchPhase.Ended);
 		Host.RunFrames(1);
 		Host.ClearTouch();
 		Host.RunFrames(SettleFrames);

@@ -132,6 +132,10 @@ static class Scenes
 		Labyrinth labyrinth = play.AddComponent<Labyrinth>();
 		labyrinth.Glow_Mat = Art<Material>("Materials/Glow");
 		labyrinth.card_Prefab = Prefab("GamePlay/card_Prefab");
+		labyrinth.warning_Prefab = Art<GameObject>("GamePlay/Warning");
+		labyrinth.HPRecoverEffect = Child(play, "HPRecoverEffect").AddComponent<ParticleSystem>();
+		labyrinth.HPRecoverEffect1 = Child(play, "HPRecoverEffect1").AddComponent<ParticleSystem>();
+		labyrinth.HPRecoverEffect2 = Child(play, "HPRecoverEffect2").AddComponent<ParticleSystem>();
 		Puzzle puzzle = play.AddComponent<Puzzle>();
 		puzzle.boardTexture = Art<Texture>("Textures/Board");
 		puzzle.comboBorderTex = Art<Texture>("Textures/ComboBorder");

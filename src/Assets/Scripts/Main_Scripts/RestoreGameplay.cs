@@ -23,6 +23,7 @@ public class RestoreGameplay : MonoBehaviour
 	delegate void Part(int[] array, ref int counter);
 
 	#region State
+	const float moveTime = 5f;	// seconds a finger may move the stones each round, before skills change it
 	public static bool isReady, isFirstTime, isRestoring, useNewEnemy, reduceEnemyRound;
 	public static int gameState = -1;	// GameState.menu during a battle, 1 won, 2 lost, 3 lost without retry, -1 no battle
 	public static int randomSeed, currentWaveIndex1, numCalledSave, errorCode, moveGemRound;
@@ -71,6 +72,7 @@ public class RestoreGameplay : MonoBehaviour
 			Game.SetCurrentWaveIndex(0);
 		}
 		gameObjectDisableEachGameT.gameObject.SetActive(true);
+		Puzzle.oriTimeBarCountDownTime = Puzzle.timeBarCountDownTime = moveTime;
 		if (isFirstTime)
 		{
 			Puzzle.puzzleGemsCounter = 0;
