@@ -170,7 +170,7 @@ public class GamePlayer : IDisposable
 	}
 
 	// The battle board: each stone's element, row by row, at the screen pixel of its cell's centre (what `drag` takes),
-	// the cell that Puzzle reads from a touch.
+	// the cell that Puzzle reads from a touch; and where the pause button is (a drag that stays on it taps it).
 	static void PrintBoard(System.Text.StringBuilder sb)
 	{
 		if (RestoreGameplay.gameState != GameState.menu || Puzzle.instance == null) return;
@@ -187,6 +187,8 @@ public class GamePlayer : IDisposable
 			}
 			sb.AppendLine("  " + string.Join(" ", row));
 		}
+		Vector3 menu = GUILibObject.guiCamera.WorldToScreenPoint(Labyrinth.menuC.bounds.center);
+		sb.AppendLine("pause button @" + (int)menu.x + "," + (int)menu.y);
 	}
 
 	// A button shows with the texts inside it; a text shows on its own when no button holds it.

@@ -126,6 +126,18 @@ namespace GameServer
 			return Reply(p, new { expGain = f.exp, coinGain, friendpoint, stageClear, levelUp, diamonds, levelUpCardIds = new int[0], loots });
 		}
 
+		// Brings the team of the current battle back for diamondConsume.nextRetryCost diamonds; refused (7) when the player is short.
+		object RetryFloor(Dictionary<string, string> q)
+		{
+			var p = Me(q);
+			var run = p.run;
+			Check(run != null && run.floorId == Int(q, "floorId") && run.hash == Get(q, "floorHash"), "no such battle");
+			int cost = Convert.ToInt32(Data.diamondConsume["nextRetryCost"]);
+			Check(p.diamond >= cost, "not enough diamonds");
+			p.diamond -= cost;
+			return Reply(p, new { nextRetryCost = cost });
+		}
+
 		object FailFloor(Dictionary<string, string> q)
 		{
 			var p = Me(q);

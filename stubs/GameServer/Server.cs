@@ -49,6 +49,7 @@ namespace GameServer
 				{ "user/game_data", GameStaticData }, { "user/stage_data", StageData }, { "server_message", ServerMessages },
 				{ "user/bind", Bind }, { "user/rebind", Rebind }, { "user/check_exist", CheckExist },
 				{ "floor/helpers", Helpers }, { "floor/enter", EnterFloor }, { "floor/clear", ClearFloor }, { "floor/fail", FailFloor },
+				{ "floor/retry", RetryFloor },
 				{ "card/merge", Merge }, { "card/evolve", Evolve }, { "card/sell", Sell }, { "user/team/save", SaveTeams },
 				{ "user/friend/list", FriendList },
 			};

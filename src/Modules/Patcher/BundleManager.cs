@@ -281,7 +281,7 @@ namespace ResourcesManager
 			}
 
 			public static bool QuickIntegrityValidation()  {
-				return (itemCount == 0 && IntegrityValidation().Count == 0);
+				return IntegrityValidation().Count == 0;
 			}
 
 			public static Dictionary<string, string> IntegrityValidation(Dictionary<string, string> validationData = null) {

@@ -34,8 +34,17 @@ public partial class Game
 
 	private static Inventory _sortInventorySource;
 
-	public static bool restoreOnResume = false;
-	public static bool floorDataReady = false;
+	// Kept in PlayerPrefs: a game closed during a battle finds them on its next start (BootLoader's restore flow).
+	public static bool restoreOnResume
+	{
+		get { return PlayerPrefs.GetInt("GAME_RESTORE_ON_RESUME", 0) == 1; }
+		set { PlayerPrefs.SetInt("GAME_RESTORE_ON_RESUME", value ? 1 : 0); }
+	}
+	public static bool floorDataReady
+	{
+		get { return PlayerPrefs.GetInt("GAME_FLOOR_DATA_READY", 0) == 1; }
+		set { PlayerPrefs.SetInt("GAME_FLOOR_DATA_READY", value ? 1 : 0); }
+	}
 	public static string Session = string.Empty;
 
 	public static bool DailyUpdateAvailable
