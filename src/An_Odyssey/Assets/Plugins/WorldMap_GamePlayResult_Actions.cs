@@ -28,8 +28,10 @@ public class WorldMap_GamePlayResult_Actions : MonoBehaviour
 		}
 	}
 
+	// The header walks in with the player's new exp, level and coins (the view's exit brings back the footer).
 	public void Init(GameJSON.FloorClear.Data data)
 	{
+		MenuLayer.WalkInHeader();
 		container.OnEnter();
 		exp_TC.Text = "+" + Common.number(data.expGain);
 		coin_TC.Text = "+" + Common.number(data.coinGain);

@@ -1,0 +1,198 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Xunit;
+
+// The battle jobs from the world map, played from the start: each run of the game is a program of its own, as on a
+// device (a battle leaves the game's static state behind it), against a game server stand-in of the test's; the
+// board is aimed at as the screen shows it.
+[Collection("Game")]
+public class BattleJobTests : IDisposable
+{
+	readonly GameServer.Server server = new GameServer.Server(GameServer.Server.DefaultDataFile, null);
+	static readonly string[] Register = { "tap Touch the screen to start", "tap MENU_67", "tap NameField", "type Hero", "tap OkButton", "tap OK", "tap MONSTER_5", "tap OkButton", "frames 200" };
+	static readonly string[] IntoTheFirstFloor = { "tap WATER", "tap Tidal Shore", "tap Beach", "tap ScrollMenuOptionHelper(Clone)", "tap MENU_39", "tap MENU_21", "frames 150" };
+
+	public BattleJobTests()
+	{
+		server.Start(0);
+	}
+
+	public void Dispose()
+	{
+		server.Stop();
+	}
+
+	// The game's start program on a data folder, read and typed to as the README shows.
+	sealed class Game : IDisposable
+	{
+		readonly Process process;
+
+		public Game(string folder, string config)
+		{
+			var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
+			foreach (string arg in new[] { typeof(GamePlayer).Assembly.Location, "--data", folder, "--config", config }) start.ArgumentList.Add(arg);
+			process = Process.Start(start);
+			process.ErrorDataReceived += (o, e) => { };
+			process.BeginErrorReadLine();
+		}
+
+		// What the commands print; an unknown command marks the end of it.
+		public string Type(params string[] commands)
+		{
+			var output = new StringBuilder();
+			foreach (string command in commands)
+			{
+				process.StandardInput.WriteLine(command);
+				process.StandardInput.WriteLine("?");
+				for (string line; (line = process.StandardOutput.ReadLine()) != null && !line.StartsWith("commands:");) output.AppendLine(line);
+			}
+			return output.ToString();
+		}
+
+		public string Screen() { return Type("screen"); }
+
+		public void Dispose()
+		{
+			process.StandardInput.WriteLine("quit");
+			process.WaitForExit();
+		}
+	}
+
+	Game NewPlayer(string folder = null)
+	{
+		var game = new Game(folder ?? GameCollection.NewFolder(), server.BaseUrl);
+		game.Type(Register);
+		return game;
+	}
+
+	Game InTheBattle()
+	{
+		Game game = NewPlayer();
+		game.Type(IntoTheFirstFloor);
+		return game;
+	}
+
+	// The board as the screen shows it: element and pixel centre of each stone, row by row.
+	static (string element, string at)[][] Board(string shown)
+	{
+		return shown.Split('\n').SkipWhile(l => l != "board").Skip(1).TakeWhile(l => l.StartsWith("  "))
+			.Select(l => l.Trim().Split(' ').Select(s => (s.Split('@')[0], s.Split('@')[1].Replace(',', ' '))).ToArray()).ToArray();
+	}
+
+	static bool LinesUpThree(string[][] e)
+	{
+		int rows = e.Length, cols = e[0].Length;
+		for (int r = 0; r < rows; r++)
+			for (int c = 0; c < cols; c++)
+				if (c + 2 < cols && e[r][c] == e[r][c + 1] && e[r][c] == e[r][c + 2] || r + 2 < rows && e[r][c] == e[r + 1][c] && e[r][c] == e[r + 2][c])
+					return true;
+		return false;
+	}
+
+	// A drag of one stone onto its right or lower neighbour that lines up three.
+	static string MatchingDrag((string element, string at)[][] board)
+	{
+		for (int r = 0; r < board.Length; r++)
+			for (int c = 0; c < board[r].Length; c++)
+				foreach (var (r2, c2) in new[] { (r, c + 1), (r + 1, c) })
+				{
+					if (r2 >= board.Length || c2 >= board[r].Length) continue;
+					string[][] e = board.Select(row => row.Select(s => s.element).ToArray()).ToArray();
+					(e[r][c], e[r2][c2]) = (e[r2][c2], e[r][c]);
+					if (LinesUpThree(e)) return "drag " + board[r][c].at + " " + board[r2][c2].at;
+				}
+		return null;
+	}
+
+	// Matches stones until the board leaves the screen (the battle is over), at most a number of rounds.
+	static void PlayOut(Game game, int rounds = 30)
+	{
+		for (int i = 0; i < rounds; i++)
+		{
+			var board = Board(game.Screen());
+			if (board.Length == 0) return;
+			game.Type(MatchingDrag(board), "frames 200");
+		}
+	}
+
+	// Every enemy of the first floor strong enough to beat a new team in a round or two.
+	void StrongEnemies()
+	{
+		foreach (var wave in server.Data.floors[0].waves)
+			foreach (var enemy in wave.enemies) enemy.level = 60;
+	}
+
+	[Fact]
+	public void J07_AFriendHelperJoinsTheTeamAndTheFloorIsEnteredAndAnEmptyTeamIsRefused()
+	{
+		using (NewPlayer()) { }
+		GameServer.Player friend = server.Users.Single();
+		using (var game = new Game(GameCollection.NewFolder(), server.BaseUrl))
+		{
+			game.Type("tap Touch the screen to start", "tap MENU_106", "tap EMailField", "type pal@example.com", "tap PasswordField", "type secret12", "tap OkButton", "tap OK");
+			game.Type(Register.Skip(2).ToArray());
+			string helpers = game.Type("tap WATER", "tap Tidal Shore", "tap Beach", "screen");
+			Assert.Contains("\"Hero\"", helpers);	// the other player is the helper
+			Assert.Contains("DIALOG_58", game.Type("tap ScrollMenuOptionHelper(Clone)", "tap MENU_39", "tap Team2", "tap MENU_21", "screen"));
+			game.Type("tap OK", "tap Team1", "tap MENU_21", "frames 150");
+			GameServer.Player me = server.Users.Single(u => u != friend);
+			Assert.Equal(friend.uid, me.run.helperUid);
+			Assert.Equal(1, me.run.floorId);
+			Assert.NotEmpty(Board(game.Screen()));
+		}
+	}
+
+	[Fact]
+	public void J09_AMatchingDragClearsStonesAndTheMoveTimerEndsALongDrag()
+	{
+		using (Game game = InTheBattle())
+		{
+			var before = Board(game.Screen());
+			game.Type(MatchingDrag(before));
+			var after = Board(game.Screen());
+			Assert.NotEqual(Elements(before), Elements(after));
+
+			// back and forth between two stones for longer than the move time: the round ends where the timer stopped it
+			string a = after[0][0].at, b = after[0][1].at;
+			game.Type("drag " + string.Join(" ", Enumerable.Range(0, 26).Select(i => i % 2 == 0 ? a : b)));
+			Assert.Equal(after[0][0].element, Board(game.Screen())[0][0].element);	// 25 swaps would have moved it
+		}
+	}
+
+	static string Elements((string element, string at)[][] board)
+	{
+		return string.Join("/", board.Select(r => string.Join(" ", r.Select(s => s.element))));
+	}
+
+	[Fact]
+	public void J10_TheBattleIsWonWithTheFloorClearedAndTheResultShown()
+	{
+		using (Game game = InTheBattle())
+		{
+			GameServer.Player stored = server.Users.Single();
+			int coin = stored.coin, cards = stored.cards.Count;
+			PlayOut(game);
+			string result = game.Type("frames 300", "screen");
+			Assert.Contains("view WorldMap_GamePlayResult_View", result);
+			Assert.Contains("\"+30\"", result);	// the floor's exp
+			Assert.True(stored.coin > coin);
+			Assert.Equal(cards + 1, stored.cards.Count);	// the loot card
+			Assert.Contains("\"" + stored.coin.ToString("N0") + "\"", game.Type("tap TapDetection", "frames 200", "screen"));	// the header
+		}
+	}
+
+	[Fact]
+	public void J10_ANewPlayersDefeatGoesBackToTheWorldMapWithoutFloorFail()
+	{
+		StrongEnemies();
+		using (Game game = InTheBattle())
+		{
+			PlayOut(game);
+			Assert.Contains("view WorldMap_WorldMap_View", game.Type("frames 300", "screen"));
+			Assert.NotNull(server.Users.Single().run);	// no floor/fail for the tutorial's defeat
+		}
+	}
+}
