@@ -50,7 +50,9 @@ namespace GameServer
 				{ "user/bind", Bind }, { "user/rebind", Rebind }, { "user/check_exist", CheckExist },
 				{ "floor/helpers", Helpers }, { "floor/enter", EnterFloor }, { "floor/clear", ClearFloor }, { "floor/fail", FailFloor },
 				{ "card/merge", Merge }, { "card/evolve", Evolve }, { "card/sell", Sell }, { "user/team/save", SaveTeams },
-				{ "user/friend/list", FriendList },
+				{ "user/friend/list", FriendList }, { "user/diamond/list", DiamondList }, { "user/diamond/restore_stamina", RestoreStamina },
+				{ "user/diamond/extend_box", ExtendBox }, { "user/diamond/extend_friend", ExtendFriend },
+				{ "user/diamond/luckydraw", q => LuckyDraw(q, true) }, { "user/friendpoint/luckydraw", q => LuckyDraw(q, false) },
 			};
 		}
 

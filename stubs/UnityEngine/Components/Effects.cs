@@ -1,7 +1,9 @@
-// Stand-in for UnityEngine's ParticleSystem, Animation (+AnimationState), AudioSource and AudioClip: playing state kept on game time, nothing drawn or heard.
+// Stand-in for UnityEngine's ParticleSystem, Animation (+AnimationState, AnimationEvent), AudioSource and AudioClip: playing state kept on game time, nothing drawn or heard.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -139,11 +141,23 @@ namespace UnityEngine
 		public float time;
 		public bool enabled;
 		public WrapMode wrapMode;
+		public AnimationEvent[] events = new AnimationEvent[0];	// the clip's events, asset data as in Unity
+		internal float fired = -1f;	// the clip time up to which its events were sent
 
 		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
 	}
 
+	// An event of a clip: at its time the function of that name is called on the scripts of the animation's object.
+	[Serializable]
+	public class AnimationEvent
+	{
+		public float time;
+		public string functionName;
+	}
+
 	// Its clips are the states a prefab lists, e.g. "states": [{"name": "Break", "length": 0.5}]; an unknown clip is made empty.
+	// A clip's events ("events": [{"time": 0.5, "functionName": "PlayEffect"}]) are sent each frame, after the coroutines, as its
+	// time passes them (the one at 0 on the first frame); a function that returns an IEnumerator runs as a coroutine.
 	public class Animation : Behaviour
 	{
 		public AnimationState[] states = new AnimationState[0];
@@ -151,6 +165,7 @@ namespace UnityEngine
 		public WrapMode wrapMode;
 		bool touched;
 		float simulated;
+		int plays;
 
 		public AnimationState this[string name]
 		{
@@ -177,8 +192,27 @@ namespace UnityEngine
 			touched = true;
 			foreach (AnimationState x in states)
 				x.enabled = false;
+			Started(s);
+			return true;
+		}
+
+		void Started(AnimationState s)
+		{
 			s.time = 0f;
+			s.fired = -1f;
 			s.enabled = true;
+			plays++;
+			if (!Host.animations.Contains(this))
+				Host.animations.Add(this);
+		}
+
+		// Each frame while a clip plays: its time goes on and its events are sent.
+		internal bool Tick()
+		{
+			if (destroyed || !isPlaying)
+				return false;
+			foreach (AnimationState s in states.Where(x => x.enabled).ToArray())
+				Fire(s, s.time);
 			return true;
 		}
 
@@ -201,19 +235,61 @@ namespace UnityEngine
 			{
 				touched = true;
 				if (playAutomatically && states.Length > 0)
-					states[0].enabled = true;
+					Started(states[0]);
 				return;
 			}
-			foreach (AnimationState s in states.Where(x => x.enabled))
+			foreach (AnimationState s in states.Where(x => x.enabled).ToArray())
 			{
 				s.time += dt * s.speed;
 				WrapMode mode = s.wrapMode == WrapMode.Default ? wrapMode : s.wrapMode;
 				if (s.time >= s.length && mode != WrapMode.Loop && mode != WrapMode.PingPong && mode != WrapMode.ClampForever)
 				{
-					s.enabled = false;
-					s.time = 0f;
+					int before = plays;
+					Fire(s, s.length);
+					if (plays == before)
+					{
+						s.enabled = false;
+						s.time = 0f;
+					}
 				}
 			}
+		}
+
+		// Sends the events of the clip's time from where they were last sent up to `to` (a looping clip's each turn).
+		void Fire(AnimationState s, float to)
+		{
+			float from = s.fired;
+			s.fired = Mathf.Max(from, to);
+			bool loops = s.length > 0f && (s.wrapMode == WrapMode.Default ? wrapMode : s.wrapMode) == WrapMode.Loop;
+			var due = new List<KeyValuePair<float, AnimationEvent>>();
+			foreach (AnimationEvent e in s.events)
+				for (float at = e.time; at <= to; at += s.length)
+				{
+					if (at > from)
+						due.Add(new KeyValuePair<float, AnimationEvent>(at, e));
+					if (!loops)
+						break;
+				}
+			foreach (KeyValuePair<float, AnimationEvent> d in due.OrderBy(d => d.Key))
+				if (!destroyed && s.enabled && gameObject.activeInHierarchy)
+					Send(d.Value);
+		}
+
+		void Send(AnimationEvent e)
+		{
+			bool received = false;
+			foreach (MonoBehaviour mb in gameObject.GetComponents<MonoBehaviour>())
+			{
+				MethodInfo m = Host.Method(mb.GetType(), e.functionName, 0);
+				if (m == null)
+					continue;
+				received = true;
+				IEnumerator routine = Host.Invoke(mb, m, null) as IEnumerator;
+				if (routine != null)
+					mb.StartCoroutine(routine);
+			}
+			if (!received)
+				Debug.LogError("'" + name + "' AnimationEvent '" + e.functionName + "' has no receiver! Are you missing a component?");
 		}
 	}
 

@@ -22,6 +22,7 @@ namespace UnityEngine
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
+		internal static readonly List<Animation> animations = new List<Animation>();
 		internal static readonly List<KeyValuePair<Object, double>> destroys = new List<KeyValuePair<Object, double>>();
 		internal static int phase; // 0 between frames, 1 in a frame, 2 at its end (WaitForEndOfFrame)
 		static readonly List<Tuple<string, bool, AsyncOperation>> loads = new List<Tuple<string, bool, AsyncOperation>>();
@@ -113,6 +114,9 @@ namespace UnityEngine
 			foreach (Coroutine c in coroutines.ToArray())
 				if (c.CanResume(false))
 					c.Step();
+			foreach (Animation a in animations.ToArray())
+				if (!a.Tick())
+					animations.Remove(a);
 			Pass("LateUpdate");
 			phase = 2;
 			foreach (Coroutine c in coroutines.ToArray())
@@ -210,6 +214,7 @@ namespace UnityEngine
 			behaviours.Clear();
 			coroutines.Clear();
 			invokes.Clear();
+			animations.Clear();
 			destroys.Clear();
 			loads.Clear();
 			scenes.Clear();
