@@ -79,7 +79,7 @@ namespace GameServer
 	public class GameData
 	{
 		public int version, dayLength = 86400, staminaRechargeSpan = 300, stageClearDiamonds, friendFriendPoint, strangerFriendPoint;
-		public int firstDrawBonus, friendPointDraw, boxExtendSize, friendExtendSize;
+		public int firstDrawBonus, drawCoin, friendPointDraw, boxExtendSize, friendExtendSize;
 		public List<int> drawPool;
 		public List<object> diamondPacks;
 		public Dictionary<string, object> config, limitations, diamondConsume;

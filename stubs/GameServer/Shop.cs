@@ -57,8 +57,8 @@ namespace GameServer
 			return Reply(p);
 		}
 
-		// quantity cards drawn from the data's draw pool, for luckydraw diamonds or friendPointDraw friend points each;
-		// the first draw's diamonds come from the first-draw bonus first.
+		// quantity cards drawn from the data's draw pool, for luckydraw diamonds (and drawCoin coins back, as the draw dialog
+		// says) or friendPointDraw friend points each; the first draw's diamonds come from the first-draw bonus first.
 		object LuckyDraw(Dictionary<string, string> q, bool diamonds)
 		{
 			var p = Me(q);
@@ -69,6 +69,7 @@ namespace GameServer
 				int bonus = Diamonds(p) - p.diamond;
 				TakeDiamonds(p, quantity * Cost("luckydraw"));
 				p.diamond += bonus;
+				p.coin += quantity * Data.drawCoin;
 			}
 			else
 			{

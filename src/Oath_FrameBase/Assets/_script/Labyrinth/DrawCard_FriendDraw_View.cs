@@ -44,9 +44,11 @@ public class DrawCard_FriendDraw_View : View
 		base.OnEnterDidFinish();
 	}
 
-	// A draw cannot be left halfway: the machine switches view when the cards are shown.
+	// The drawn cards are the player's already: back leaves for the view after the draw, as the draw's result view does.
 	public override void BackPressed()
 	{
+		AudioController.sfx.Play(TOS.SfxId.BACK_PRESS);
+		ViewController.SwitchView(Game.runtimeData.afterLuckyDrawView);
 	}
 
 	// A card's face: each texture holds two faces side by side (the first shares its texture with the card back).
