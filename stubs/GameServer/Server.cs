@@ -51,7 +51,9 @@ namespace GameServer
 				{ "floor/helpers", Helpers }, { "floor/enter", EnterFloor }, { "floor/clear", ClearFloor }, { "floor/fail", FailFloor },
 				{ "floor/retry", RetryFloor },
 				{ "card/merge", Merge }, { "card/evolve", Evolve }, { "card/sell", Sell }, { "user/team/save", SaveTeams },
-				{ "user/friend/list", FriendList },
+				{ "user/friend/list", FriendList }, { "user/diamond/list", DiamondList }, { "user/diamond/restore_stamina", RestoreStamina },
+				{ "user/diamond/extend_box", ExtendBox }, { "user/diamond/extend_friend", ExtendFriend },
+				{ "user/diamond/luckydraw", q => LuckyDraw(q, true) }, { "user/friendpoint/luckydraw", q => LuckyDraw(q, false) },
 			};
 		}
 
