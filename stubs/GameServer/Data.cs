@@ -79,6 +79,7 @@ namespace GameServer
 	public class GameData
 	{
 		public int version, dayLength = 86400, staminaRechargeSpan = 300, stageClearDiamonds, friendFriendPoint, strangerFriendPoint;
+		public int giftStamina = 1, giftDays = 7, giftSendMaximum = 5, giftClaimMaximum = 5;	// the friends' daily stamina gifts
 		public Dictionary<string, object> config, limitations, diamondConsume;
 		public int[] expTable;
 		public NewUser newUser;
@@ -107,12 +108,15 @@ namespace GameServer
 	public class Player
 	{
 		public int uid, attribute, level = 1, exp, coin, diamond, friendPoint, currentStamina, maxStamina, lastStaminaRecharge;
-		public int teamSize, teamRoom, inventoryCapacity, friendsCapacity, helperCardId, lastLogin, created, totalDraw;
+		public int teamSize, teamRoom, inventoryCapacity, friendsCapacity, helperCardId, lastLogin, created, totalDraw, maxAttack;
 		public string name, uniqueKey, loginType, deviceKey, session;
 		public List<Card> cards = new List<Card>();
 		public string[] teams = Enumerable.Repeat("0,0,0,0,0", 5).ToArray();
 		public List<int> completedStageIds = new List<int>(), completedFloorIds = new List<int>(), playedFloorIds = new List<int>();
 		public List<int> collectedMonsterIds = new List<int>(), appearedMonsterIds = new List<int>(), friends = new List<int>();
+		public List<int> friendRequests = new List<int>(), sentTo = new List<int>();	// requests from these uids; stamina sent to these today
+		public int giftDay, claimedToday;
+		public List<Gift> gifts = new List<Gift>();
 		public Run run;
 
 		public Card CardOf(int cardId) { return cards.FirstOrDefault(c => c.cardId == cardId); }
@@ -120,12 +124,15 @@ namespace GameServer
 		public Card HelperCard() { return CardOf(helperCardId) ?? cards.FirstOrDefault() ?? new Card(); }
 	}
 
+	// A friend's stamina gift (or request for one) in the inbox.
+	public class Gift { public int id, fromUid, amount, expire; public bool request, claimed; }
+
 	// An account key that a sign-in (email and password, or a social network id) leads to.
 	public class Binding { public string type, id, password, uniqueKey; }
 
 	public class State
 	{
-		public int nextUid = 10001, nextCardId = 1;
+		public int nextUid = 10001, nextCardId = 1, nextGiftId = 1;
 		public List<Player> players = new List<Player>();
 		public List<Binding> bindings = new List<Binding>();
 	}

@@ -122,6 +122,7 @@ namespace GameServer
 			p.coin += coinGain;
 			p.friendPoint += friendpoint;
 			p.diamond += diamonds;
+			p.maxAttack = Math.Max(p.maxAttack, Int(q, "maxAttack"));
 			bool levelUp = AddExp(p, f.exp);
 			return Reply(p, new { expGain = f.exp, coinGain, friendpoint, stageClear, levelUp, diamonds, levelUpCardIds = new int[0], loots });
 		}

@@ -51,6 +51,10 @@ namespace GameServer
 				{ "floor/helpers", Helpers }, { "floor/enter", EnterFloor }, { "floor/clear", ClearFloor }, { "floor/fail", FailFloor },
 				{ "card/merge", Merge }, { "card/evolve", Evolve }, { "card/sell", Sell }, { "user/team/save", SaveTeams },
 				{ "user/friend/list", FriendList },
+				{ "user/search", Search }, { "user/request/send", SendRequest }, { "user/request/list", RequestListOf }, { "user/request/accept", AcceptRequest },
+				{ "user/request/remove", RemoveRequest }, { "user/request/accept_all", AcceptAllRequests }, { "user/request/delete_all", RemoveAllRequests },
+				{ "user/friend/remove", RemoveFriend }, { "user/set_helper", SetHelper }, { "rankingtc_list", RankingList }, { "rankingtc_send", SendStamina },
+				{ "rankingtc_request", RequestStamina }, { "rankingtc_inbox", Inbox }, { "rankingtc_claim", ClaimStamina }, { "chat", Chat },
 			};
 		}
 
@@ -182,7 +186,7 @@ namespace GameServer
 				p.uid, p.name, p.loginType, p.lastLogin, p.attribute, p.level, totalFriends = p.friends.Count, p.friendsCapacity,
 				p.helperCardId, helperCard = p.HelperCard().ToJson(), p.exp, p.maxStamina, p.currentStamina, p.lastStaminaRecharge,
 				p.coin, p.diamond, p.friendPoint, p.teamSize, p.teamRoom, p.inventoryCapacity, p.session, banned = 0,
-				dailyUpdateExpire = midnight, newFriend = 0, newRequest = 0, newReward = 0, hasReward = 0, hasPaymentRewardAny = 0,
+				dailyUpdateExpire = midnight, newFriend = 0, newRequest = p.friendRequests.Count, newReward = 0, hasReward = 0, hasPaymentRewardAny = 0,
 				p.totalDraw, p.completedStageIds, p.completedFloorIds, p.playedFloorIds, lockedFloorIds = new int[0],
 				p.collectedMonsterIds, p.appearedMonsterIds, team0Array = p.teams[0], team1Array = p.teams[1],
 				team2Array = p.teams[2], team3Array = p.teams[3], team4Array = p.teams[4], servertime = Now,

@@ -74,6 +74,10 @@ public class ViewController : MonoBehaviour
 		{ ViewIndex.TEAM_SELECTION_SINGLE, "Team_SetSingleTeammate_View" },
 		{ ViewIndex.TEAM_SELECTION_MULTI, "Team_SetMultiTeammate_View" },
 		{ ViewIndex.SOCIAL_REWARD, "Social_Reward_View" },
+		{ ViewIndex.SOCIAL_MENU, "Social_Menu_View" },
+		{ ViewIndex.SOCIAL_ID, "Social_ID_View" },
+		{ ViewIndex.SOCIAL_FRIENDCONFIRM, "Social_FriendConfirm_View" },
+		{ ViewIndex.SOCIAL_FRIENDLIST, "LeaderBoard" },	// the friend part of the leaderboard's view
 		{ ViewIndex.EMPTY_VIEW, "Empty_View" },
 		{ ViewIndex.ANNOUNCEMENT_VIEW, "Announcement_View" },
 		{ ViewIndex.MESSAGE_VIEW, "Message_View" },

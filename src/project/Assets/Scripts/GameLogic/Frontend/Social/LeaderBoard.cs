@@ -135,6 +135,15 @@ public class LeaderBoard : ListView, OBDEZA.IMNotificationObserver
     {
         base.Setup(data);
 
+        // SOCIAL_FRIENDLIST: the friends, each with its options
+        if (viewIndex == ViewIndex.SOCIAL_FRIENDLIST) {
+            _titleName = Locale.t("MENU_FRIEND_LIST");
+            _RenewAdapter();
+            listPrefab = ListPrefab.Create(transform, (float position) => { _storedPosition = position; });
+            listPrefab.Setup(adapter, Core.globalPrefab.ScrollMenuOptionHelper, _storedPosition);
+            return;
+        }
+
         if (instance != null) {
             OBDEZA.MNotificationController.Instance().UnregisterObserver(instance);
         }
@@ -275,6 +284,11 @@ public class LeaderBoard : ListView, OBDEZA.IMNotificationObserver
     // normal touch
     public override void OnItemTapped(object data, ScrollMenuOption listOption)
     {
+        if (viewIndex == ViewIndex.SOCIAL_FRIENDLIST) {
+            _OnItemTapped(data, listOption);
+            return;
+        }
+
         AudioController.sfx.Play(SfxId.MENUOPTION_CLICK);
 
         _storedPosition = 0;
@@ -418,6 +432,9 @@ public class LeaderBoard : ListView, OBDEZA.IMNotificationObserver
             CardViewController.PopUp(helper.helperCard, CardOptions_View.cardIcon, () => {
             });
         }, false));
+        list.Add(new CardOptions_View.Option(Locale.t("MENU_CHAT"), () => {
+            _Chat(helper);
+        }, true));
         list.Add(new CardOptions_View.Option(Locale.t("MENU_50"), () => {
             _RemoveFriend(helper);
         }, true));
