@@ -37,6 +37,8 @@ public class GamePlayer : IDisposable
 			ConfigUrl = Server.BaseUrl;
 		}
 		Host.Reset();
+		// A new start: the login calendar's answer of an earlier boot in this process is not kept (the game keeps it in a static)
+		Game.getSevenDaysMessage = null;
 		Host.DataPath = DataFolder;
 		Host.ResourceRoots.Clear();
 		Host.ResourceRoots.Add(Path.Combine(RepoRoot(), "src"));
@@ -125,6 +127,14 @@ public class GamePlayer : IDisposable
 		return go.GetComponent<Collider>() != null || IsButton(go);
 	}
 
+	// A button that takes no tap: switched off (Button.enable) or its collider off.
+	static bool IsDisabled(GameObject go)
+	{
+		Button button = go.GetComponent<Button>();
+		Collider collider = go.GetComponent<Collider>();
+		return button != null && !button.enable || collider != null && !collider.enabled;
+	}
+
 	static List<Camera> Cameras()
 	{
 		return UnityEngine.Object.FindObjectsOfType(typeof(Camera)).Cast<Camera>().Where(c => c.enabled).ToList();
@@ -173,7 +183,7 @@ public class GamePlayer : IDisposable
 		bool shown = OnScreen(t.gameObject, cams);
 		if (shown && IsButton(t.gameObject))
 		{
-			sb.AppendLine(pad + "button " + t.name + string.Concat(Texts(t.gameObject).Select(x => " \"" + x + "\"")));
+			sb.AppendLine(pad + "button " + t.name + (IsDisabled(t.gameObject) ? " (disabled)" : "") + string.Concat(Texts(t.gameObject).Select(x => " \"" + x + "\"")));
 			inButton = true;
 		}
 		else if (shown && !inButton)

@@ -71,16 +71,17 @@ namespace GameServer
 		object SignIn(Player p, bool isNewUser)
 		{
 			bool newDay = p.lastLogin / Data.dayLength < Now / Data.dayLength;
+			CountLoginDay(p);
 			p.session = NewKey();
 			p.lastLogin = Now;
 			Recharge(p);
 			return Reply(p, new
 			{
-				p.uid, p.session, isNewUser, isCLoginRewardDialog = 0, showMessage = false,
+				p.uid, p.session, isNewUser, isCLoginRewardDialog = newDay && !isNewUser && Data.calendar != null ? 1 : 0, showMessage = false, timeRangeReward = ChestOf(p),
 				dailyMessage = newDay ? Data.messages.daily : null, luckyDrawMessage = Data.messages.luckyDraw, stageMessage = Data.messages.stage,
 				stageList = OpenStages(p).Select(s => Wire.Join(s.stageId, s.startTime, s.endTime)),
 				floorList = OpenFloors(p).Select(f => f.floorId.ToString()),
-				storyList = new string[0], asci = new string[0], notifications = new object[0], floorRemainList = new object[0],
+				storyList = Data.stories.Select(st => st.ToWire()), asci = new string[0], notifications = new object[0], floorRemainList = new object[0],
 				stageBonus = new { zone = 0, stages = new object[0] },
 				limitations = Data.limitations, diamondConsume = Data.diamondConsume,
 				loginVersion = Data.version, currentTimestamp = Now, expiryTimestamp = Now + 86400,

@@ -48,6 +48,27 @@ namespace GameServer
 		public string ToWire() { return Wire.Join(stageId, name, type, zoneId, bonusType, stoneType, requiredItemId, startTime, endTime, requiredItemCollectLimit, scene, storyId, isRankingAvailable, displayOrder); }
 	}
 
+	public class Story
+	{
+		public int storyId;
+		public string name = "";
+		public string ToWire() { return Wire.Join(storyId, name); }
+	}
+
+	// A reward of the reward lists (category reward, mission or shop), the timed chest's (chest) or a day of the login calendar (login).
+	// A mission is locked until the player has cleared `floors` floors.
+	public class RewardDef
+	{
+		public int rewardId, rewardType, rewardValue, floors;
+		public string category = "reward", title = "";
+	}
+
+	// The timed chest: claimable each day from `start` to `end` seconds into the server's day.
+	public class ChestDef { public int rewardId, start, end; }
+
+	// The 7-day login calendar: the rewards of its days in order.
+	public class CalendarDef { public string heading = "", banner = ""; public List<int> rewardIds = new List<int>(); }
+
 	public class EnemyDef { public int monsterId, level = 1, characteristic; public bool drop; }
 	public class WaveDef { public bool alert; public List<EnemyDef> enemies = new List<EnemyDef>(); }
 
@@ -88,6 +109,10 @@ namespace GameServer
 		public List<TeamSkill> teamSkills;
 		public List<Stage> stages;
 		public List<Floor> floors;
+		public List<Story> stories = new List<Story>();
+		public List<RewardDef> rewards = new List<RewardDef>();
+		public ChestDef chest;
+		public CalendarDef calendar;
 
 		public Monster MonsterOf(int id) { return monsters.First(m => m.monsterId == id); }
 		public IEnumerable<Floor> FloorsOf(Stage s) { return floors.Where(f => f.stageId == s.stageId).OrderBy(f => f.floorIndex); }
@@ -114,6 +139,10 @@ namespace GameServer
 		public List<int> completedStageIds = new List<int>(), completedFloorIds = new List<int>(), playedFloorIds = new List<int>();
 		public List<int> collectedMonsterIds = new List<int>(), appearedMonsterIds = new List<int>(), friends = new List<int>();
 		public Run run;
+		// Rewards claimed or removed: "id" for a reward of the lists, "id@day" for the chest and the calendar.
+		public List<string> claimedRewards = new List<string>();
+		public List<int> seenRewardIds = new List<int>();
+		public int loginDay, lastLoginDay;
 
 		public Card CardOf(int cardId) { return cards.FirstOrDefault(c => c.cardId == cardId); }
 		public bool InTeam(int cardId) { return teams.Any(t => t.Split(',').Contains(cardId.ToString())); }

@@ -51,6 +51,9 @@ namespace GameServer
 				{ "floor/helpers", Helpers }, { "floor/enter", EnterFloor }, { "floor/clear", ClearFloor }, { "floor/fail", FailFloor },
 				{ "card/merge", Merge }, { "card/evolve", Evolve }, { "card/sell", Sell }, { "user/team/save", SaveTeams },
 				{ "user/friend/list", FriendList },
+				{ "user/reward/list", RewardList("reward") }, { "user/reward/reward_list", RewardList("reward") }, { "user/reward/mission_list", RewardList("mission") },
+				{ "user/reward/shop_list", RewardList("shop") }, { "user/reward/claim", ClaimReward }, { "user/reward/remove", RemoveReward },
+				{ "user/reward/continuouslogin_list", CalendarList },
 			};
 		}
 
@@ -186,6 +189,7 @@ namespace GameServer
 				p.totalDraw, p.completedStageIds, p.completedFloorIds, p.playedFloorIds, lockedFloorIds = new int[0],
 				p.collectedMonsterIds, p.appearedMonsterIds, team0Array = p.teams[0], team1Array = p.teams[1],
 				team2Array = p.teams[2], team3Array = p.teams[3], team4Array = p.teams[4], servertime = Now,
+				dataArray = new { newFlag = NewFlags(p) },
 			};
 		}
 

@@ -37,11 +37,11 @@ public class StartJobTests
 		}
 	}
 
-	// Taps OK on the messages of the day, if any, until the world map shows.
+	// Taps OK on the messages of the day, if any, and Later on the rewards prompt, until the world map shows.
 	void PastTheMessages(GamePlayer player)
 	{
-		for (int i = 0; i < 3 && !Screen(player).Contains("view WorldMap_WorldMap_View"); i++)
-			Run(player, "tap LABEL_OK");
+		for (int i = 0; i < 4 && !Screen(player).Contains("view WorldMap_WorldMap_View"); i++)
+			Run(player, screen.ToString().Contains(Locale.t("MENU_76")) ? "tap MENU_76" : "tap LABEL_OK");
 	}
 
 	// J02's steps after the login choice: name, partner (fire), confirm.

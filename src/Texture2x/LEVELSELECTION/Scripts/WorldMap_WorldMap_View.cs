@@ -3,6 +3,8 @@ using OBDEZA;
 
 // The world map: one button per zone (locked zones under cloud); a finger on a zone lights it up and shows its name,
 // a tap enters its stage list (or the story list). Tells the managers when the map is entered and left.
+// Its decorations: the mascot (a tip on tap), the gift box (the rewards menu), the timed chest, the new-zone clouds,
+// the seal progress, and the news ticker of the menu frame.
 public class WorldMap_WorldMap_View : View
 {
 	private static WorldMap_WorldMap_View _instance;
@@ -13,6 +15,8 @@ public class WorldMap_WorldMap_View : View
 	public WorldMap_Bduck bduck;
 	public WorldMap_Reward reward;
 	public WorldMap_FixedTime_Reward fixedTimeReward;
+	public WorldMap_Cloud_Controller cloudController;
+	public WorldMap_CurrentProgress currentProgress;
 
 	public Zone.Type _currentZoneType = Zone.Type.NONE;
 
@@ -56,14 +60,24 @@ public class WorldMap_WorldMap_View : View
 			button.onTap = () => _OnZoneTapped(button);
 		}
 		bduck.Setup();
+		bduck.SetActive(true);
+		bduck.FadeIn(0.5f);
+		bduck.onTap = _OnBduckTapped;
 		reward.Setup();
+		reward.FadeIn(0.5f);
+		reward.onTap = _OnRewardTapped;
 		fixedTimeReward.Setup();
+		fixedTimeReward.onTap = fixedTimeReward.ClaimReward;
+		cloudController.Setup();
+		currentProgress.SetCurrentProgressName();
 		return base.ShouldEnterScene();
 	}
 
 	public override float OnEnter()
 	{
 		MNotificationController.Instance().PostNotification(MNotificationIndex.GameFlow_Enter_WorldMap, this);
+		MenuLayer.ShowRollingMessage();
+		cloudController.Run();
 		return base.OnEnter();
 	}
 
@@ -78,6 +92,19 @@ public class WorldMap_WorldMap_View : View
 		AudioController.sfx.Play(TOS.SfxId.MENUOPTION_CLICK);
 		Game.SetCurrentZone((int)button.identifier);
 		ViewController.SwitchView(button.identifier == Zone.Type.STORY ? ViewIndex.WORLDMAP_STORYLIST : ViewIndex.WORLDMAP_STAGE);
+	}
+
+	private void _OnBduckTapped()
+	{
+		bduck.Click();
+		new DialogBuilder(bduck.GetMessage()).Show();
+	}
+
+	private void _OnRewardTapped()
+	{
+		AudioController.sfx.Play(TOS.SfxId.MENUOPTION_CLICK);
+		Game.runtimeData.enterFromGiftBox = true;
+		ViewController.SwitchView(ViewIndex.QUEST_MENU);
 	}
 
 	private void OnDestroy()

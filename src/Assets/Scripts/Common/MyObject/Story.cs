@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 
-// A story of the story zone: storyId|name. Its stages are the stages whose storyId is this story's.
+// A story of the story zone: storyId|name. Game.SetStagesData fills its stages (the story-zone stages whose storyId is this story's).
 public class Story
 {
 	public int storyId;
@@ -14,10 +14,7 @@ public class Story
 		name = MParser.ArrayItemParseToString(ref data, 1, string.Empty);
 	}
 
-	public Dictionary<int, Stage> stages
-	{
-		get { return Game.database.stages.Values.Where(stage => stage.storyId == storyId).ToDictionary(stage => stage.stageId); }
-	}
+	public Dictionary<int, Stage> stages = new Dictionary<int, Stage>();
 
 	public IEnumerable<Stage> availableStages
 	{

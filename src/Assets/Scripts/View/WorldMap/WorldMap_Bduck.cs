@@ -48,10 +48,12 @@ public class WorldMap_Bduck : Button
 	
 	public void FadeIn(float duration)
 	{
+		_Fade(0, 1f, duration);
 	}
 	
 	public void FadeOut(float duration)
 	{
+		_Fade(1, 0, duration);
 	}
 	
 	private void _Fade(float fromAlpha, float toAlpha, float duration)

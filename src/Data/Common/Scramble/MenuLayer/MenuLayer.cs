@@ -49,6 +49,20 @@ public class MenuLayer : MonoBehaviour {
 
 	public GameObject menulayerContainer;
 	public GameObject helperBindLock_GO;
+	public Transform rollingMessage_T;
+	RollingMessager _rollingMessager;
+
+	// The news ticker under the header, with the server's rolling messages; RollingMessage shows it on the world map only.
+	public static void ShowRollingMessage()
+	{
+		List<MessageObject> messages = MessageManager.GetInstance().rollingMessageList;
+		if (_instance == null || _instance._rollingMessager != null || messages.Count == 0)
+			return;
+		_instance._rollingMessager = new RollingMessager(messages, 640, new Vector3(-80f, 0f, 0f));
+		_instance._rollingMessager.SetParent(_instance.rollingMessage_T);
+		_instance._rollingMessager.SetLocalPosition(Vector3.zero);
+		_instance._rollingMessager.AnimationInOut(RollingMessager.DISPLAY_STATE.HEADER_IN);
+	}
 
 	public static void SetMenuLayerActive(bool on)
 	{

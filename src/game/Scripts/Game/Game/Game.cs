@@ -563,7 +563,7 @@ public partial class Game {
             if (Int32.Parse(stageData[3]) == 8)
             {
                 if (stageData[11] != "0" && stageData[11] != string.Empty && database.stories.Count != 0
-                   && database.stories[Int32.Parse(stageData[11])].stages.ContainsKey(Int32.Parse(stageData[0])))
+                   && !database.stories[Int32.Parse(stageData[11])].stages.ContainsKey(Int32.Parse(stageData[0])))
                 {
                     database.stories[Int32.Parse(stageData[11])].stages.Add(Int32.Parse(stageData[0]), database.stages[Int32.Parse(stageData[0])]);
                 }
