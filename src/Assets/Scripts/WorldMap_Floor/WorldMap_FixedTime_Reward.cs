@@ -167,7 +167,7 @@ public class WorldMap_FixedTime_Reward : Button
                     sprite.enabled = false;
                     sprite.renderer.enabled = false;
                     highLightSprite.renderer.enabled = true;
-                    dobuleHighLightSprite.renderer.enabled = true;
+                    dobuleHighLightSprite.enabled = true;
                     dobuleHighLightSprite.renderer.enabled = true;
                     break;
                 case IconDisplayType.ALREADY_CLAIMED:
