@@ -54,11 +54,13 @@ namespace GameServer
 				{ "user/friend/list", FriendList }, { "user/diamond/list", DiamondList }, { "user/diamond/restore_stamina", RestoreStamina },
 				{ "user/diamond/extend_box", ExtendBox }, { "user/diamond/extend_friend", ExtendFriend },
 				{ "user/diamond/luckydraw", q => LuckyDraw(q, true) }, { "user/friendpoint/luckydraw", q => LuckyDraw(q, false) },
-				{ "user/friend/list", FriendList },
 				{ "user/search", Search }, { "user/request/send", SendRequest }, { "user/request/list", RequestListOf }, { "user/request/accept", AcceptRequest },
 				{ "user/request/remove", RemoveRequest }, { "user/request/accept_all", AcceptAllRequests }, { "user/request/delete_all", RemoveAllRequests },
 				{ "user/friend/remove", RemoveFriend }, { "user/set_helper", SetHelper }, { "rankingtc_list", RankingList }, { "rankingtc_send", SendStamina },
 				{ "rankingtc_request", RequestStamina }, { "rankingtc_inbox", Inbox }, { "rankingtc_claim", ClaimStamina }, { "chat", Chat },
+				{ "user/reward/list", RewardList("reward") }, { "user/reward/reward_list", RewardList("reward") }, { "user/reward/mission_list", RewardList("mission") },
+				{ "user/reward/shop_list", RewardList("shop") }, { "user/reward/claim", ClaimReward }, { "user/reward/remove", RemoveReward },
+				{ "user/reward/continuouslogin_list", CalendarList },
 			};
 		}
 
@@ -194,6 +196,7 @@ namespace GameServer
 				p.totalDraw, p.completedStageIds, p.completedFloorIds, p.playedFloorIds, lockedFloorIds = new int[0],
 				p.collectedMonsterIds, p.appearedMonsterIds, team0Array = p.teams[0], team1Array = p.teams[1],
 				team2Array = p.teams[2], team3Array = p.teams[3], team4Array = p.teams[4], servertime = Now,
+				dataArray = new { newFlag = NewFlags(p) },
 			};
 		}
 
