@@ -85,21 +85,33 @@ public class GamePlayer : IDisposable
 		Host.RunFrames(SettleFrames);
 	}
 
+	// The touches, and (as Unity sends them for a touch) the mouse messages to the Button under the finger: a list scrolls.
 	void Drag(float[] p)
 	{
 		var from = new Vector2(p[0], p[1]);
 		var to = new Vector2(p[2], p[3]);
 		Host.SetTouch(from, TouchPhase.Began);
+		GameObject under = ButtonAt(from);
+		if (under != null) under.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
 		Host.RunFrames(1);
 		for (int i = 1; i <= 10; i++)
 		{
 			Host.SetTouch(Vector2.Lerp(from, to, i / 10f), TouchPhase.Moved);
+			if (under != null) under.SendMessage("OnMouseDrag", SendMessageOptions.DontRequireReceiver);
 			Host.RunFrames(1);
 		}
 		Host.SetTouch(to, TouchPhase.Ended);
+		if (under != null) under.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
 		Host.RunFrames(1);
 		Host.ClearTouch();
 		Host.RunFrames(SettleFrames);
+	}
+
+	static GameObject ButtonAt(Vector2 point)
+	{
+		Camera cam = Camera.main;
+		if (cam == null) return null;
+		return Physics.RaycastAll(cam.ScreenPointToRay(point)).Select(h => h.collider.gameObject).FirstOrDefault(IsButton);
 	}
 
 	// A button or tappable object by its name or by the text it shows; the newest match wins.

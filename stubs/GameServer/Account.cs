@@ -168,6 +168,16 @@ namespace GameServer
 			return Reply(p);
 		}
 
+		// user/change_name: the signed-in player's new name; an empty one is refused, as the client refuses it.
+		object ChangeName(Dictionary<string, string> q)
+		{
+			var p = Me(q);
+			string name = Get(q, "name").Trim();
+			Check(name.Length > 0, "the name is empty");
+			p.name = name;
+			return Reply(p);
+		}
+
 		object CheckExist(Dictionary<string, string> q)
 		{
 			return new { respond = OK, data = new { exist = Registered(Get(q, "uniqueKey")) } };

@@ -47,7 +47,7 @@ namespace GameServer
 			{
 				{ "user/verify", Verify }, { "user/register", Register }, { "user/login", Login }, { "user/sync", q => Reply(Me(q)) },
 				{ "user/game_data", GameStaticData }, { "user/stage_data", StageData }, { "server_message", ServerMessages },
-				{ "user/bind", Bind }, { "user/rebind", Rebind }, { "user/check_exist", CheckExist },
+				{ "user/bind", Bind }, { "user/rebind", Rebind }, { "user/check_exist", CheckExist }, { "user/change_name", ChangeName },
 				{ "floor/helpers", Helpers }, { "floor/enter", EnterFloor }, { "floor/clear", ClearFloor }, { "floor/fail", FailFloor },
 				{ "card/merge", Merge }, { "card/evolve", Evolve }, { "card/sell", Sell }, { "user/team/save", SaveTeams },
 				{ "user/friend/list", FriendList },

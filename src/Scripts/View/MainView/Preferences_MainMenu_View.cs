@@ -52,6 +52,15 @@ public class Preferences_MainMenu_View : ListView
 			}
 		);
 		
+		//-------<SwitchView>---<Change Name>-----
+		adapter.Add (
+			new ScrollMenuOptionBasic.Content (
+				Locale.t ("MENU_24"), -1, false, 0),
+			() => { // <-------Click Callback
+				ViewController.SwitchView (ViewIndex.PREFERENCES_CHANGE_NAME);
+			}
+		);
+		
 		//-------<SwitchView>---<Social Binding>-----
 		adapter.Add (
 			new ScrollMenuOptionBasic.Content (
@@ -253,7 +262,7 @@ public class Preferences_MainMenu_View : ListView
 	//--------< Function Method >-----
 	public bool ContactConfigEmpty ()
 	{
-		if (Core.Config.helpdeskUrl != string.Empty && Core.Config.helpdeskMail != string.Empty) {
+		if (Core.Config.helpdeskUrl != string.Empty || Core.Config.helpdeskMail != string.Empty) {
 			return false;
 		}
 		return true;
