@@ -13,12 +13,6 @@ namespace GameServer
 			return Data.config.ToDictionary(kv => kv.Key, kv => kv.Value is string s ? s.Replace("{base}", BaseUrl) : kv.Value);
 		}
 
-		// patch/patchInfo.json and patch/dlc/info.json (the config's patch_url_android is {base}patch): the patcher's file lists, empty here.
-		object Patch(string path)
-		{
-			return path.EndsWith("dlc/info.json") ? (object)new Dictionary<string, string>() : new { items = new object[0] };
-		}
-
 		object Verify(Dictionary<string, string> q)
 		{
 			string type = Get(q, "type");

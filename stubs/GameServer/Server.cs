@@ -43,6 +43,7 @@ namespace GameServer
 			Data = JsonConvert.DeserializeObject<GameData>(File.ReadAllText(dataFile));
 			this.stateFile = stateFile;
 			state = stateFile != null && File.Exists(stateFile) ? JsonConvert.DeserializeObject<State>(File.ReadAllText(stateFile)) : new State();
+			PatchFolder = stateFile == null ? null : Path.Combine(Path.GetDirectoryName(Path.GetFullPath(stateFile)), "patch");
 			routes = new Dictionary<string, Func<Dictionary<string, string>, object>>
 			{
 				{ "user/verify", Verify }, { "user/register", Register }, { "user/login", Login }, { "user/sync", q => Reply(Me(q)) },
@@ -107,17 +108,18 @@ namespace GameServer
 				try
 				{
 					if (path.StartsWith("config/")) answer = Config();
-					else if (path.StartsWith("patch/")) answer = Patch(path);
+					else if (path.StartsWith("patch/")) answer = Patch(path.Substring(6));
 					else if (routes.TryGetValue(path, out handler)) answer = handler(fields);
-					else { status = 404; answer = new { respond = 0, errorMessage = "no such endpoint: " + path }; }
+					else answer = null;
+					if (answer == null) { status = 404; answer = new { respond = 0, errorMessage = "no such endpoint: " + path }; }
 				}
 				catch (Refusal r) { answer = new { respond = r.code, errorMessage = r.Message }; }
 				catch (Exception e) { status = 500; answer = new { respond = 0, errorMessage = e.ToString() }; }
 				if (stateFile != null) File.WriteAllText(stateFile, JsonConvert.SerializeObject(state, Formatting.Indented));
 			}
-			byte[] body = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(answer, jsonSettings));
+			byte[] body = answer as byte[] ?? Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(answer, jsonSettings));
 			context.Response.StatusCode = status;
-			context.Response.ContentType = "application/json; charset=utf-8";
+			context.Response.ContentType = answer is byte[] ? "application/zip" : "application/json; charset=utf-8";
 			context.Response.OutputStream.Write(body, 0, body.Length);
 			context.Response.Close();
 		}

@@ -410,6 +410,14 @@ public class Core : MonoBehaviour
 		
 		BundleManager.Init();
 		
+		// the patcher's progress, errors and a full disk show in dialogs
+		PatchManager.ResetEvents();
+		PatchManager.onBegin += Game.UI.Patcher.ShowProgress;
+		PatchManager.onProgressUpdate += Game.UI.Patcher.SetProgress;
+		PatchManager.onComplete += Game.UI.Patcher.HideProgress;
+		PatchManager.onError += Game.UI.Patcher.ShowError;
+		PatchManager.onInsufficientDiskSpace += Game.UI.Patcher.ShowDiskFull;
+		
 		viewController.Setup();
 		
 		menulayer.Setup();
