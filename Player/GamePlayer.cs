@@ -87,11 +87,14 @@ public class GamePlayer : IDisposable
 		Host.RunFrames(SettleFrames);
 	}
 
-	// A finger down at the first point, moving through the others (10 frames from one to the next), and up at the last.
+	// A finger down at the first point, moving through the others (10 frames from one to the next), and up at the last;
+	// and (as Unity sends them for a touch) the mouse messages to the Button under the finger: a list scrolls.
 	void Drag(float[] p)
 	{
 		var from = new Vector2(p[0], p[1]);
 		Host.SetTouch(from, TouchPhase.Began);
+		GameObject under = ButtonAt(from);
+		if (under != null) under.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
 		Host.RunFrames(1);
 		for (int k = 2; k + 1 < p.Length; k += 2)
 		{
@@ -99,14 +102,23 @@ public class GamePlayer : IDisposable
 			for (int i = 1; i <= 10; i++)
 			{
 				Host.SetTouch(Vector2.Lerp(from, to, i / 10f), TouchPhase.Moved);
+				if (under != null) under.SendMessage("OnMouseDrag", SendMessageOptions.DontRequireReceiver);
 				Host.RunFrames(1);
 			}
 			from = to;
 		}
 		Host.SetTouch(from, TouchPhase.Ended);
+		if (under != null) under.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
 		Host.RunFrames(1);
 		Host.ClearTouch();
 		Host.RunFrames(SettleFrames);
+	}
+
+	static GameObject ButtonAt(Vector2 point)
+	{
+		Camera cam = Camera.main;
+		if (cam == null) return null;
+		return Physics.RaycastAll(cam.ScreenPointToRay(point)).Select(h => h.collider.gameObject).FirstOrDefault(IsButton);
 	}
 
 	// A button or tappable object by its name or by the text it shows; the newest match wins.

@@ -13,12 +13,6 @@ namespace GameServer
 			return Data.config.ToDictionary(kv => kv.Key, kv => kv.Value is string s ? s.Replace("{base}", BaseUrl) : kv.Value);
 		}
 
-		// patch/patchInfo.json and patch/dlc/info.json (the config's patch_url_android is {base}patch): the patcher's file lists, empty here.
-		object Patch(string path)
-		{
-			return path.EndsWith("dlc/info.json") ? (object)new Dictionary<string, string>() : new { items = new object[0] };
-		}
-
 		object Verify(Dictionary<string, string> q)
 		{
 			string type = Get(q, "type");
@@ -166,6 +160,16 @@ namespace GameServer
 			b.password = Get(q, "user_token");
 			b.uniqueKey = p.uniqueKey;
 			p.loginType = type;
+			return Reply(p);
+		}
+
+		// user/change_name: the signed-in player's new name; an empty one is refused, as the client refuses it.
+		object ChangeName(Dictionary<string, string> q)
+		{
+			var p = Me(q);
+			string name = Get(q, "name").Trim();
+			Check(name.Length > 0, "the name is empty");
+			p.name = name;
 			return Reply(p);
 		}
 

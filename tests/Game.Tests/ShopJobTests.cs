@@ -55,8 +55,9 @@ public class ShopJobTests
 		}
 		GamePlayer again = Boot(folder);
 		Run(again, "tap LABEL_OK", "tap LABEL_TOUCH_SCREEN_TO_START", "frames 60");
-		for (int i = 0; i < 3 && !Screen(again).Contains("view WorldMap_WorldMap_View"); i++)
-			Run(again, "tap LABEL_OK");
+		for (int i = 0; i < 4 && !Screen(again).Contains("view WorldMap_WorldMap_View"); i++)
+			Run(again, screen.ToString().Contains(Locale.t("MENU_76")) ? "tap MENU_76" : "tap LABEL_OK");	// messages, the rewards prompt
+
 		Run(again, "tap Shop");
 		return again;
 	}
@@ -96,7 +97,7 @@ public class ShopJobTests
 			Assert.Equal(stored.maxStamina, stored.currentStamina);
 			Assert.Equal(stored.maxStamina, Game.runtimeData.user.currentStamina);
 			Run(player, "tap MENU_8");
-			Assert.Contains("DIALOG_STAMINA_FULL", Screen(player));
+			Assert.Contains(Locale.t("DIALOG_STAMINA_FULL"), Screen(player));
 
 			Run(player, "tap LABEL_OK", "tap MENU_7", "tap LABEL_OK", "tap LABEL_OK", "tap MENU_11", "tap LABEL_OK", "tap LABEL_OK");
 			Assert.Equal(new[] { 7, 25, 25 }, new[] { stored.diamond, stored.inventoryCapacity, stored.friendsCapacity });
@@ -119,12 +120,12 @@ public class ShopJobTests
 		{
 			GameServer.Player stored = player.Server.Users.Single();
 			Run(player, "tap MENU_8", "tap LABEL_OK");	// the client's check
-			Assert.Contains("DIALOG_80", Screen(player));
+			Assert.Contains(Locale.t("DIALOG_80"), Screen(player));
 			Run(player, "tap LABEL_CANCEL");
 
 			Game.runtimeData.user.diamond = 1;	// the client thinks it has one: the server answers short
 			Run(player, "tap MENU_7", "tap LABEL_OK");
-			Assert.Contains("DIALOG_80", Screen(player));
+			Assert.Contains(Locale.t("DIALOG_80"), Screen(player));
 			Assert.Equal(new[] { 0, 20 }, new[] { stored.diamond, stored.inventoryCapacity });
 		}
 	}
@@ -141,7 +142,7 @@ public class ShopJobTests
 			Assert.Contains("\"80 Diamonds\"", shown);
 
 			Run(player, "tap 36 Diamonds", "tap LABEL_OK");
-			Assert.Contains("DIALOG_PAYMENT_FAILED", Screen(player));
+			Assert.Contains(Locale.t("DIALOG_PAYMENT_FAILED"), Screen(player));
 			Run(player, "tap LABEL_OK");
 			Assert.Contains("view Shop_Diamond_Menu_View", Screen(player));
 			Assert.Equal(10, player.Server.Users.Single().diamond);
@@ -160,7 +161,7 @@ public class ShopJobTests
 			Run(player, "back");	// the card is drawn already: back leaves the machine
 			Assert.Contains("view Shop_Gacha_Menu_View", Screen(player));
 			Run(player, "tap MENU_13");
-			Assert.Contains("DIALOG_59", Screen(player));
+			Assert.Contains(Locale.t("DIALOG_59"), Screen(player));
 
 			var collected = stored.collectedMonsterIds.ToList();
 			Run(player, "tap LABEL_OK", "tap LABEL_TC_36", "tap LABEL_OK", "tap LABEL_OK", "frames 30", Pull, "frames 90");

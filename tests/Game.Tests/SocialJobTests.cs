@@ -151,7 +151,7 @@ public class SocialJobTests : IDisposable
 			Assert.Contains("\"Mira\"", board);
 
 			Run(player, "tap SendButton");
-			Assert.Contains("button SendButton \"" + Locale.t("LABEL_TC_79") + "\"", Screen(player));
+			Assert.Contains("button SendButton (disabled) \"" + Locale.t("LABEL_TC_79") + "\"", Screen(player));
 			Assert.False(LeaderBoard.GetInstance().OnTapSend(b.uid, () => {}, () => {}));	// twice: refused
 			Assert.Contains(Locale.t("DIALOG_PLEASE_RETRY_LATER"), Screen(player));
 		}
