@@ -349,7 +349,8 @@ public class Inventory_Inventory_View : Inventory_BaseGrid_View
         CardOptions_View.Prompt(null, card, arr);
     }
 
-    void _SellCard(List<Card> cards)
+    // The sell view's last step: confirm, sell, then back to the view that sold
+    public static void _SellCard(List<Card> cards, ViewIndex viewIdentifier)
     {
         DialogBuilder db = new DialogBuilder();
         db.SetTitle(Locale.t("DIALOG_9"));

@@ -19,7 +19,7 @@ public class EvolveContainer_Prefab : ContainerObject
 		}
 	}
 
-	// Fills the slots and picks the cards to eat (Game.runtimeData.monsterEvolveSacrificesList):
+	// Fills the slots and picks the cards to eat (Game.runtimeData.monsterEvolveSacrificesList), none in a team nor the helper:
 	// -1 the card cannot evolve, 0 a monster it needs is missing, 1 all are there.
 	public int SetChildren()
 	{
@@ -29,7 +29,7 @@ public class EvolveContainer_Prefab : ContainerObject
 		{
 			return -1;
 		}
-		List<Card> others = Game.runtimeData.user.inventory.cards.Values.Where(card => card.cardId != target.cardId).ToList();
+		List<Card> others = Game.runtimeData.user.inventory.cards.Values.Where(card => card.cardId != target.cardId && !card.inUse).ToList();
 		List<int> rule = target.evolutionRule;
 		bool allFound = true;
 		for (int i = 0; i < rule.Count && i < slots_T.Length; i++)

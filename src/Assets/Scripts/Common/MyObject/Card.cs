@@ -314,13 +314,13 @@ public class Card
 		}
 	}
 
-	// It can evolve now: at max level (an ultimate evolution needs no level) and with every monster the evolution eats in the inventory.
+	// It can evolve now: at max level (an ultimate evolution needs no level) and with every monster the evolution eats in the inventory, out of the teams and not the helper.
 	public bool readyForEvolution
 	{
 		get
 		{
 			if (!availableForEvolve || (!isUltimateEvolvable && level < maxLevel)) return false;
-			List<Card> others = Game.runtimeData.user.inventory.cards.Values.Where(card => card.cardId != cardId).ToList();
+			List<Card> others = Game.runtimeData.user.inventory.cards.Values.Where(card => card.cardId != cardId && !card.inUse).ToList();
 			foreach (int id in evolutionRule)
 			{
 				Card food = others.FirstOrDefault(card => card.monsterId == id);

@@ -65,6 +65,12 @@ public class ViewController : MonoBehaviour
 		{ ViewIndex.INVENTORY_EVOLVE, "Inventory_Evolve_View" },
 		{ ViewIndex.INVENTORY_HELPERSELECTION, "Inventory_HelperSelection_View" },
 		{ ViewIndex.INVENTORY_UPGRADE_ANIM, "UpgradeAnimation_View" },
+		{ ViewIndex.INVENTORY_UPGRADE, "Inventory_Upgrade_View" },
+		{ ViewIndex.INVENTORY_UPGRADE_SELECTION_SINGLE_VIEW, "Inventory_UpgradeSelectionSingle_View" },
+		{ ViewIndex.INVENTORY_UPGRADE_SELECTION_MULTI_VIEW, "Inventory_UpgradeSelectionMulti_View" },
+		{ ViewIndex.INVENTORY_UPGRADE_RESULT, "Inventory_UpgradeResult_View" },
+		{ ViewIndex.INVENTORY_SELL, "Inventory_Sell_View" },
+		{ ViewIndex.INVENTORY_EVOLVE_ANIM, "Inventory_EvolveAnimation_View" },
 		{ ViewIndex.REGISTER_TYPESELECTION, "Register_Selection_View" },
 		{ ViewIndex.REGISTER_PARTNERSELECTION, "Register_PartnerSelection_View" },
 		{ ViewIndex.REGISTER_NAMEINPUT, "Register_NameInput_View" },
@@ -312,10 +318,11 @@ public class ViewController : MonoBehaviour
 		View view;
 		if (_pool.TryGetValue(index, out view))
 		{
-			// The views build their contents in Setup: a view left before is entered as a new one
+			// The views build their contents in Setup: a view left before is entered as a new one, once the old one
+			// has given back the shared card icons it holds (multiTeamView_Prefab, PowerUpMenu_Prefab)
 			_pool.Remove(index);
 			_poolOrder.Remove(index);
-			Destroy(view.gameObject);
+			DestroyImmediate(view.gameObject);
 		}
 		string className;
 		_viewClasses.TryGetValue(index, out className);
