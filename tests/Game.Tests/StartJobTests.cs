@@ -28,7 +28,7 @@ public class StartJobTests
 	}
 
 	// Commands with the keys of the texts they name, as the screen shows them.
-	static void Run(GamePlayer player, params string[] commands)
+	internal static void Run(GamePlayer player, params string[] commands)
 	{
 		foreach (string command in commands)
 		{
@@ -45,7 +45,7 @@ public class StartJobTests
 	}
 
 	// J02's steps after the login choice: name, partner (fire), confirm.
-	static readonly string[] NameAndPartner = { "tap NameField", "type Hero", "tap OkButton", "tap LABEL_OK", "tap MONSTER_5", "tap OkButton", "frames 200" };
+	internal static readonly string[] NameAndPartner = { "tap NameField", "type Hero", "tap OkButton", "tap LABEL_OK", "tap MONSTER_5", "tap OkButton", "frames 200" };
 
 	[Fact]
 	public void J01_BootLoadsTheRemoteConfigAndTheCoreSceneAndShowsTheLandingScreen()

@@ -318,8 +318,8 @@ public class ViewController : MonoBehaviour
 		View view;
 		if (_pool.TryGetValue(index, out view))
 		{
-			// The views build their contents in Setup: a view left before is entered as a new one, once the old one
-			// has given back the shared card icons it holds (multiTeamView_Prefab, PowerUpMenu_Prefab)
+			// The views build their contents in Setup: a view left before is entered as a new one (the old one goes
+			// at once: its OnDestroy must not take back later the shared card icons that the new one holds)
 			_pool.Remove(index);
 			_poolOrder.Remove(index);
 			DestroyImmediate(view.gameObject);
@@ -340,6 +340,10 @@ public class ViewController : MonoBehaviour
 	void _Park(View view)
 	{
 		_ReclaimShared();
+		// The card icons the views share (Game.runtimeData.teamCardsPool: multiTeamView_Prefab, PowerUpMenu_Prefab) wait in the cache area too
+		foreach (GridViewDataCardIcon icon in view.GetComponentsInChildren<GridViewDataCardIcon>(true))
+			if (Game.runtimeData.teamCardsPool.Contains(icon.gameObject))
+				MoveViewToCacheObjectsArea(icon);
 		view.gameObject.SetActive(false);
 		_pool[view.viewIndex] = view;
 		_poolOrder.Remove(view.viewIndex);
@@ -361,7 +365,7 @@ public class ViewController : MonoBehaviour
 			if (view.texturesUnloadWhenDestory != null)
 				foreach (Texture2D texture in view.texturesUnloadWhenDestory)
 					Resources.UnloadAsset(texture);
-			Destroy(view.gameObject);
+			DestroyImmediate(view.gameObject);
 		}
 		if (all)
 			Resources.UnloadUnusedAssets();
@@ -377,7 +381,7 @@ public class ViewController : MonoBehaviour
 		icon.transform.localPosition = Vector3.zero;
 	}
 
-	// A cached icon that the inventory's pool does not hold, else a new one
+	// A cached icon that the inventory's pool and the views' shared icons do not hold, else a new one
 	public static GridViewDataCardIcon GetCachedDataCardIcon()
 	{
 		Transform cache = _instance._cacheObjectsArea_T;
@@ -385,7 +389,7 @@ public class ViewController : MonoBehaviour
 		for (int i = 0; i < cache.childCount && icon == null; i++)
 		{
 			icon = cache.GetChild(i).GetComponent<GridViewDataCardIcon>();
-			if (icon != null && Game.runtimeData.inventoryCardsPool.Contains(icon.gameObject))
+			if (icon != null && (Game.runtimeData.inventoryCardsPool.Contains(icon.gameObject) || Game.runtimeData.teamCardsPool.Contains(icon.gameObject)))
 				icon = null;
 		}
 		if (icon == null)
