@@ -73,6 +73,7 @@ public class CardJobTests
 			string detail = Screen(player);
 			Assert.Contains("MONSTER_5", detail);
 			Assert.Contains("HP 250  ATK 150  REC 40", detail);
+			Assert.Contains("NORMAL_2 Lv.1", detail);
 
 			StartJobTests.Run(player, "tap LABEL_OK", "tap LABEL_26");
 			Assert.True(Game.runtimeData.user.inventory.GetCard(1).bookmark);

@@ -2,12 +2,13 @@ using System;
 using UnityEngine;
 using ResourcesManager;
 
-// Shows a card: its detail pop-up, and the animation of a card just got before it.
+// Shows a card: its detail pop-up (level, stats, skills), and the animation of a card just got before it.
 public class CardViewController
 {
 	public static void PopUp(Card card, Button fromIcon, Action onClose)
 	{
-		string details = "Lv." + card.levelString + "/" + card.maxLevel + "\nHP " + card.HP + "  ATK " + card.attack + "  REC " + card.recover;
+		string details = "Lv." + card.levelString + "/" + card.maxLevel + "\nHP " + card.HP + "  ATK " + card.attack + "  REC " + card.recover
+			+ "\n" + card.normalSkill.name + " Lv." + card.normalSkill.levelString + "\n" + Locale.t("LABEL_15_1", "@name", card.leaderSkill.name);
 		DialogBuilder builder = new DialogBuilder(card.name, details);
 		builder.AddSubView(CardIcon.Create(card, null).gameObject);
 		builder.AddButton(Locale.t("LABEL_OK"), onClose);
