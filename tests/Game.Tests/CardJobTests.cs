@@ -170,7 +170,7 @@ public class CardJobTests
 			Assert.Equal(new[] { "6", "7" }, Game.runtimeData.monsterEvolveSacrificesList);
 
 			StartJobTests.Run(player, "tap LABEL_OK");
-			if (Screen(player).Contains("DIALOG_48")) StartJobTests.Run(player, "tap LABEL_OK");	// the confirmation, past the tutorial
+			if (!Game.tutorialMode) StartJobTests.Run(player, "tap LABEL_OK");	// the confirmation (DIALOG_48), skipped in the tutorial
 			Assert.Contains("view Inventory_EvolveAnimation_View", Screen(player));
 			StartJobTests.Run(player, "frames 200", "tap LABEL_OK");
 			Assert.Contains("view Inventory_Inventory_View", Screen(player));
