@@ -28,6 +28,7 @@ public class WorldMapJobTests : IDisposable
 
 	GamePlayer Boot()
 	{
+		FixedTimeRewardManager.ReleaseInstance();	// a new run: the chest's manager, which the game makes once a run, is made again
 		var player = new GamePlayer(folder, server.BaseUrl, screen);
 		player.Boot();
 		return player;

@@ -65,6 +65,12 @@ public class ViewController : MonoBehaviour
 		{ ViewIndex.INVENTORY_EVOLVE, "Inventory_Evolve_View" },
 		{ ViewIndex.INVENTORY_HELPERSELECTION, "Inventory_HelperSelection_View" },
 		{ ViewIndex.INVENTORY_UPGRADE_ANIM, "UpgradeAnimation_View" },
+		{ ViewIndex.INVENTORY_UPGRADE, "Inventory_Upgrade_View" },
+		{ ViewIndex.INVENTORY_UPGRADE_SELECTION_SINGLE_VIEW, "Inventory_UpgradeSelectionSingle_View" },
+		{ ViewIndex.INVENTORY_UPGRADE_SELECTION_MULTI_VIEW, "Inventory_UpgradeSelectionMulti_View" },
+		{ ViewIndex.INVENTORY_UPGRADE_RESULT, "Inventory_UpgradeResult_View" },
+		{ ViewIndex.INVENTORY_SELL, "Inventory_Sell_View" },
+		{ ViewIndex.INVENTORY_EVOLVE_ANIM, "Inventory_EvolveAnimation_View" },
 		{ ViewIndex.REGISTER_TYPESELECTION, "Register_Selection_View" },
 		{ ViewIndex.REGISTER_PARTNERSELECTION, "Register_PartnerSelection_View" },
 		{ ViewIndex.REGISTER_NAMEINPUT, "Register_NameInput_View" },
@@ -316,10 +322,11 @@ public class ViewController : MonoBehaviour
 		View view;
 		if (_pool.TryGetValue(index, out view))
 		{
-			// The views build their contents in Setup: a view left before is entered as a new one
+			// The views build their contents in Setup: a view left before is entered as a new one (the old one goes
+			// at once: its OnDestroy must not take back later the shared card icons that the new one holds)
 			_pool.Remove(index);
 			_poolOrder.Remove(index);
-			Destroy(view.gameObject);
+			DestroyImmediate(view.gameObject);
 		}
 		string className;
 		_viewClasses.TryGetValue(index, out className);
@@ -337,6 +344,10 @@ public class ViewController : MonoBehaviour
 	void _Park(View view)
 	{
 		_ReclaimShared();
+		// The card icons the views share (Game.runtimeData.teamCardsPool: multiTeamView_Prefab, PowerUpMenu_Prefab) wait in the cache area too
+		foreach (GridViewDataCardIcon icon in view.GetComponentsInChildren<GridViewDataCardIcon>(true))
+			if (Game.runtimeData.teamCardsPool.Contains(icon.gameObject))
+				MoveViewToCacheObjectsArea(icon);
 		view.gameObject.SetActive(false);
 		_pool[view.viewIndex] = view;
 		_poolOrder.Remove(view.viewIndex);
@@ -358,7 +369,7 @@ public class ViewController : MonoBehaviour
 			if (view.texturesUnloadWhenDestory != null)
 				foreach (Texture2D texture in view.texturesUnloadWhenDestory)
 					Resources.UnloadAsset(texture);
-			Destroy(view.gameObject);
+			DestroyImmediate(view.gameObject);
 		}
 		if (all)
 			Resources.UnloadUnusedAssets();
@@ -374,7 +385,7 @@ public class ViewController : MonoBehaviour
 		icon.transform.localPosition = Vector3.zero;
 	}
 
-	// A cached icon that the inventory's pool does not hold, else a new one
+	// A cached icon that the inventory's pool and the views' shared icons do not hold, else a new one
 	public static GridViewDataCardIcon GetCachedDataCardIcon()
 	{
 		Transform cache = _instance._cacheObjectsArea_T;
@@ -382,7 +393,7 @@ public class ViewController : MonoBehaviour
 		for (int i = 0; i < cache.childCount && icon == null; i++)
 		{
 			icon = cache.GetChild(i).GetComponent<GridViewDataCardIcon>();
-			if (icon != null && Game.runtimeData.inventoryCardsPool.Contains(icon.gameObject))
+			if (icon != null && (Game.runtimeData.inventoryCardsPool.Contains(icon.gameObject) || Game.runtimeData.teamCardsPool.Contains(icon.gameObject)))
 				icon = null;
 		}
 		if (icon == null)
