@@ -157,11 +157,12 @@ public class GamePlayer : IDisposable
 		return UnityEngine.Object.FindObjectsOfType(typeof(Camera)).Cast<Camera>().Where(c => c.enabled).ToList();
 	}
 
-	// Seen by a camera: inside the view of an enabled camera (everything counts when there is no camera).
+	// Seen by a camera: inside the view of an enabled camera that draws its layer (everything counts when there is no camera).
 	static bool OnScreen(GameObject go, List<Camera> cams)
 	{
 		return cams.Count == 0 || cams.Any(c =>
 		{
+			if ((c.cullingMask & (1 << go.layer)) == 0) return false;
 			Vector3 v = c.WorldToViewportPoint(go.transform.position);
 			return v.x >= -0.01f && v.x <= 1.01f && v.y >= -0.01f && v.y <= 1.01f;
 		});

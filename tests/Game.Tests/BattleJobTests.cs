@@ -29,13 +29,14 @@ public class BattleJobTests : IDisposable
 	sealed class Game : IDisposable
 	{
 		readonly Process process;
+		public readonly StringBuilder Log = new StringBuilder();
 
 		public Game(string folder, string config)
 		{
 			var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
 			foreach (string arg in new[] { typeof(GamePlayer).Assembly.Location, "--data", folder, "--config", config }) start.ArgumentList.Add(arg);
 			process = Process.Start(start);
-			process.ErrorDataReceived += (o, e) => { };
+			process.ErrorDataReceived += (o, e) => { lock (Log) Log.AppendLine(e.Data); };
 			process.BeginErrorReadLine();
 		}
 
@@ -68,9 +69,26 @@ public class BattleJobTests : IDisposable
 		return game;
 	}
 
-	Game InTheBattle()
+	// A player whose stored state is past the tutorial (a first draw, the floors cleared), logged in again on the world map.
+	Game PastTheTutorial(string folder, int diamonds)
 	{
-		Game game = NewPlayer();
+		using (NewPlayer(folder)) { }
+		GameServer.Player stored = server.Users.Single();
+		stored.totalDraw = 1;
+		stored.completedFloorIds.AddRange(server.Data.floors.Select(f => f.floorId));
+		stored.playedFloorIds.AddRange(stored.completedFloorIds);
+		stored.completedStageIds.AddRange(server.Data.stages.Select(st => st.stageId));
+		stored.diamond = diamonds;
+		var game = new Game(folder, server.BaseUrl);
+		game.Type("tap OK", "tap Touch the screen to start");
+		for (int i = 0; i < 5 && !game.Screen().Contains("view WorldMap_WorldMap_View"); i++)
+			game.Type(game.Screen().Contains("\"Later\"") ? "tap Later" : "tap OK");	// the messages, the rewards prompt
+		return game;
+	}
+
+	Game InTheBattle(string folder = null)
+	{
+		Game game = NewPlayer(folder);
 		game.Type(IntoTheFirstFloor);
 		return game;
 	}
@@ -193,6 +211,86 @@ public class BattleJobTests : IDisposable
 			PlayOut(game);
 			Assert.Contains("view WorldMap_WorldMap_View", game.Type("frames 300", "screen"));
 			Assert.NotNull(server.Users.Single().run);	// no floor/fail for the tutorial's defeat
+		}
+	}
+
+	[Fact]
+	public void J14_ThePauseMenuOpensAndAfterADefeatARetryCostsDiamondsOrIsRefusedWithoutThem()
+	{
+		StrongEnemies();
+		using (Game game = PastTheTutorial(GameCollection.NewFolder(), 1))
+		{
+			game.Type(IntoTheFirstFloor);
+			string pause = game.Screen().Split('\n').Single(l => l.StartsWith("pause button @")).Substring(14).Replace(',', ' ');
+			Assert.Contains("view Overlay_GamePlay_MainMenu_View", game.Type("drag " + pause + " " + pause, "screen"));
+			Assert.DoesNotContain("view Overlay_GamePlay_MainMenu_View", game.Type("tap Cancel", "screen"));
+
+			PlayOut(game);
+			Assert.Contains("DIALOG_GAMEPLAY_RETRY", game.Type("frames 300", "screen"));
+			game.Type("tap Retry", "frames 100");
+			GameServer.Player stored = server.Users.Single();
+			Assert.Equal(0, stored.diamond);	// the retry's one diamond
+			Assert.NotEmpty(Board(game.Screen()));	// the team is back
+
+			PlayOut(game);
+			game.Type("frames 300", "tap Retry", "frames 100");
+			Assert.Contains("DIALOG_80", game.Screen());	// too few diamonds: buy some?
+			Assert.Equal(0, stored.diamond);
+			Assert.Contains("LABEL_TC_21", game.Type("tap Cancel", "tap LABEL_QUIT", "tap OK", "screen"));	// give up: the hints
+			game.Type("tap LABEL_TC_21", "frames 300");	// ... and back to the world map
+			Assert.Null(stored.run);	// floor/fail
+			Assert.Contains("view WorldMap_Stage_View", game.Screen());
+		}
+	}
+
+	[Fact]
+	public void J15_AGameClosedMidBattleAsksAndResumesTheBattleOrGivesItUp()
+	{
+		string folder = GameCollection.NewFolder();
+		string hp;
+		using (Game game = InTheBattle(folder))
+		{
+			var board = Board(game.Screen());
+			game.Type(MatchingDrag(board), "frames 200");
+			hp = game.Screen().Split('\n').First(l => l.EndsWith("/850\""));
+		}
+		string copy = GameCollection.NewFolder();
+		CopyFolder(folder, copy);
+		using (var game = new Game(folder, server.BaseUrl))
+		{
+			Assert.Contains("DIALOG_181", game.Screen());	// resume?
+			string resumed = game.Type("tap DIALOG_314", "frames 200", "screen");
+			Assert.Contains(hp, resumed);
+			Assert.NotEmpty(Board(resumed));
+		}
+		using (var game = new Game(copy, server.BaseUrl))
+		{
+			Assert.Contains("view Landing_TouchScreenToStartView", game.Type("tap DIALOG_315", "frames 100", "screen"));
+		}
+	}
+
+	[Fact]
+	public void ACorruptSavedBattleIsNotRestored()
+	{
+		string folder = GameCollection.NewFolder();
+		using (Game game = InTheBattle(folder)) { }
+		string state = Path.Combine(folder, "GameState.dat");
+		File.WriteAllText(state, "0" + File.ReadAllText(state));
+		using (var game = new Game(folder, server.BaseUrl))
+		{
+			string shown = game.Screen();
+			Assert.DoesNotContain("DIALOG_181", shown);
+			Assert.Contains("view Landing_TouchScreenToStartView", shown);
+		}
+	}
+
+	static void CopyFolder(string from, string to)
+	{
+		foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+		{
+			string target = Path.Combine(to, Path.GetRelativePath(from, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(target));
+			File.Copy(file, target);
 		}
 	}
 }

@@ -28,7 +28,6 @@ public class WorldMapJobTests : IDisposable
 
 	GamePlayer Boot()
 	{
-		FixedTimeRewardManager.ReleaseInstance();	// a new run: the chest's manager, which the game makes once a run, is made again
 		var player = new GamePlayer(folder, server.BaseUrl, screen);
 		player.Boot();
 		return player;
@@ -127,7 +126,7 @@ public class WorldMapJobTests : IDisposable
 	[Fact]
 	public void TappingTheChestBeforeItIsDueTellsWhenItOpens()
 	{
-		ChestOpensIn(3600);
+		ChestOpensIn(3590);
 		using (GamePlayer player = LogInAgain(7))
 		{
 			int coin = Stored.coin;

@@ -196,6 +196,7 @@ public class BootLoader : MonoBehaviour
     void NormalFlow()
     {
         Watchdog.Log("[BootLoader]*** BootLoader normal flow ***");
+        Game.restoreOnResume = false;
         startTime = Watchdog.GetTimeStamp();
         Game.GetConfig(() =>
         {
