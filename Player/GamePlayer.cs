@@ -192,7 +192,8 @@ public class GamePlayer : IDisposable
 	}
 
 	// The battle board: each stone's element, row by row, at the screen pixel of its cell's centre (what `drag` takes),
-	// the cell that Puzzle reads from a touch; and where the pause button is (a drag that stays on it taps it).
+	// the cell that Puzzle reads from a touch; where the pause button and the team's
+	// monsters are (a drag that stays on one taps it); and the enemies.
 	static void PrintBoard(System.Text.StringBuilder sb)
 	{
 		if (RestoreGameplay.gameState != GameState.menu || Puzzle.instance == null) return;
@@ -211,6 +212,11 @@ public class GamePlayer : IDisposable
 		}
 		Vector3 menu = GUILibObject.guiCamera.WorldToScreenPoint(Labyrinth.menuC.bounds.center);
 		sb.AppendLine("pause button @" + (int)menu.x + "," + (int)menu.y);
+		// the team's monsters (a drag that stays on one taps it, a longer one holds it)
+		sb.AppendLine("team" + string.Concat(Labyrinth.LevelPlayerMonster.Select(m => GUILibObject.guiCamera.WorldToScreenPoint(m.myT.position)).Select(p => " @" + (int)p.x + "," + (int)p.y)));
+		// the enemies' HP bars and elements (their colour), as numbers
+		foreach (EnemyInstance e in Labyrinth.BattleZoneEnemy)
+			sb.AppendLine("enemy " + e.mData.mData.name + " " + (Element.ID)e.mData.mElement + " " + Mathf.CeilToInt(e.mData.mCurrentHP) + "/" + (int)e.mData.mMaxHP);
 	}
 
 	// A button shows with the texts inside it; a text shows on its own when no button holds it.

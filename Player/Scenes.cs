@@ -145,6 +145,7 @@ static class Scenes
 		puzzle.timeBarPrefab = Prefab("GamePlay/TimeBar").transform;
 		play.AddComponent<InactivatePuzzle>();
 		play.AddComponent<MovePuzzleGem>().enabled = false;
+		play.AddComponent<ActiveSkillControl>();
 		play.AddComponent<ActiveSkillInfoBox>();
 		play.AddComponent<EnemyAttributeDescription>();
 		play.SetActive(true);

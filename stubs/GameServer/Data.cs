@@ -69,7 +69,8 @@ namespace GameServer
 	// The 7-day login calendar: the rewards of its days in order.
 	public class CalendarDef { public string heading = "", banner = ""; public List<int> rewardIds = new List<int>(); }
 
-	public class EnemyDef { public int monsterId, level = 1, characteristic; public bool drop; }
+	// An enemy of a wave; a child is what the enemy evolves into when it is beaten.
+	public class EnemyDef { public int monsterId, level = 1, characteristic; public bool drop; public EnemyDef child; }
 	public class WaveDef { public bool alert; public List<EnemyDef> enemies = new List<EnemyDef>(); }
 
 	public class Floor

@@ -102,7 +102,8 @@ namespace GameServer
 			Seen(p.appearedMonsterIds, e.monsterId);
 			var extras = new { cdLock = false, HP = -1, attack = -1, defense = -1, attackDuration = -1 };
 			var lootItem = e.drop ? new { type = "monster", itemId = 0, amount = 0, card = new Card { monsterId = e.monsterId }.ToJson() } : null;
-			return new { e.monsterId, e.level, e.characteristic, extras, lootItem };
+			var child = e.child == null ? null : Enemy(p, run, e.child);
+			return new { e.monsterId, e.level, e.characteristic, extras, child, lootItem };
 		}
 
 		object ClearFloor(Dictionary<string, string> q)

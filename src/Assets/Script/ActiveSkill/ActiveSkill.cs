@@ -70,7 +70,9 @@ public abstract class ActiveSkill
 			() => new heartEmblemAS(2f, 28),
 			() => new heartEmblemV2AS(2f, 29),
 			() => new MonstersIntegrationAS(0x103, 30), //30
-			() => new MonstersIntegration2AS(1, 31)
+			() => new MonstersIntegration2AS(1, 31),
+			() => new NewPlayerStatusAS(32, IconIndex.NONE, new SkillCondition(), new SO_ChanceToResetCDImmediately(0.3f), 3, 32),
+			() => new FixedAreaDamageSkill(1, 1000f)
 		};
 	}
 }

@@ -10,6 +10,12 @@ public class FixedAreaDamageSkill : ActiveSkill
     
 	public FixedAreaDamageSkill() { }
 
+	public FixedAreaDamageSkill(int effectID, float damage)
+	{
+		_effectID = effectID;
+		_damage = damage;
+	}
+
     public override void Activate(PlayerMonsterInstance playerMonster)
     {
         SkillInstance.skillEffect.largeEffect(_effectID, playerMonster.mData.mElement);
