@@ -64,7 +64,7 @@ public class GamePlayer : IDisposable
 		{
 			case "frames": Host.RunFrames(int.Parse(arg)); break;
 			case "tap": Act(arg, go => Host.Tap(go)); break;
-			case "hold": Act(arg, go => { Host.Press(go); Host.RunFrames(60); Host.Release(go); }); break;
+			case "hold": Hold(arg); break;
 			case "back": Host.PressKey(KeyCode.Escape); Host.RunFrames(SettleFrames); break;
 			case "type":
 				if (TouchScreenKeyboard.current == null) output.WriteLine("no keyboard is open");
@@ -74,7 +74,7 @@ public class GamePlayer : IDisposable
 			case "pause": Host.SendPause(true); Host.RunFrames(1); Host.SendPause(false); Host.RunFrames(SettleFrames); break;
 			case "screen": output.Write(Screen()); break;
 			case "quit": return false;
-			default: output.WriteLine("commands: frames N | tap NAME | hold NAME | back | type TEXT | drag X1 Y1 X2 Y2 [X3 Y3 ...] | pause | screen | quit"); break;
+			default: output.WriteLine("commands: frames N | tap NAME | hold NAME or X Y | back | type TEXT | drag X1 Y1 X2 Y2 [X3 Y3 ...] | pause | screen | quit"); break;
 		}
 		return true;
 	}
@@ -84,6 +84,29 @@ public class GamePlayer : IDisposable
 		GameObject go = Find(name);
 		if (go == null) { output.WriteLine("nothing to tap named '" + name + "'"); return; }
 		act(go);
+		Host.RunFrames(SettleFrames);
+	}
+
+	// A long press on a button (by its name) or at a screen pixel ("X Y"): the eyes look while the finger is still down.
+	void Hold(string arg)
+	{
+		string[] xy = arg.Split(' ');
+		float x, y;
+		if (xy.Length != 2 || !float.TryParse(xy[0], out x) || !float.TryParse(xy[1], out y))
+		{
+			Act(arg, go => { Host.Press(go); Host.RunFrames(60); output.Write(Screen()); Host.Release(go); });
+			return;
+		}
+		var at = new Vector2(x, y);
+		Host.SetTouch(at, TouchPhase.Began);
+		GameObject under = ButtonAt(at);
+		if (under != null) under.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
+		Host.RunFrames(60);
+		output.Write(Screen());
+		Host.SetTouch(at, TouchPhase.Ended);
+		if (under != null) under.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
+		Host.RunFrames(1);
+		Host.ClearTouch();
 		Host.RunFrames(SettleFrames);
 	}
 
@@ -193,7 +216,7 @@ public class GamePlayer : IDisposable
 
 	// The battle board: each stone's element, row by row, at the screen pixel of its cell's centre (what `drag` takes),
 	// the cell that Puzzle reads from a touch; where the pause button and the team's
-	// monsters are (a drag that stays on one taps it); and the enemies.
+	// monsters are (a drag that stays on one taps it, `hold X Y` holds it); and the enemies.
 	static void PrintBoard(System.Text.StringBuilder sb)
 	{
 		if (RestoreGameplay.gameState != GameState.menu || Puzzle.instance == null) return;
@@ -212,11 +235,20 @@ public class GamePlayer : IDisposable
 		}
 		Vector3 menu = GUILibObject.guiCamera.WorldToScreenPoint(Labyrinth.menuC.bounds.center);
 		sb.AppendLine("pause button @" + (int)menu.x + "," + (int)menu.y);
-		// the team's monsters (a drag that stays on one taps it, a longer one holds it)
-		sb.AppendLine("team" + string.Concat(Labyrinth.LevelPlayerMonster.Select(m => GUILibObject.guiCamera.WorldToScreenPoint(m.myT.position)).Select(p => " @" + (int)p.x + "," + (int)p.y)));
-		// the enemies' HP bars and elements (their colour), as numbers
-		foreach (EnemyInstance e in Labyrinth.BattleZoneEnemy)
-			sb.AppendLine("enemy " + e.mData.mData.name + " " + (Element.ID)e.mData.mElement + " " + Mathf.CeilToInt(e.mData.mCurrentHP) + "/" + (int)e.mData.mMaxHP);
+		// the team's monsters, the glow of a charged skill and the icon of an on/off skill that is on
+		foreach (PlayerMonsterInstance m in Labyrinth.LevelPlayerMonster)
+		{
+			Vector3 at = GUILibObject.guiCamera.WorldToScreenPoint(m.myT.position);
+			bool on = m.onOffActiveSkillT != null && m.onOffActiveSkillT.GetComponentsInChildren<Renderer>().Any(r => r.enabled);
+			sb.AppendLine("member " + m.mData.mName + " @" + (int)at.x + "," + (int)at.y + (m.borderEffectGO.activeSelf ? " charged" : "") + (on ? " on" : ""));
+		}
+		// the enemies' HP bars and elements (their colour), as numbers, and where they are (a long press shows an enemy's description)
+		for (int i = 0; i < Labyrinth.BattleZoneEnemy.Count; i++)
+		{
+			EnemyInstance e = Labyrinth.BattleZoneEnemy[i];
+			Vector3 at = GUILibObject.guiCamera.WorldToScreenPoint(Labyrinth.enemyButtonT[i].GetComponent<Collider>().bounds.center);
+			sb.AppendLine("enemy " + e.mData.mData.name + " " + (Element.ID)e.mData.mElement + " " + Mathf.CeilToInt(e.mData.mCurrentHP) + "/" + (int)e.mData.mMaxHP + " @" + (int)at.x + "," + (int)at.y);
+		}
 	}
 
 	// A button shows with the texts inside it; a text shows on its own when no button holds it.

@@ -12,8 +12,8 @@ using Xunit;
 public class BattleJobTests : IDisposable
 {
 	readonly GameServer.Server server = new GameServer.Server(GameServer.Server.DefaultDataFile, null);
-	static readonly string[] Register = { "tap Touch the screen to start", "tap MENU_67", "tap NameField", "type Hero", "tap OkButton", "tap OK", "tap MONSTER_5", "tap OkButton", "frames 200" };
-	static readonly string[] IntoTheFirstFloor = { "tap WATER", "tap Tidal Shore", "tap Beach", "tap ScrollMenuOptionHelper(Clone)", "tap MENU_39", "tap MENU_21", "frames 150" };
+	internal static readonly string[] Register = { "tap Touch the screen to start", "tap MENU_67", "tap NameField", "type Hero", "tap OkButton", "tap OK", "tap MONSTER_5", "tap OkButton", "frames 200" };
+	internal static readonly string[] IntoTheFirstFloor = { "tap WATER", "tap Tidal Shore", "tap Beach", "tap ScrollMenuOptionHelper(Clone)", "tap MENU_39", "tap MENU_21", "frames 150" };
 
 	public BattleJobTests()
 	{
@@ -26,7 +26,7 @@ public class BattleJobTests : IDisposable
 	}
 
 	// The game's start program on a data folder, read and typed to as the README shows.
-	sealed class Game : IDisposable
+	internal sealed class Game : IDisposable
 	{
 		readonly Process process;
 
@@ -76,7 +76,7 @@ public class BattleJobTests : IDisposable
 	}
 
 	// The board as the screen shows it: element and pixel centre of each stone, row by row.
-	static (string element, string at)[][] Board(string shown)
+	internal static (string element, string at)[][] Board(string shown)
 	{
 		return shown.Split('\n').SkipWhile(l => l != "board").Skip(1).TakeWhile(l => l.StartsWith("  "))
 			.Select(l => l.Trim().Split(' ').Select(s => (s.Split('@')[0], s.Split('@')[1].Replace(',', ' '))).ToArray()).ToArray();
@@ -93,7 +93,7 @@ public class BattleJobTests : IDisposable
 	}
 
 	// A drag of one stone onto its right or lower neighbour that lines up three.
-	static string MatchingDrag((string element, string at)[][] board)
+	internal static string MatchingDrag((string element, string at)[][] board)
 	{
 		for (int r = 0; r < board.Length; r++)
 			for (int c = 0; c < board[r].Length; c++)
@@ -108,7 +108,7 @@ public class BattleJobTests : IDisposable
 	}
 
 	// Matches stones until the board leaves the screen (the battle is over), at most a number of rounds.
-	static void PlayOut(Game game, int rounds = 30)
+	internal static void PlayOut(Game game, int rounds = 30)
 	{
 		for (int i = 0; i < rounds; i++)
 		{

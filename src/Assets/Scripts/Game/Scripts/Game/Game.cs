@@ -355,8 +355,7 @@ public partial class Game
 
         if (!restore) GameStateManager.Write("RUNTIME_STATIC_JSON", JsonWriter.Serialize(getData));
 
-        SetNormalSkillsData(getData.data.normalSkills);
-        SetMonstersData(getData.data.monsters);
+        NewSetData(getData.data, restore);
     }
 
     public static void NewSetStageData(GameJSON.StageData.Data getData, GameJSON.NewLogin.Data getLogin = null, bool restore = false)

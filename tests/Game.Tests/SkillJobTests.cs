@@ -1,0 +1,190 @@
+using System;
+using System.Linq;
+using Xunit;
+using static BattleJobTests;
+
+// The skill jobs in the battle from the world map (J11-J13), each run of the game a program of its own as in
+// BattleJobTests: a monster's skill by a tap on it (a drag that stays on its pixel), its info by a long press,
+// the leader and team skills and the floor's round limit, the bosses' attributes.
+[Collection("Game")]
+public class SkillJobTests : IDisposable
+{
+	readonly GameServer.Server server = new GameServer.Server(GameServer.Server.DefaultDataFile, null);
+
+	public SkillJobTests()
+	{
+		server.Start(0);
+	}
+
+	public void Dispose()
+	{
+		server.Stop();
+	}
+
+	BattleJobTests.Game InTheBattle(params string[] before)
+	{
+		var game = new BattleJobTests.Game(GameCollection.NewFolder(), server.BaseUrl);
+		game.Type(Register);
+		game.Type(before);
+		game.Type(IntoTheFirstFloor);
+		return game;
+	}
+
+	// The line of a team member ("member MONSTER_5 @55,612 charged on") or of an enemy ("enemy MONSTER_101 WATER 150/150 @282,730").
+	static string Line(string screen, string start)
+	{
+		return screen.Split('\n').FirstOrDefault(l => l.StartsWith(start + " "));
+	}
+
+	static string At(string line)
+	{
+		return line.Split('@')[1].Split(' ')[0].Replace(',', ' ');
+	}
+
+	static string TapOn(string line)
+	{
+		return "drag " + At(line) + " " + At(line);
+	}
+
+	static void Rounds(BattleJobTests.Game game, int rounds)
+	{
+		for (int i = 0; i < rounds; i++) game.Type(MatchingDrag(Board(game.Screen())), "frames 200");
+	}
+
+	static int EnemiesHP(string screen)
+	{
+		return screen.Split('\n').Where(l => l.StartsWith("enemy ")).Sum(l => int.Parse(l.Split(' ')[3].Split('/')[0]));
+	}
+
+	static string PlayerHP(string screen)
+	{
+		return screen.Split('\n').First(l => l.EndsWith("/850\"")).Trim('"').Split('/')[0];
+	}
+
+	// The first floor's first wave: its two enemies as strong as given, with the given attributes.
+	void FirstWave(int level, int characteristic101 = 0, int characteristic103 = 0)
+	{
+		var enemies = server.Data.floors[0].waves[0].enemies;
+		enemies[0].level = enemies[1].level = level;
+		enemies[0].characteristic = characteristic101;
+		enemies[1].characteristic = characteristic103;
+	}
+
+	[Fact]
+	public void J11_AChargedSkillAsksThenChangesTheBoard_AnUnchargedOneSaysSo_ALongPressShowsItsInfo()
+	{
+		using (BattleJobTests.Game game = InTheBattle())
+		{
+			string partner = Line(game.Screen(), "member MONSTER_5");
+			string info = game.Type("hold " + At(partner));
+			Assert.Contains("\"NORMAL_2\"", info);
+			Assert.Contains("\"3  /  3\"", info);	// rounds to charge
+			Assert.Contains("LABEL_TC_111", game.Screen());	// the release is a tap: not charged yet
+			game.Type("tap OK");
+
+			Rounds(game, 2);
+			Assert.DoesNotContain("charged", Line(game.Screen(), "member MONSTER_5"));
+			Assert.Contains("LABEL_TC_111", game.Type(TapOn(partner), "screen"));
+			game.Type("tap OK");
+
+			Rounds(game, 1);	// the third round with a match charges it
+			partner = Line(game.Screen(), "member MONSTER_5");
+			Assert.EndsWith("charged", partner);
+			string before = game.Type(TapOn(partner), "screen");
+			Assert.Contains("button Button1 \"Cancel\"", before);	// skill confirm is on
+			string after = game.Type("tap OK", "screen");
+			Assert.True(Elements(after, "FIRE") > Elements(before, "FIRE"), after);	// stones turned to fire
+			Assert.DoesNotContain("charged", Line(after, "member MONSTER_5"));
+		}
+	}
+
+	static int Elements(string screen, string element)
+	{
+		return Board(screen).Sum(row => row.Count(s => s.element == element));
+	}
+
+	[Fact]
+	public void J11_WithSkillConfirmOffASkillActsAtOnce_AndAnOnOffSkillSwitchesOnAndOff()
+	{
+		using (BattleJobTests.Game game = InTheBattle("tap Preferences", "tap MENU_22", "tap SkillConfirm", "tap MenuBackButton(Clone)", "tap WorldMap"))
+		{
+			Rounds(game, 1);	// its skill charges in a round
+			string member = Line(game.Screen(), "member MONSTER_102");
+			Assert.EndsWith("charged", member);
+			string on = game.Type(TapOn(member), "screen");
+			Assert.DoesNotContain("Cancel", on);
+			Assert.EndsWith(" on", Line(on, "member MONSTER_102"));
+
+			Rounds(game, 1);
+			string off = game.Type(TapOn(member), "screen");
+			Assert.DoesNotContain(" on", Line(off, "member MONSTER_102"));
+		}
+	}
+
+	// The screen after two rounds of the same board and team, with the data as the test leaves it; the player is
+	// then taken off the server, so that the next run has the same helper (none of another player's).
+	string AfterTwoRounds()
+	{
+		using (BattleJobTests.Game game = InTheBattle())
+		{
+			Rounds(game, 2);
+			string shown = game.Screen();
+			server.Users.Clear();
+			return shown;
+		}
+	}
+
+	[Fact]
+	public void J12_TheLeaderSkillAndTheTeamSkillRaiseTheDamage()
+	{
+		FirstWave(30);
+		int both = EnemiesHP(AfterTwoRounds());
+		server.Data.monsters.Single(m => m.monsterId == 5).leaderSkill = 0;	// the partner's fire damage x2
+		int noLeader = EnemiesHP(AfterTwoRounds());
+		server.Data.teamSkills.RemoveAll(s => s.skillId == 2);	// the attack of 101, 102 and 103 x1.3
+		int neither = EnemiesHP(AfterTwoRounds());
+		Assert.True(both < noLeader && noLeader < neither, both + " " + noLeader + " " + neither);
+	}
+
+	[Fact]
+	public void J12_TheRoundLimitEndsTheBattle()
+	{
+		FirstWave(30);
+		server.Data.floors[0].limitedTurns = 2;
+		using (BattleJobTests.Game game = InTheBattle())
+		{
+			string shown = game.Screen();
+			Assert.Contains("\"RD\"", shown);
+			Rounds(game, 1);
+			Assert.Contains("\"RD\"\n\"1\"", game.Screen());
+			Rounds(game, 1);	// the last round: the limit's effect takes the player's HP, and a new player's defeat goes back to the map
+			Assert.Contains("view WorldMap_WorldMap_View", game.Screen());
+		}
+	}
+
+	[Fact]
+	public void J13_APreEmptiveStrikeAndAnElementChange_ALongPressShowsTheBossDescription()
+	{
+		FirstWave(1, 20, 59);
+		using (BattleJobTests.Game game = InTheBattle())
+		{
+			string start = game.Screen();
+			Assert.NotEqual("850", PlayerHP(start));
+			string boss = Line(start, "enemy MONSTER_101");
+			Assert.Contains("BOSS_DESC_20", game.Type("hold " + At(boss)));
+			Rounds(game, 1);
+			Assert.DoesNotContain(" WATER ", Line(game.Screen(), "enemy MONSTER_101"));
+		}
+	}
+
+	[Fact]
+	public void J13_RetributionStrikesBackAShareOfTheDamageTheBossTakes()
+	{
+		FirstWave(30);
+		int hp = int.Parse(PlayerHP(AfterTwoRounds()));
+		FirstWave(30, 0, 17);
+		string shown = AfterTwoRounds();
+		int taken = 1765 - int.Parse(Line(shown, "enemy MONSTER_103").Split(' ')[3].Split('/')[0]);
+		Assert.InRange(hp - int.Parse(PlayerHP(shown)), (int)(taken * 0.15f) - 1, (int)(taken * 0.15f) + 1);
+	}
+}
