@@ -12,6 +12,7 @@ public class GamePlayer : IDisposable
 	public GameServer.Server Server;
 	public readonly string DataFolder;
 	public string ConfigUrl;
+	public bool Development;	// a development build: Debug.isDebugBuild and the player debug options on
 	readonly TextWriter output;
 
 	public GamePlayer(string dataFolder, string configUrl, TextWriter output)
@@ -49,6 +50,8 @@ public class GamePlayer : IDisposable
 		Core.Config.InMobi_AppId = "test-inmobi-app";
 		Core.Config.Tapjoy_AppId = "test-tapjoy-app";
 		Core.Config.Tapjoy_Secret = "test-tapjoy-secret";
+		Host.DevelopmentBuild = Development;
+		Core.Config.enablePlayerDebug = Development;
 		Scenes.Register();
 		Host.LoadScene(Core.Config.SceneName.BOOTLOADER);
 		Host.RunFrames(SettleFrames);
@@ -82,6 +85,7 @@ public class GamePlayer : IDisposable
 	void Act(string name, Action<GameObject> act)
 	{
 		GameObject go = Find(name);
+		if (go == null && Host.TapGui(name)) { Host.RunFrames(SettleFrames); return; }
 		if (go == null) { output.WriteLine("nothing to tap named '" + name + "'"); return; }
 		act(go);
 		Host.RunFrames(SettleFrames);
@@ -187,8 +191,22 @@ public class GamePlayer : IDisposable
 		List<Camera> cams = Cameras();
 		foreach (GameObject root in Host.AllObjects().Where(g => g.transform.parent == null && g.activeInHierarchy))
 			Print(root.transform, 0, sb, cams);
+		PrintTutorial(sb, cams);
+		foreach (string gui in Host.GuiButtons) sb.AppendLine("gui button \"" + gui + "\"");
 		PrintBoard(sb);
 		return sb.ToString();
+	}
+
+	// The tutorial's guides: the owl, and each arrow, where it points from (the pixel of the camera that shows it).
+	static void PrintTutorial(System.Text.StringBuilder sb, List<Camera> cams)
+	{
+		if (Owl.instance != null) sb.AppendLine("owl");
+		foreach (Arrow arrow in UnityEngine.Object.FindObjectsOfType(typeof(Arrow)).Cast<Arrow>().Where(a => a.gameObject.activeInHierarchy))
+		{
+			Camera cam = cams.OrderByDescending(c => c.depth).FirstOrDefault(c => { Vector3 v = c.WorldToViewportPoint(arrow.transform.position); return v.x >= 0 && v.x <= 1 && v.y >= 0 && v.y <= 1; });
+			Vector3 p = cam != null ? cam.WorldToScreenPoint(arrow.transform.position) : arrow.transform.position;
+			sb.AppendLine("arrow " + arrow.myDirection + " @" + (int)p.x + "," + (int)p.y);
+		}
 	}
 
 	// The battle board: each stone's element, row by row, at the screen pixel of its cell's centre (what `drag` takes),

@@ -1,4 +1,4 @@
-// The start: reads its settings, starts the game server stand-in unless a config address is given,
+// The start: reads its settings (--data, --config, --development for a development build), starts the game server stand-in unless a config address is given,
 // boots the game and reads typed commands on standard input (see README).
 using System;
 
@@ -7,12 +7,14 @@ static class Program
 	static int Main(string[] args)
 	{
 		string data = null, config = null;
-		for (int i = 0; i + 1 < args.Length; i += 2)
+		bool development = false;
+		for (int i = 0; i < args.Length; i++)
 		{
-			if (args[i] == "--data") data = args[i + 1];
-			else if (args[i] == "--config") config = args[i + 1];
+			if (args[i] == "--development") development = true;
+			else if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
+			else if (args[i] == "--config" && i + 1 < args.Length) config = args[++i];
 		}
-		using (var player = new GamePlayer(data, config, Console.Out))
+		using (var player = new GamePlayer(data, config, Console.Out) { Development = development })
 		{
 			player.Boot();
 			string line;

@@ -51,7 +51,7 @@ static class Scenes
 		boot.SetActive(true);
 	}
 
-	// Core with its view controller, the menu frame (MenuLayer prefab) and the global prefabs.
+	// Core with its view controller, the menu frame (MenuLayer prefab) and the global prefabs; a development build's log console and test buttons.
 	static void CoreScene()
 	{
 		GameObject core = Root("Core");
@@ -70,6 +70,8 @@ static class Scenes
 			menuBtn_Right = Prefab("Prefabs/MenuButton"),
 			GridViewDataCardIcon = Prefab("Prefabs/GridViewDataCardIcon_Prefab"),
 			Owl = Prefab("Prefabs/Owl"),
+			Arrow = Prefab("Prefabs/Arrow"),
+			tapSprite = Prefab("Prefabs/TapSprite"),
 			BottomGradient = Prefab("Prefabs/BottomGradient"),
 			SingleButton = Prefab("Prefabs/SingleButton"),
 			ListPrefab = Prefab("Prefabs/ListPrefab"),
@@ -96,6 +98,11 @@ static class Scenes
 		cardOptions.name = "CardOptions";
 		cardOptions.transform.parent = menu.transform;
 		cardOptions.SetActive(true);
+		if (Debug.isDebugBuild)
+		{
+			core.AddComponent<DebugConsole>();
+			core.AddComponent<TestButton>();
+		}
 		menu.SetActive(true);
 		core.SetActive(true);
 	}

@@ -177,5 +177,12 @@ namespace GameServer
 		{
 			return new { respond = OK, data = new { exist = Registered(Get(q, "uniqueKey")) } };
 		}
+
+		// watchdog: a development build's Report button sends its log; the report is stored and counted in the answer.
+		object Report(Dictionary<string, string> q)
+		{
+			state.reports.Add(new LogReport { uid = Get(q, "uid"), type = Get(q, "type"), logmessage = Get(q, "logmessage"), logwarning = Get(q, "logwarning"), textures = Get(q, "textures"), file = Get(q, "file") });
+			return new { respond = OK, data = new { reports = state.reports.Count } };
+		}
 	}
 }

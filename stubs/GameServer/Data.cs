@@ -167,5 +167,9 @@ namespace GameServer
 		public int nextUid = 10001, nextCardId = 1, nextGiftId = 1;
 		public List<Player> players = new List<Player>();
 		public List<Binding> bindings = new List<Binding>();
+		public List<LogReport> reports = new List<LogReport>();
 	}
+
+	// A development build's log report: its log, warnings, object and texture counts and screenshot (base64 PNG).
+	public class LogReport { public string uid, type, logmessage, logwarning, textures, file; }
 }

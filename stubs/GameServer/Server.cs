@@ -35,6 +35,7 @@ namespace GameServer
 		public GameData Data;
 		public string BaseUrl { get; private set; }
 		public List<Player> Users { get { return state.players; } }
+		public List<LogReport> Reports { get { return state.reports; } }
 		public static string DefaultDataFile { get { return Path.Combine(AppContext.BaseDirectory, "gamedata.json"); } }
 		static int Now { get { return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(); } }
 
@@ -61,7 +62,7 @@ namespace GameServer
 				{ "rankingtc_request", RequestStamina }, { "rankingtc_inbox", Inbox }, { "rankingtc_claim", ClaimStamina }, { "chat", Chat },
 				{ "user/reward/list", RewardList("reward") }, { "user/reward/reward_list", RewardList("reward") }, { "user/reward/mission_list", RewardList("mission") },
 				{ "user/reward/shop_list", RewardList("shop") }, { "user/reward/claim", ClaimReward }, { "user/reward/remove", RemoveReward },
-				{ "user/reward/continuouslogin_list", CalendarList },
+				{ "user/reward/continuouslogin_list", CalendarList }, { "watchdog", Report },
 			};
 		}
 

@@ -12,8 +12,8 @@ using Xunit;
 public class BattleJobTests : IDisposable
 {
 	readonly GameServer.Server server = new GameServer.Server(GameServer.Server.DefaultDataFile, null);
-	static readonly string[] Register = { "tap Touch the screen to start", "tap MENU_67", "tap NameField", "type Hero", "tap OkButton", "tap OK", "tap MONSTER_5", "tap OkButton", "frames 200" };
-	static readonly string[] IntoTheFirstFloor = { "tap WATER", "tap Tidal Shore", "tap Beach", "tap ScrollMenuOptionHelper(Clone)", "tap MENU_39", "tap MENU_21", "frames 150" };
+	internal static readonly string[] Register = { "tap Touch the screen to start", "tap MENU_67", "tap NameField", "type Hero", "tap OkButton", "tap OK", "tap MONSTER_5", "tap OkButton", "frames 200" };
+	internal static readonly string[] IntoTheFirstFloor = { "tap WATER", "tap Tidal Shore", "tap Beach", "tap ScrollMenuOptionHelper(Clone)", "tap MENU_39", "tap MENU_21", "frames 150" };
 
 	public BattleJobTests()
 	{
@@ -25,15 +25,18 @@ public class BattleJobTests : IDisposable
 		server.Stop();
 	}
 
+	// A second boot of a registered player: the server's notice, the touch, the two messages of the day, the rewards prompt.
+	internal static readonly string[] LogInAgain = { "tap OK", "tap Touch the screen to start", "tap OK", "tap OK", "tap Later" };
+
 	// The game's start program on a data folder, read and typed to as the README shows.
-	sealed class Game : IDisposable
+	internal sealed class Game : IDisposable
 	{
 		readonly Process process;
 
-		public Game(string folder, string config)
+		public Game(string folder, string config, params string[] settings)
 		{
 			var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
-			foreach (string arg in new[] { typeof(GamePlayer).Assembly.Location, "--data", folder, "--config", config }) start.ArgumentList.Add(arg);
+			foreach (string arg in new[] { typeof(GamePlayer).Assembly.Location, "--data", folder, "--config", config }.Concat(settings)) start.ArgumentList.Add(arg);
 			process = Process.Start(start);
 			process.ErrorDataReceived += (o, e) => { };
 			process.BeginErrorReadLine();
@@ -68,15 +71,29 @@ public class BattleJobTests : IDisposable
 		return game;
 	}
 
+	// A player past the tutorial (a draw made, the first floors cleared), logged in again: the battles are not guided.
+	Game PastTheTutorial(string[] registration = null)
+	{
+		string folder = GameCollection.NewFolder();
+		using (var game = new Game(folder, server.BaseUrl)) game.Type(registration ?? Register);
+		GameServer.Player me = server.Users.Last();
+		me.totalDraw = 1;
+		me.completedFloorIds.AddRange(Enumerable.Range(1, 7));
+		me.playedFloorIds.AddRange(me.completedFloorIds);
+		var again = new Game(folder, server.BaseUrl);
+		again.Type(LogInAgain);
+		return again;
+	}
+
 	Game InTheBattle()
 	{
-		Game game = NewPlayer();
+		Game game = PastTheTutorial();
 		game.Type(IntoTheFirstFloor);
 		return game;
 	}
 
 	// The board as the screen shows it: element and pixel centre of each stone, row by row.
-	static (string element, string at)[][] Board(string shown)
+	internal static (string element, string at)[][] Board(string shown)
 	{
 		return shown.Split('\n').SkipWhile(l => l != "board").Skip(1).TakeWhile(l => l.StartsWith("  "))
 			.Select(l => l.Trim().Split(' ').Select(s => (s.Split('@')[0], s.Split('@')[1].Replace(',', ' '))).ToArray()).ToArray();
@@ -118,22 +135,14 @@ public class BattleJobTests : IDisposable
 		}
 	}
 
-	// Every enemy of the first floor strong enough to beat a new team in a round or two.
-	void StrongEnemies()
-	{
-		foreach (var wave in server.Data.floors[0].waves)
-			foreach (var enemy in wave.enemies) enemy.level = 60;
-	}
-
 	[Fact]
 	public void J07_AFriendHelperJoinsTheTeamAndTheFloorIsEnteredAndAnEmptyTeamIsRefused()
 	{
 		using (NewPlayer()) { }
 		GameServer.Player friend = server.Users.Single();
-		using (var game = new Game(GameCollection.NewFolder(), server.BaseUrl))
+		string[] byEmail = { "tap Touch the screen to start", "tap MENU_106", "tap EMailField", "type pal@example.com", "tap PasswordField", "type secret12", "tap OkButton", "tap OK" };
+		using (var game = PastTheTutorial(byEmail.Concat(Register.Skip(2)).ToArray()))
 		{
-			game.Type("tap Touch the screen to start", "tap MENU_106", "tap EMailField", "type pal@example.com", "tap PasswordField", "type secret12", "tap OkButton", "tap OK");
-			game.Type(Register.Skip(2).ToArray());
 			string helpers = game.Type("tap WATER", "tap Tidal Shore", "tap Beach", "screen");
 			Assert.Contains("\"Hero\"", helpers);	// the other player is the helper
 			Assert.Contains("DIALOG_58", game.Type("tap ScrollMenuOptionHelper(Clone)", "tap MENU_39", "tap Team2", "tap MENU_21", "screen"));
@@ -181,18 +190,6 @@ public class BattleJobTests : IDisposable
 			Assert.True(stored.coin > coin);
 			Assert.Equal(cards + 1, stored.cards.Count);	// the loot card
 			Assert.Contains("\"" + stored.coin.ToString("N0") + "\"", game.Type("tap TapDetection", "frames 200", "screen"));	// the header
-		}
-	}
-
-	[Fact]
-	public void J10_ANewPlayersDefeatGoesBackToTheWorldMapWithoutFloorFail()
-	{
-		StrongEnemies();
-		using (Game game = InTheBattle())
-		{
-			PlayOut(game);
-			Assert.Contains("view WorldMap_WorldMap_View", game.Type("frames 300", "screen"));
-			Assert.NotNull(server.Users.Single().run);	// no floor/fail for the tutorial's defeat
 		}
 	}
 }

@@ -1,12 +1,20 @@
-// Stand-in for UnityEngine's device-side APIs (GUI, TouchScreenKeyboard, Social, AndroidJNI, AndroidJavaClass/Object): no GUI events, no game service, no Java VM.
+// Stand-in for UnityEngine's device-side APIs (GUI, TouchScreenKeyboard, Social, AndroidJNI, AndroidJavaClass/Object): GUI buttons the host taps by their text, no game service, no Java VM.
 using System;
 
 namespace UnityEngine
 {
 	public static class GUI
 	{
-		// Immediate-mode GUI gets no events here, so no button is ever clicked.
-		public static bool Button(Rect position, string text) { return false; }
+		// Immediate-mode GUI: each OnGUI pass lists the buttons it draws (the host's eyes); the one the host's finger
+		// tapped answers true once, in the next pass.
+		public static bool Button(Rect position, string text)
+		{
+			Host.guiButtons.Add(text);
+			if (Host.guiTap != text)
+				return false;
+			Host.guiTap = null;
+			return true;
+		}
 	}
 
 	public class TouchScreenKeyboard

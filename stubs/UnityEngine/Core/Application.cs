@@ -32,7 +32,8 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return false; } }
+		// A development build (the host's setting), as Unity's "Development Build" option makes it.
+		public static bool isDebugBuild { get { return Host.DevelopmentBuild; } }
 
 		public static void Log(object message) { Host.Write(LogType.Log, message, ""); }
 		public static void Log(object message, Object context) { Log(message); }

@@ -42,6 +42,20 @@ namespace UnityEngine
 		public static TextWriter Log { get; set; } = Console.Error;
 		internal static Application.LogCallback LogCallback;
 		public static bool QuitRequested { get; internal set; }
+		public static bool DevelopmentBuild { get; set; }
+		internal static readonly List<string> guiButtons = new List<string>();
+		internal static string guiTap;
+
+		// The immediate-mode GUI's buttons of the last frame, and a tap on one of them (false when none shows that text).
+		public static IList<string> GuiButtons { get { return guiButtons.AsReadOnly(); } }
+
+		public static bool TapGui(string text)
+		{
+			if (!guiButtons.Contains(text))
+				return false;
+			guiTap = text;
+			return true;
+		}
 
 		public static void RegisterScene(string name, Action setup) { scenes[name] = setup; }
 
@@ -118,6 +132,9 @@ namespace UnityEngine
 				if (!a.Tick())
 					animations.Remove(a);
 			Pass("LateUpdate");
+			guiButtons.Clear();
+			Pass("OnGUI");
+			guiTap = null;
 			phase = 2;
 			foreach (Coroutine c in coroutines.ToArray())
 				if (c.CanResume(true))
@@ -223,6 +240,8 @@ namespace UnityEngine
 			Time.timeScale = 1f;
 			Input.Reset();
 			pressed = null;
+			guiButtons.Clear();
+			guiTap = null;
 			QuitRequested = false;
 			LogCallback = null;
 			phase = 0;
@@ -236,10 +255,17 @@ namespace UnityEngine
 				line += " " + stack.Split('\n')[0].Trim();
 			lock (sync)
 				Log.WriteLine(line);
+			// As in Unity, a line logged by the log callback itself is not handed to it again.
 			Application.LogCallback callback = LogCallback;
-			if (callback != null)
-				callback(text, stack, type);
+			if (callback != null && !inLogCallback)
+			{
+				inLogCallback = true;
+				try { callback(text, stack, type); }
+				finally { inLogCallback = false; }
+			}
 		}
+
+		[ThreadStatic] static bool inLogCallback;
 
 		// The MonoBehaviour life cycle: Awake once its object is first active, OnEnable/OnDisable as it goes live or not.
 		internal static void Refresh(GameObject g)

@@ -109,6 +109,25 @@ public class RestoreGameplay : MonoBehaviour
 			FloorAttribute.currentFloorAttribute.Activate();
 		}
 		RandLib.SetSeedForAll(randomSeed);
+		if (!isRestoring && Game.tutorialMode)
+		{
+			CoroutineControl.instance.StartCoroutine(AddTutorial(Game.runtimeData.currentFloor.floorId));
+		}
+	}
+
+	// The guided battles of a new player's first floors, one lesson a floor: elements and hearts, the enemy's countdown,
+	// a long drag, a locked target and combos, an active skill.
+	static readonly Type[] tutorials = { typeof(FirstTutorial), typeof(SecondTutorial), typeof(ThirdTutorial), typeof(ForthTutorial), typeof(FifthTutorial) };
+
+	// A frame after the start, once the battle has put the menu's camera away (the tutorial's dialogs bring it back)
+	static IEnumerator AddTutorial(int floorId)
+	{
+		yield return null;
+		if (floorId < 1 || floorId > tutorials.Length)
+			yield break;
+		Watchdog.Log("[RestoreGameplay] tutorial " + tutorials[floorId - 1].Name);
+		new GameObject("Tutorial").AddComponent(tutorials[floorId - 1]);
+		Tutorial.instance.showTutorial();
 	}
 
 	// Sizes and clears the statistics; the per-wave arrays hold one entry per wave of the floor.

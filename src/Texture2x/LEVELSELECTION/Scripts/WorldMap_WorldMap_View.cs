@@ -81,6 +81,61 @@ public class WorldMap_WorldMap_View : View
 		return base.OnEnter();
 	}
 
+	public override void OnEnterDidFinish()
+	{
+		if (Game.tutorialMode)
+		{
+			SetupTutorial();
+		}
+		base.OnEnterDidFinish();
+	}
+
+	public override bool ShouldExitScene()
+	{
+		if (Arrow.instance != null)
+			Arrow.instance.Kill();
+
+		return base.ShouldExitScene();
+	}
+
+	// The steps the world map leads to: a zone for a battle, then the footer's inventory, shop and team, and the gift box.
+	public override void SetupTutorial()
+	{
+		switch (TutorialController.currentStep)
+		{
+			case TutorialController.Step.PHASE2_SELECT_TOWER:
+			case TutorialController.Step.PHASE6_SELECT_TOWER:
+				_PointAt(new Rect(70, 220, 160, 160), new Vector3(150, -220, -200), Arrow.direction.DOWN);
+				break;
+			case TutorialController.Step.PHASE3_SELECT_INVENTORY:
+				_PointAt(new Rect(110, 800, 140, 160), new Vector3(180, -800, -200), Arrow.direction.DOWN);
+				break;
+			case TutorialController.Step.PHASE4_SELECT_SHOP:
+				_PointAt(new Rect(390, 800, 140, 160), new Vector3(460, -800, -200), Arrow.direction.DOWN);
+				break;
+			case TutorialController.Step.PHASE4_1_SELECT_HELPER:
+				_PointAt(new Rect(0, 800, 120, 160), new Vector3(60, -800, -200), Arrow.direction.DOWN);
+				break;
+			case TutorialController.Step.PHASE5_SELECT_BOX:
+				Vector3 box = reward.transform.position - MenuLayer.dialogLayer_T.position;
+				_PointAt(new Rect(box.x - 60, -box.y - 60, 120, 120), new Vector3(box.x, box.y + 60, -200), Arrow.direction.DOWN);
+				break;
+		}
+	}
+
+	private void _PointAt(Rect mask, Vector3 arrow, Arrow.direction direction)
+	{
+		Watchdog.Log(TutorialController.currentStep.ToString());
+		Common.CreateGameMenuMask(mask, true, .8f);
+		onSwitchingView += delegate(){
+			MenuLayer.KillTutorMask();
+			ViewController.waiting = false;
+		};
+		Arrow.instance = Arrow.Create(MenuLayer.dialogLayer_T.position + arrow, direction);
+		Arrow.instance.PlayAnimation();
+		TutorialController.Continue();
+	}
+
 	public override float OnExit()
 	{
 		MNotificationController.Instance().PostNotification(MNotificationIndex.GameFlow_Exit_WorldMap, this);
