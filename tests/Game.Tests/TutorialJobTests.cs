@@ -1,0 +1,137 @@
+using System;
+using System.Linq;
+using Xunit;
+using Run = BattleJobTests.Game;
+
+// The new player's tutorial (J33, J16) and a development build's debug console (J34), played from the start: each run of
+// the game is a program of its own (the tutorial's step is read from the saved state once a run), against a game server
+// stand-in of the test's.
+[Collection("Game")]
+public class TutorialJobTests : IDisposable
+{
+	readonly GameServer.Server server = new GameServer.Server(GameServer.Server.DefaultDataFile, null);
+
+	public TutorialJobTests()
+	{
+		server.Start(0);
+	}
+
+	public void Dispose()
+	{
+		server.Stop();
+	}
+
+	Run NewPlayer(string folder = null, params string[] settings)
+	{
+		var game = new Run(folder ?? GameCollection.NewFolder(), server.BaseUrl, settings);
+		game.Type(BattleJobTests.Register);
+		return game;
+	}
+
+	// Into the first floor, past the helper's owl.
+	static readonly string[] IntoTheGuidedFloor = { "tap WATER", "tap Tidal Shore", "tap Beach", "tap OK", "tap ScrollMenuOptionHelper(Clone)", "tap MENU_39", "tap MENU_21", "frames 150" };
+
+	// The first battle's lessons up to its first move: the owl's five texts, each closed with OK.
+	static readonly string[] ToTheFirstMove = { "tap OK", "tap OK", "tap OK", "tap OK", "tap OK", "frames 100" };
+
+	[Fact]
+	public void J33_ArrowsMasksAndTheOwlLeadANewPlayerFromTheWorldMapIntoTheFirstFloor()
+	{
+		using (Run game = NewPlayer())
+		{
+			string map = game.Screen();
+			Assert.Contains("arrow DOWN @150,740", map);	// over WATER, the only open zone
+			Assert.Contains("button New Game Object", map);	// the mask around it
+			Assert.Contains("arrow UP", game.Type("tap WATER", "screen"));	// the stage
+			Assert.Contains("arrow UP", game.Type("tap Tidal Shore", "screen"));	// the floor
+			string helpers = game.Type("tap Beach", "screen");
+			Assert.Contains("\"TUTORIAL_TC_6\"", helpers);
+			Assert.Contains("owl", helpers);
+			Assert.Contains("arrow DOWN @535,214", game.Type("tap OK", "tap ScrollMenuOptionHelper(Clone)", "tap MENU_39", "screen"));	// the confirm's start
+			string battle = game.Type("tap MENU_21", "frames 150", "screen");
+			Assert.Contains("\"TUTORIAL_3\"", battle);
+			Assert.Contains("board", battle);
+		}
+	}
+
+	[Fact]
+	public void J16_TheFirstBattleShowsItsMoveRefusesAnotherAndTakesTheShownOne()
+	{
+		using (Run game = NewPlayer())
+		{
+			game.Type(IntoTheGuidedFloor);
+			string shown = game.Type(ToTheFirstMove.Append("screen").ToArray());
+			Assert.Contains("arrow RIGHT", shown);	// along the second row
+			var board = BattleJobTests.Board(shown);
+			Assert.Contains("\"TUTORIAL_62\"", game.Type("drag " + board[1][0].at + " " + board[1][1].at, "screen"));	// one stone only: refused
+			Assert.Equal(Elements(board), Elements(BattleJobTests.Board(game.Screen())));	// and put back
+			game.Type("tap OK", "drag " + string.Join(" ", board[1].Select(s => s.at)), "frames 200");
+			Assert.NotEqual(Elements(board), Elements(BattleJobTests.Board(game.Screen())));	// the shown move clears its stones
+			Assert.DoesNotContain("arrow RIGHT", game.Screen());
+		}
+	}
+
+	static string Elements((string element, string at)[][] board)
+	{
+		return string.Join("/", board.Select(r => string.Join(" ", r.Select(s => s.element))));
+	}
+
+	// The step is worked out from the player's progress when the world map shows: cards, draws, team, first floor cleared.
+	[Theory]
+	[InlineData(0, 1, "arrow DOWN @180,", "tap Inventory", "view Inventory_Inventory_View")]	// five cards: the upgrade lesson
+	[InlineData(0, -1, "arrow DOWN @460,", "tap Shop", "view Shop_Menu_View")]	// three cards: the draw
+	[InlineData(1, 0, "arrow DOWN", "tap Reward", "\"TUTORIAL_TC_35\"")]	// drawn, four in the team: the gift box
+	public void J33_TheWorldMapPointsWhereTheProgressLeads(int draws, int moreCards, string arrow, string tap, string next)
+	{
+		string folder = GameCollection.NewFolder();
+		using (NewPlayer(folder)) { }
+		GameServer.Player me = server.Users.Single();
+		me.totalDraw = draws;
+		me.completedFloorIds.Add(1);
+		me.playedFloorIds.Add(1);
+		if (moreCards > 0) me.cards.Add(new GameServer.Card { cardId = 99, monsterId = 101, level = 1 });
+		if (moreCards < 0) me.cards.RemoveAt(me.cards.Count - 1);
+		using (var game = new Run(folder, server.BaseUrl))
+		{
+			Assert.Contains(arrow, game.Type("tap OK", "tap Touch the screen to start", "screen"));
+			Assert.Contains(next, game.Type(tap, "screen"));
+		}
+	}
+
+	[Fact]
+	public void J33_PastTheTutorialNoArrowLeadsAndTheShopListsAllItsRows()
+	{
+		string folder = GameCollection.NewFolder();
+		using (NewPlayer(folder)) { }
+		GameServer.Player me = server.Users.Single();
+		me.totalDraw = 1;
+		me.completedFloorIds.AddRange(Enumerable.Range(1, 7));
+		me.playedFloorIds.AddRange(me.completedFloorIds);
+		using (var game = new Run(folder, server.BaseUrl))
+		{
+			Assert.DoesNotContain("arrow", game.Type(BattleJobTests.LogInAgain.Append("screen").ToArray()));
+			Assert.Contains("MENU_8", game.Type("tap Shop", "screen"));	// stamina, past the tutorial only
+		}
+	}
+
+	[Fact]
+	public void J34_ADevelopmentBuildReportsItsLogAndShowsItsDebugRows()
+	{
+		using (Run game = NewPlayer(null, "--development"))
+		{
+			Assert.Contains("gui button \"TEST 1\"", game.Screen());
+			game.Type("tap Report", "frames 60");
+			GameServer.LogReport report = server.Reports.Single();
+			Assert.Equal("report", report.type);
+			Assert.NotEmpty(report.logmessage);	// the watchdog's log
+			Assert.NotEmpty(report.file);	// the screenshot
+			Assert.Contains("\"LABEL_TC_1\"", game.Type("tap Preferences", "drag 320 200 320 700", "tap Disk Space", "screen"));
+		}
+		using (Run game = NewPlayer())
+		{
+			Assert.DoesNotContain("gui button", game.Screen());
+			Assert.DoesNotContain("Disk Space", game.Type("tap Preferences", "drag 320 200 320 700", "screen"));
+			Assert.Contains("nothing to tap named 'Report'", game.Type("tap Report"));
+		}
+	}
+}
