@@ -13,7 +13,8 @@ public class BattleJobTests : IDisposable
 {
 	readonly GameServer.Server server = new GameServer.Server(GameServer.Server.DefaultDataFile, null);
 	internal static readonly string[] Register = { "tap Touch the screen to start", "tap MENU_67", "tap NameField", "type Hero", "tap OkButton", "tap OK", "tap MONSTER_5", "tap OkButton", "frames 200" };
-	internal static readonly string[] IntoTheFirstFloor = { "tap WATER", "tap Tidal Shore", "tap Beach", "tap ScrollMenuOptionHelper(Clone)", "tap MENU_39", "tap MENU_21", "frames 150" };
+	internal static readonly string[] LogInAgain = { "tap OK", "tap Touch the screen to start", "tap OK", "tap OK", "tap Later" };
+	internal static readonly string[] IntoTheFirstFloor = { "tap WATER", "tap Tidal Shore", "tap Beach", "tap OK", "tap ScrollMenuOptionHelper(Clone)", "tap MENU_39", "tap MENU_21", "frames 150" };
 
 	public BattleJobTests()
 	{
@@ -31,10 +32,10 @@ public class BattleJobTests : IDisposable
 		readonly Process process;
 		public readonly StringBuilder Log = new StringBuilder();
 
-		public Game(string folder, string config)
+		public Game(string folder, string config, params string[] settings)
 		{
 			var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
-			foreach (string arg in new[] { typeof(GamePlayer).Assembly.Location, "--data", folder, "--config", config }) start.ArgumentList.Add(arg);
+			foreach (string arg in new[] { typeof(GamePlayer).Assembly.Location, "--data", folder, "--config", config }.Concat(settings)) start.ArgumentList.Add(arg);
 			process = Process.Start(start);
 			process.ErrorDataReceived += (o, e) => { lock (Log) Log.AppendLine(e.Data); };
 			process.BeginErrorReadLine();
@@ -70,9 +71,9 @@ public class BattleJobTests : IDisposable
 	}
 
 	// A player whose stored state is past the tutorial (a first draw, the floors cleared), logged in again on the world map.
-	Game PastTheTutorial(string folder, int diamonds)
+	internal static Game PastTheTutorial(GameServer.Server server, string folder, int diamonds)
 	{
-		using (NewPlayer(folder)) { }
+		using (var registering = new Game(folder, server.BaseUrl)) registering.Type(Register);
 		GameServer.Player stored = server.Users.Single();
 		stored.totalDraw = 1;
 		stored.completedFloorIds.AddRange(server.Data.floors.Select(f => f.floorId));
@@ -154,7 +155,7 @@ public class BattleJobTests : IDisposable
 			game.Type(Register.Skip(2).ToArray());
 			string helpers = game.Type("tap WATER", "tap Tidal Shore", "tap Beach", "screen");
 			Assert.Contains("\"Hero\"", helpers);	// the other player is the helper
-			Assert.Contains("DIALOG_58", game.Type("tap ScrollMenuOptionHelper(Clone)", "tap MENU_39", "tap Team2", "tap MENU_21", "screen"));
+			Assert.Contains("DIALOG_58", game.Type("tap OK", "tap ScrollMenuOptionHelper(Clone)", "tap MENU_39", "tap Team2", "tap MENU_21", "screen"));
 			game.Type("tap OK", "tap Team1", "tap MENU_21", "frames 150");
 			GameServer.Player me = server.Users.Single(u => u != friend);
 			Assert.Equal(friend.uid, me.run.helperUid);
@@ -203,14 +204,16 @@ public class BattleJobTests : IDisposable
 	}
 
 	[Fact]
-	public void J10_ANewPlayersDefeatGoesBackToTheWorldMapWithoutFloorFail()
+	public void J10_ANewPlayersDefeatInTheTutorialGivesTheTeamItsHPBack()
 	{
 		StrongEnemies();
 		using (Game game = InTheBattle())
 		{
-			PlayOut(game);
-			Assert.Contains("view WorldMap_WorldMap_View", game.Type("frames 300", "screen"));
-			Assert.NotNull(server.Users.Single().run);	// no floor/fail for the tutorial's defeat
+			PlayOut(game, 3);
+			Assert.Contains("TUTORIAL_61", game.Type("frames 300", "screen"));
+			string again = game.Type("tap OK", "frames 100", "screen");
+			Assert.Contains("\"850/850\"", again);
+			Assert.NotEmpty(Board(again));
 		}
 	}
 
@@ -218,7 +221,7 @@ public class BattleJobTests : IDisposable
 	public void J14_ThePauseMenuOpensAndAfterADefeatARetryCostsDiamondsOrIsRefusedWithoutThem()
 	{
 		StrongEnemies();
-		using (Game game = PastTheTutorial(GameCollection.NewFolder(), 1))
+		using (Game game = PastTheTutorial(server, GameCollection.NewFolder(), 1))
 		{
 			game.Type(IntoTheFirstFloor);
 			string pause = game.Screen().Split('\n').Single(l => l.StartsWith("pause button @")).Substring(14).Replace(',', ' ');

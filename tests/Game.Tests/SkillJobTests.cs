@@ -151,14 +151,14 @@ public class SkillJobTests : IDisposable
 	{
 		FirstWave(30);
 		server.Data.floors[0].limitedTurns = 2;
-		using (BattleJobTests.Game game = InTheBattle())
+		using (BattleJobTests.Game game = PastTheTutorial(server, GameCollection.NewFolder(), 0))
 		{
-			string shown = game.Screen();
+			string shown = game.Type(IntoTheFirstFloor.Append("screen").ToArray());
 			Assert.Contains("\"RD\"", shown);
 			Rounds(game, 1);
 			Assert.Contains("\"RD\"\n\"1\"", game.Screen());
-			Rounds(game, 1);	// the last round: the limit's effect takes the player's HP, and a new player's defeat goes back to the map
-			Assert.Contains("view WorldMap_WorldMap_View", game.Screen());
+			Rounds(game, 1);	// the last round: the limit's effect takes the player's HP, and the floor allows no retry
+			Assert.Contains("DIALOG_GAMEPLAY_NO_RETRY", game.Type("frames 300", "screen"));
 		}
 	}
 
