@@ -261,11 +261,11 @@ public class GamePlayer : IDisposable
 			bool on = m.onOffActiveSkillT != null && m.onOffActiveSkillT.GetComponentsInChildren<Renderer>().Any(r => r.enabled);
 			sb.AppendLine("member " + m.mData.mName + " @" + (int)at.x + "," + (int)at.y + (m.borderEffectGO.activeSelf ? " charged" : "") + (on ? " on" : ""));
 		}
-		// the enemies' HP bars and elements (their colour), as numbers, and where they are (a long press shows an enemy's description)
+		// the enemies' HP bars and elements (their colour), as numbers, and where their buttons are (a long press shows an enemy's description)
 		for (int i = 0; i < Labyrinth.BattleZoneEnemy.Count; i++)
 		{
 			EnemyInstance e = Labyrinth.BattleZoneEnemy[i];
-			Vector3 at = GUILibObject.guiCamera.WorldToScreenPoint(Labyrinth.enemyButtonT[i].GetComponent<Collider>().bounds.center);
+			Vector3 at = GUILibObject.guiCamera.WorldToScreenPoint(Labyrinth.enemyButtonT.First(b => b != null && b.GetComponent<EnemyInstanceReference>().enemyInstance == e).GetComponent<Collider>().bounds.center);
 			sb.AppendLine("enemy " + e.mData.mData.name + " " + (Element.ID)e.mData.mElement + " " + Mathf.CeilToInt(e.mData.mCurrentHP) + "/" + (int)e.mData.mMaxHP + " @" + (int)at.x + "," + (int)at.y);
 		}
 	}

@@ -178,6 +178,23 @@ public class SkillJobTests : IDisposable
 	}
 
 	[Fact]
+	public void J13_ALoneBossThatAttacksTwiceStrikesTwiceInItsRound()
+	{
+		FirstWave(60, 12);
+		server.Data.floors[0].waves[0].enemies.RemoveAt(1);	// alone, in the middle; 630 a strike: one leaves the team alive, two do not
+		using (BattleJobTests.Game game = InTheBattle())
+		{
+			string shown = game.Screen();
+			for (int i = 0; i < 4 && shown.Contains("\"850/850\""); i++)
+			{
+				Rounds(game, 1);
+				shown = game.Type("frames 100", "screen");
+			}
+			Assert.Contains("TUTORIAL_61", shown);	// the tutorial's defeat
+		}
+	}
+
+	[Fact]
 	public void J13_RetributionStrikesBackAShareOfTheDamageTheBossTakes()
 	{
 		FirstWave(30);
