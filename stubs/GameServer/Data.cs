@@ -78,6 +78,7 @@ namespace GameServer
 		public int floorId, stageId, floorIndex, monsterId, stamina, suggestLevel, maxTeamCost, limitedTurns, diamondRequire, maxPlayCount, exp, coin;
 		public string name = "";
 		public List<WaveDef> waves = new List<WaveDef>();
+		public List<WaveDef> tutorialWaves;	// the waves a player in the tutorial meets (the client sends tutorialVersion), fit to the floor's guided battle
 		public string ToWire() { return Wire.Join(floorId, stageId, floorIndex, name, monsterId, stamina, waves.Count, suggestLevel, maxTeamCost, limitedTurns, diamondRequire, maxPlayCount); }
 	}
 

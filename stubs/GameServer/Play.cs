@@ -79,7 +79,7 @@ namespace GameServer
 			return Reply(p, new { friendList = state.players.Where(u => p.friends.Contains(u.uid)).Select(u => HelperWire(u, true)) });
 		}
 
-		// Takes the floor's stamina and answers its waves; a dropping enemy's card is granted on clear.
+		// Takes the floor's stamina and answers its waves (its tutorial waves in the tutorial); a dropping enemy's card is granted on clear.
 		object EnterFloor(Dictionary<string, string> q)
 		{
 			var p = Me(q);
@@ -88,7 +88,7 @@ namespace GameServer
 			Check(p.currentStamina >= f.stamina, "not enough stamina");
 			p.currentStamina -= f.stamina;
 			var run = new Run { floorId = f.floorId, team = Int(q, "team"), helperUid = Int(q, "helperUid"), hash = NewKey() };
-			var waves = f.waves.Select(w => new { w.alert, enemies = w.enemies.Select(e => Enemy(p, run, e)).ToList() }).ToList();
+			var waves = (f.tutorialWaves != null && Get(q, "tutorialVersion") != "" ? f.tutorialWaves : f.waves).Select(w => new { w.alert, enemies = w.enemies.Select(e => Enemy(p, run, e)).ToList() }).ToList();
 			Seen(p.playedFloorIds, f.floorId);
 			p.run = run;
 			return Reply(p, new { waves, floorHash = run.hash, nextRetryCost = Data.diamondConsume["nextRetryCost"] });

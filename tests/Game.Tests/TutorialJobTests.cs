@@ -84,6 +84,61 @@ public class TutorialJobTests : IDisposable
 		}
 	}
 
+	static readonly string[] IntoCaveMouth = { "tap WATER", "tap Sunken Cave", "tap Cave Mouth", "tap OK" };	// and the suggested level's OK
+	static readonly string[] WithTheHelper = { "tap ScrollMenuOptionHelper(Clone)", "tap MENU_39", "tap MENU_21", "frames 150" };
+
+	static string Elements(string screen)
+	{
+		return string.Join("/", BattleJobTests.Board(screen).Select(r => string.Join(" ", r.Select(s => s.element))));
+	}
+
+	// A player in the tutorial (floors 1 and 2 cleared, a draw made) on the third floor: its lesson is the long drag.
+	[Fact]
+	public void J16_ATutorialFloorIsAGuidedBattle_AnotherMoveIsRefused_TheShownOneLeadsToVictory()
+	{
+		string folder = GameCollection.NewFolder();
+		using (NewPlayer(folder)) { }
+		GameServer.Player me = server.Users.Single();
+		me.totalDraw = 1;
+		me.completedFloorIds.AddRange(new[] { 1, 2 });
+		me.playedFloorIds.AddRange(me.completedFloorIds);
+		me.completedStageIds.Add(1);
+		using (var game = new Run(folder, server.BaseUrl))
+		{
+			game.Type("tap OK", "tap Touch the screen to start");
+			game.Type(IntoCaveMouth.Append("tap OK").ToArray());	// the owl's text on the helpers
+			string lesson = game.Type(WithTheHelper.Append("screen").ToArray());
+			Assert.Contains("\"TUTORIAL_23\"", lesson);
+			Assert.Contains("enemy MONSTER_103 GRASS 170/170", lesson);	// the lesson's wave, not the floor's own
+			string shown = game.Type("tap OK", "frames 60", "tap OK", "frames 60", "tap OK", "frames 60", "screen");
+			Assert.Contains("arrow LEFT @320,266", shown);	// the middle row, from its right end to its left
+
+			string refused = game.Type("drag 586 266 480 266", "frames 60", "screen");
+			Assert.Contains("\"TUTORIAL_62\"", refused);
+			Assert.Equal(Elements(shown), Elements(refused));	// the stones back where they were
+			Assert.Contains("arrow LEFT @320,266", game.Type("tap OK", "screen"));
+
+			string free = game.Type("drag 586 266 480 266 373 266 266 266 160 266 53 266", "frames 300", "screen");
+			Assert.Contains("enemy MONSTER_103 GRASS 225/225", free);	// six combos beat the first wave
+			Assert.DoesNotContain("arrow", free);	// the second is the player's own
+			BattleJobTests.PlayOut(game);
+			Assert.Contains("view WorldMap_GamePlayResult_View", game.Type("frames 300", "screen"));
+			Assert.Contains(3, me.completedFloorIds);
+		}
+	}
+
+	[Fact]
+	public void J16_PastTheTutorialAFloorHasItsOwnWavesAndNoLesson()
+	{
+		using (Run game = BattleJobTests.PastTheTutorial(server, GameCollection.NewFolder(), 0))
+		{
+			string battle = game.Type(IntoCaveMouth.Concat(WithTheHelper).Append("frames 60").Append("screen").ToArray());
+			Assert.Equal(2, battle.Split('\n').Count(l => l.StartsWith("enemy MONSTER_101 WATER")));
+			Assert.DoesNotContain("TUTORIAL_", battle);
+			Assert.DoesNotContain("arrow", battle);
+		}
+	}
+
 	[Fact]
 	public void J34_ADevelopmentBuildReportsItsLogAndShowsItsDebugRows()
 	{
