@@ -69,8 +69,8 @@ namespace GameServer
 	// The 7-day login calendar: the rewards of its days in order.
 	public class CalendarDef { public string heading = "", banner = ""; public List<int> rewardIds = new List<int>(); }
 
-	// An enemy of a wave; a child is what the enemy evolves into when it is beaten.
-	public class EnemyDef { public int monsterId, level = 1, characteristic; public bool drop; public EnemyDef child; }
+	// An enemy of a wave; a child is what the enemy evolves into when it is beaten; HP, when given, is its HP in place of its level's.
+	public class EnemyDef { public int monsterId, level = 1, characteristic, HP = -1; public bool drop; public EnemyDef child; }
 	public class WaveDef { public bool alert; public List<EnemyDef> enemies = new List<EnemyDef>(); }
 
 	public class Floor
