@@ -70,7 +70,7 @@ namespace GameServer
 	public class CalendarDef { public string heading = "", banner = ""; public List<int> rewardIds = new List<int>(); }
 
 	// An enemy of a wave; a child is what the enemy evolves into when it is beaten; HP, when given, is its HP in place of its level's.
-	public class EnemyDef { public int monsterId, level = 1, characteristic, HP = -1; public bool drop; public EnemyDef child; }
+	public class EnemyDef { public int monsterId, level = 1, characteristic, HP = -1, attack = -1; public bool drop; public EnemyDef child; }
 	public class WaveDef { public bool alert; public List<EnemyDef> enemies = new List<EnemyDef>(); }
 
 	public class Floor

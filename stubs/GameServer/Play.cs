@@ -100,7 +100,7 @@ namespace GameServer
 			run.coin += m.baseKillCoin + m.incKillCoin * (e.level - 1);
 			if (e.drop) run.drops.Add(e.monsterId);
 			Seen(p.appearedMonsterIds, e.monsterId);
-			var extras = new { cdLock = false, e.HP, attack = -1, defense = -1, attackDuration = -1 };
+			var extras = new { cdLock = false, e.HP, e.attack, defense = -1, attackDuration = -1 };
 			var lootItem = e.drop ? new { type = "monster", itemId = 0, amount = 0, card = new Card { monsterId = e.monsterId }.ToJson() } : null;
 			var child = e.child == null ? null : Enemy(p, run, e.child);
 			return new { e.monsterId, e.level, e.characteristic, extras, child, lootItem };

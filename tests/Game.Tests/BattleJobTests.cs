@@ -15,6 +15,9 @@ public class BattleJobTests : IDisposable
 	internal static readonly string[] Register = { "tap Touch the screen to start", "tap MENU_67", "tap NameField", "type Hero", "tap OkButton", "tap OK", "tap MONSTER_5", "tap OkButton", "frames 200" };
 	internal static readonly string[] LogInAgain = { "tap OK", "tap Touch the screen to start", "tap OK", "tap OK", "tap Later" };
 	internal static readonly string[] IntoTheFirstFloor = { "tap WATER", "tap Tidal Shore", "tap Beach", "tap OK", "tap ScrollMenuOptionHelper(Clone)", "tap MENU_39", "tap MENU_21", "frames 150" };
+	// A new player's first floor is its lesson (FirstTutorial): its texts, the two shown moves, then the last wave is the player's.
+	internal static readonly string[] TheFirstLesson = { "tap OK", "frames 30", "tap OK", "frames 90", "tap OK", "frames 30", "tap OK", "frames 30", "tap OK", "frames 30",
+		"drag 53 373 160 373 266 373 373 373 480 373 586 373", "frames 200", "tap OK", "frames 30", "tap OK", "frames 30", "drag 373 160 373 53", "frames 200", "tap OK", "frames 30", "tap OK", "frames 30" };
 
 	public BattleJobTests()
 	{
@@ -87,9 +90,10 @@ public class BattleJobTests : IDisposable
 		return game;
 	}
 
+	// The first floor of a player past the tutorial: the floor's own waves, no lesson
 	Game InTheBattle(string folder = null)
 	{
-		Game game = NewPlayer(folder);
+		Game game = PastTheTutorial(server, folder ?? GameCollection.NewFolder(), 0);
 		game.Type(IntoTheFirstFloor);
 		return game;
 	}
@@ -206,11 +210,12 @@ public class BattleJobTests : IDisposable
 	[Fact]
 	public void J10_ANewPlayersDefeatInTheTutorialGivesTheTeamItsHPBack()
 	{
-		StrongEnemies();
-		using (Game game = InTheBattle())
+		server.Data.floors[0].tutorialWaves.Last().enemies[0].level = 60;
+		using (Game game = NewPlayer())
 		{
-			PlayOut(game, 3);
-			Assert.Contains("TUTORIAL_61", game.Type("frames 300", "screen"));
+			game.Type(IntoTheFirstFloor.Concat(TheFirstLesson).ToArray());	// the lesson leaves the team weak
+			for (int i = 0; i < 6 && !game.Type("frames 100", "screen").Contains("TUTORIAL_61"); i++) PlayOut(game, 1);
+			Assert.Contains("TUTORIAL_61", game.Screen());
 			string again = game.Type("tap OK", "frames 100", "screen");
 			Assert.Contains("\"850/850\"", again);
 			Assert.NotEmpty(Board(again));

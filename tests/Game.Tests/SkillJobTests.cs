@@ -23,8 +23,7 @@ public class SkillJobTests : IDisposable
 
 	BattleJobTests.Game InTheBattle(params string[] before)
 	{
-		var game = new BattleJobTests.Game(GameCollection.NewFolder(), server.BaseUrl);
-		game.Type(Register);
+		var game = PastTheTutorial(server, GameCollection.NewFolder(), 0);
 		game.Type(before);
 		game.Type(IntoTheFirstFloor);
 		return game;
@@ -121,13 +120,13 @@ public class SkillJobTests : IDisposable
 		}
 	}
 
-	// The screen after two rounds of the same board and team, with the data as the test leaves it; the player is
+	// The screen after some rounds of the same board and team, with the data as the test leaves it; the player is
 	// then taken off the server, so that the next run has the same helper (none of another player's).
-	string AfterTwoRounds()
+	string AfterRounds(int rounds)
 	{
 		using (BattleJobTests.Game game = InTheBattle())
 		{
-			Rounds(game, 2);
+			Rounds(game, rounds);
 			string shown = game.Screen();
 			server.Users.Clear();
 			return shown;
@@ -138,11 +137,11 @@ public class SkillJobTests : IDisposable
 	public void J12_TheLeaderSkillAndTheTeamSkillRaiseTheDamage()
 	{
 		FirstWave(30);
-		int both = EnemiesHP(AfterTwoRounds());
+		int both = EnemiesHP(AfterRounds(2));
 		server.Data.monsters.Single(m => m.monsterId == 5).leaderSkill = 0;	// the partner's fire damage x2
-		int noLeader = EnemiesHP(AfterTwoRounds());
+		int noLeader = EnemiesHP(AfterRounds(2));
 		server.Data.teamSkills.RemoveAll(s => s.skillId == 2);	// the attack of 101, 102 and 103 x1.3
-		int neither = EnemiesHP(AfterTwoRounds());
+		int neither = EnemiesHP(AfterRounds(2));
 		Assert.True(both < noLeader && noLeader < neither, both + " " + noLeader + " " + neither);
 	}
 
@@ -165,7 +164,7 @@ public class SkillJobTests : IDisposable
 	[Fact]
 	public void J13_APreEmptiveStrikeAndAnElementChange_ALongPressShowsTheBossDescription()
 	{
-		FirstWave(1, 20, 59);
+		FirstWave(10, 20, 59);
 		using (BattleJobTests.Game game = InTheBattle())
 		{
 			string start = game.Screen();
@@ -190,7 +189,7 @@ public class SkillJobTests : IDisposable
 				Rounds(game, 1);
 				shown = game.Type("frames 100", "screen");
 			}
-			Assert.Contains("TUTORIAL_61", shown);	// the tutorial's defeat
+			Assert.Contains("DIALOG_GAMEPLAY_RETRY", shown);	// the defeat
 		}
 	}
 
@@ -198,9 +197,9 @@ public class SkillJobTests : IDisposable
 	public void J13_RetributionStrikesBackAShareOfTheDamageTheBossTakes()
 	{
 		FirstWave(30);
-		int hp = int.Parse(PlayerHP(AfterTwoRounds()));
+		int hp = int.Parse(PlayerHP(AfterRounds(1)));	// a round: the next drops differ
 		FirstWave(30, 0, 17);
-		string shown = AfterTwoRounds();
+		string shown = AfterRounds(1);
 		int taken = 1765 - int.Parse(Line(shown, "enemy MONSTER_103").Split(' ')[3].Split('/')[0]);
 		Assert.InRange(hp - int.Parse(PlayerHP(shown)), (int)(taken * 0.15f) - 1, (int)(taken * 0.15f) + 1);
 	}

@@ -92,6 +92,30 @@ public class TutorialJobTests : IDisposable
 		return string.Join("/", BattleJobTests.Board(screen).Select(r => string.Join(" ", r.Select(s => s.element))));
 	}
 
+	// A new player's first floor: the elements, the HP bar under a first strike, then an enemy whose strike would kill.
+	[Fact]
+	public void J16_TheFirstFloorShowsTheElementsTheHPAndAStrikeThatWouldKill()
+	{
+		using (Run game = NewPlayer())
+		{
+			string first = game.Type(BattleJobTests.IntoTheFirstFloor.Append("screen").ToArray());
+			Assert.Contains("\"TUTORIAL_3\"", first);
+			Assert.StartsWith("WATER FIRE GRASS LIGHT DARK", Elements(first));
+			string[] lesson = BattleJobTests.TheFirstLesson;
+			Assert.Contains("arrow RIGHT @320,373", game.Type(lesson[..10].Append("screen").ToArray()));
+			string second = game.Type(lesson[10..12].Append("screen").ToArray());	// three stones of the leader's element
+			Assert.Contains("\"TUTORIAL_50\"", second);
+			Assert.Contains("\"150/850\"", second);	// the second wave strikes first
+			Assert.Contains("arrow DOWN @373,106", game.Type(lesson[12..16].Append("screen").ToArray()));
+			string third = game.Type(lesson[16..18].Append("screen").ToArray());
+			Assert.Contains("\"TUTORIAL_8\"", third);
+			Assert.Contains("arrow UP @341,781", third);	// at the killer icon
+			string free = game.Type(lesson[18..].Append("screen").ToArray());
+			Assert.DoesNotContain("arrow", free);
+			Assert.NotEmpty(BattleJobTests.Board(free));
+		}
+	}
+
 	// A player in the tutorial (floors 1 and 2 cleared, a draw made) on the third floor: its lesson is the long drag.
 	[Fact]
 	public void J16_ATutorialFloorIsAGuidedBattle_AnotherMoveIsRefused_TheShownOneLeadsToVictory()

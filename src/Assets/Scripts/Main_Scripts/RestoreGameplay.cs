@@ -115,17 +115,16 @@ public class RestoreGameplay : MonoBehaviour
 		}
 	}
 
-	// The guided battles of a new player's first floors (the tutorial lasts until floor 6), one lesson a floor: the enemy's
-	// countdown and hearts, a long drag, a locked target and a five-stone match, an active skill. Floor 1's (FirstTutorial) is
-	// left out: its second shown move lines up nothing on the board it sets, and it then waits for the next wave with the
-	// board blocked. The server stand-in gives these floors waves that fit their lesson (tutorialWaves).
-	static readonly Type[] tutorials = { null, typeof(SecondTutorial), typeof(ThirdTutorial), typeof(ForthTutorial), typeof(FifthTutorial) };
+	// The guided battles of a new player's first floors (the tutorial lasts until floor 6), one lesson a floor: the elements,
+	// hearts and the enemy's attack, the enemy's countdown and hearts, a long drag, a locked target and a five-stone match, an
+	// active skill. The server stand-in gives these floors waves that fit their lesson (tutorialWaves).
+	static readonly Type[] tutorials = { typeof(FirstTutorial), typeof(SecondTutorial), typeof(ThirdTutorial), typeof(ForthTutorial), typeof(FifthTutorial) };
 
 	// A frame after the start, once the battle has put the menu's camera away (the tutorial's dialogs bring it back)
 	static IEnumerator AddTutorial(int floorId)
 	{
 		yield return null;
-		if (floorId < 1 || floorId > tutorials.Length || tutorials[floorId - 1] == null)
+		if (floorId < 1 || floorId > tutorials.Length)
 			yield break;
 		Watchdog.Log("[RestoreGameplay] tutorial " + tutorials[floorId - 1].Name);
 		new GameObject("Tutorial").AddComponent(tutorials[floorId - 1]);

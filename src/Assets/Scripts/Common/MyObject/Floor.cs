@@ -72,7 +72,7 @@ public class Floor
 		isNoRetry = MParser.ArrayItemParseToBool(ref data, 15, false);
 		battleMusic = (TOS.BgmId)MParser.ArrayItemParseToInt(ref data, 16, (int)TOS.BgmId.BATTLE);
 		bossMusic = (TOS.BgmId)MParser.ArrayItemParseToInt(ref data, 17, (int)TOS.BgmId.BOSS);
-		Enum.TryParse(MParser.ArrayItemParseToString(ref data, 18, string.Empty), out turorialStep);
+		Enum.TryParse(MParser.ArrayItemParseToString(ref data, 18, "PHASE_OVER"), out turorialStep);
 		description = MParser.ArrayItemParseToString(ref data, 19, string.Empty);
 	}
 
