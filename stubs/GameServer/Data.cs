@@ -79,7 +79,8 @@ namespace GameServer
 		public string name = "";
 		public List<WaveDef> waves = new List<WaveDef>();
 		public List<WaveDef> tutorialWaves;	// the waves a player in the tutorial meets (the client sends tutorialVersion), fit to the floor's guided battle
-		public string ToWire() { return Wire.Join(floorId, stageId, floorIndex, name, monsterId, stamina, waves.Count, suggestLevel, maxTeamCost, limitedTurns, diamondRequire, maxPlayCount); }
+		public string tutorialStep = "";	// a step of the client's TutorialController, its lesson on this floor (PHASE_SPECIAL_BOSS1 ...)
+		public string ToWire() { return Wire.Join(floorId, stageId, floorIndex, name, monsterId, stamina, waves.Count, suggestLevel, maxTeamCost, limitedTurns, diamondRequire, maxPlayCount, "", "", "", "", "", "", tutorialStep); }
 	}
 
 	public class NewUser

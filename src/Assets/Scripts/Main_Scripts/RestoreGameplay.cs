@@ -109,7 +109,7 @@ public class RestoreGameplay : MonoBehaviour
 			FloorAttribute.currentFloorAttribute.Activate();
 		}
 		RandLib.SetSeedForAll(randomSeed);
-		if (!isRestoring && Game.tutorialMode)
+		if (!isRestoring)
 		{
 			CoroutineControl.instance.StartCoroutine(AddTutorial(Game.runtimeData.currentFloor.floorId));
 		}
@@ -120,11 +120,20 @@ public class RestoreGameplay : MonoBehaviour
 	// active skill. The server stand-in gives these floors waves that fit their lesson (tutorialWaves).
 	static readonly Type[] tutorials = { typeof(FirstTutorial), typeof(SecondTutorial), typeof(ThirdTutorial), typeof(ForthTutorial), typeof(FifthTutorial) };
 
-	// A frame after the start, once the battle has put the menu's camera away (the tutorial's dialogs bring it back)
+	// A frame after the start, once the battle has put the menu's camera away (the tutorial's dialogs bring it back). Past
+	// floor 7 a floor's own step may be a boss lesson (BossTutorial): a text before its boss and one after, named after the step.
 	static IEnumerator AddTutorial(int floorId)
 	{
 		yield return null;
-		if (floorId < 1 || floorId > tutorials.Length)
+		TutorialController.Step step = TutorialController.currentStep;
+		if (step >= TutorialController.Step.PHASE_SPECIAL_BOSS1 && step < TutorialController.Step.PHASE_OVER)
+		{
+			Watchdog.Log("[RestoreGameplay] boss tutorial " + step);
+			new GameObject("Tutorial").AddComponent<BossTutorial>().Set(1, 1, new[] { step + "_1", step + "_2" });
+			Tutorial.instance.showTutorial();
+			yield break;
+		}
+		if (!Game.tutorialMode || floorId < 1 || floorId > tutorials.Length)
 			yield break;
 		Watchdog.Log("[RestoreGameplay] tutorial " + tutorials[floorId - 1].Name);
 		new GameObject("Tutorial").AddComponent(tutorials[floorId - 1]);
