@@ -33,8 +33,12 @@ public class GamePlayer : IDisposable
 	{
 		if (ConfigUrl == null)
 		{
+			// A data folder's server keeps its address from run to run (the saved config of a restored battle holds it)
+			string portFile = Path.Combine(DataFolder, "server-port");
 			Server = new GameServer.Server(GameServer.Server.DefaultDataFile, Path.Combine(DataFolder, "server-state.json"));
-			Server.Start(0);
+			Server.Start(File.Exists(portFile) ? int.Parse(File.ReadAllText(portFile)) : 0);
+			Directory.CreateDirectory(DataFolder);
+			File.WriteAllText(portFile, new Uri(Server.BaseUrl).Port.ToString());
 			ConfigUrl = Server.BaseUrl;
 		}
 		Host.Reset();

@@ -53,11 +53,13 @@ namespace GameServer
 			return SignIn(p, true);
 		}
 
+		// A restoreDump (the saved state of a battle given up at the boot) ends that battle as floor/fail does.
 		object Login(Dictionary<string, string> q)
 		{
 			var p = state.players.FirstOrDefault(u => u.uniqueKey == Get(q, "uniqueKey"));
 			Check(p != null, "no account for this key");
 			if (Get(q, "type").Length > 0) p.loginType = Get(q, "type");
+			if (Get(q, "restoreDump").Length > 0) p.run = null;
 			return SignIn(p, false);
 		}
 

@@ -252,7 +252,7 @@ public class BattleJobTests : IDisposable
 	}
 
 	[Fact]
-	public void J15_AGameClosedMidBattleAsksAndResumesTheBattleOrGivesItUp()
+	public void J15_AGameClosedMidBattleAsksAndResumesTheBattleToTheVictory()
 	{
 		string folder = GameCollection.NewFolder();
 		string hp;
@@ -262,18 +262,45 @@ public class BattleJobTests : IDisposable
 			game.Type(MatchingDrag(board), "frames 200");
 			hp = game.Screen().Split('\n').First(l => l.EndsWith("/850\""));
 		}
-		string copy = GameCollection.NewFolder();
-		CopyFolder(folder, copy);
+		GameServer.Player stored = server.Users.Single();
+		int coin = stored.coin;
 		using (var game = new Game(folder, server.BaseUrl))
 		{
 			Assert.Contains("DIALOG_181", game.Screen());	// resume?
 			string resumed = game.Type("tap DIALOG_314", "frames 200", "screen");
 			Assert.Contains(hp, resumed);
-			Assert.NotEmpty(Board(resumed));
+			var board = Board(resumed);
+			game.Type(MatchingDrag(board), "frames 200");
+			Assert.NotEqual(Elements(board), Elements(Board(game.Screen())));	// the move is taken
+			PlayOut(game);
+			Assert.Contains("view WorldMap_GamePlayResult_View", game.Type("frames 300", "screen"));
+			Assert.Null(stored.run);	// floor/clear
+			Assert.True(stored.coin > coin);
 		}
-		using (var game = new Game(copy, server.BaseUrl))
+	}
+
+	[Fact]
+	public void J15_ABattleGivenUpOrFailedIsNotOfferedAtTheNextBoot()
+	{
+		string folder = GameCollection.NewFolder();
+		using (InTheBattle(folder)) { }
+		GameServer.Player stored = server.Users.Single();
+		using (var game = new Game(folder, server.BaseUrl))
 		{
 			Assert.Contains("view Landing_TouchScreenToStartView", game.Type("tap DIALOG_315", "frames 100", "screen"));
+			Assert.Null(stored.run);	// the given-up battle ends with the login's restoreDump
+		}
+		using (var game = new Game(folder, server.BaseUrl))
+		{
+			Assert.DoesNotContain("DIALOG_181", game.Screen());
+			game.Type(LogInAgain.Concat(IntoTheFirstFloor).ToArray());
+			game.Type("drag 574 930 574 930", "tap LABEL_66", "tap OK", "frames 300");	// the pause menu's give-up
+			Assert.Null(stored.run);	// floor/fail
+		}
+		using (var game = new Game(folder, server.BaseUrl))
+		{
+			Assert.DoesNotContain("DIALOG_181", game.Screen());
+			Assert.Contains("view Landing_TouchScreenToStartView", game.Screen());
 		}
 	}
 
@@ -289,16 +316,6 @@ public class BattleJobTests : IDisposable
 			string shown = game.Screen();
 			Assert.DoesNotContain("DIALOG_181", shown);
 			Assert.Contains("view Landing_TouchScreenToStartView", shown);
-		}
-	}
-
-	static void CopyFolder(string from, string to)
-	{
-		foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-		{
-			string target = Path.Combine(to, Path.GetRelativePath(from, file));
-			Directory.CreateDirectory(Path.GetDirectoryName(target));
-			File.Copy(file, target);
 		}
 	}
 }

@@ -218,6 +218,7 @@ for (int i=0;i<SkillUsedTimeSep.Count();i++)
 		ResetCurrentFloorWaves();
 		ResetOverrideTeam();
 		
+		floorDataReady = false;
 		restoreOnResume = false;
 		
 		UserInfoUpdated();

@@ -186,6 +186,7 @@ public class BootLoader : MonoBehaviour
         }, false, true, 500, canGoBack: false);
         db.AddButton(Locale.t("DIALOG_315"), () =>
         {
+            Game.floorDataReady = false;
             Game.restoreOnResume = false;
             gameObject.GetComponent<Camera>().enabled = true;
             gaveUpRestore = true;

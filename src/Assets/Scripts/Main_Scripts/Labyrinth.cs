@@ -615,6 +615,8 @@ public class Labyrinth : MonoBehaviour
 				else
 				{
 					SkillInstance.EnemyAppearedEvent(1.5f);
+					
+					GUILibObject.ForceEnableGUIButton();
 				}
 			}
 			if (RestoreGameplay.gameState == 2)
