@@ -34,7 +34,7 @@ public class UiTests
 		using (var player = new GamePlayer(GameCollection.NewFolder(), null, TextWriter.Null))
 		{
 			player.Boot();
-			Host.ResourceRoots.Add(AppContext.BaseDirectory.Substring(0, AppContext.BaseDirectory.IndexOf("bin")));
+			Host.ResourceRoots.Insert(0, AppContext.BaseDirectory.Substring(0, AppContext.BaseDirectory.IndexOf("bin")));	// before the shipped one
 			Assert.Equal(ViewIndex.LANDING_START, ViewController.currentViewIndex);
 			RecordingView.calls.Clear();
 
