@@ -78,8 +78,7 @@ public class SkillJobTests : IDisposable
 			string info = game.Type("hold " + At(partner));
 			Assert.Contains("\"NORMAL_2\"", info);
 			Assert.Contains("\"3  /  3\"", info);	// rounds to charge
-			Assert.Contains("LABEL_TC_111", game.Screen());	// the release is a tap: not charged yet
-			game.Type("tap OK");
+			Assert.DoesNotContain("LABEL_TC_111", game.Screen());	// the release of a long press is no tap
 
 			Rounds(game, 2);
 			Assert.DoesNotContain("charged", Line(game.Screen(), "member MONSTER_5"));

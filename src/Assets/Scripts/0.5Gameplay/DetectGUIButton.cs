@@ -2,13 +2,15 @@ using UnityEngine;
 
 // On the GUI camera: each frame turns the finger into GUI_Button events, by a ray from the camera that stops at the
 // nearest GUI object with a collider (so a mask in front blocks the buttons behind it). globalMouseUpEvent is raised
-// once whenever a finger is lifted, on a button or not.
+// once whenever a finger is lifted, on a button or not. A finger lifted after a long press (as long as Button's long tap)
+// is no tap: it raises no up event.
 public class DetectGUIButton : MonoBehaviour
 {
 	public static VoidDelegate globalMouseUpEvent;
 
 	static GUI_Button lastButton;
 	static bool touchHandled;
+	static float downTime;
 
 	static GUI_Button ButtonAt(Vector2 screenPos)
 	{
@@ -29,6 +31,7 @@ public class DetectGUIButton : MonoBehaviour
 	static void Down(GUI_Button button)
 	{
 		lastButton = button;
+		downTime = Time.time;
 		if (button != null && button.buttonDownEvent != null)
 		{
 			button.buttonDownEvent(button.transform);
@@ -37,7 +40,7 @@ public class DetectGUIButton : MonoBehaviour
 
 	static void Up(GUI_Button button)
 	{
-		if (button != null && button.buttonUpEvent != null)
+		if (button != null && button.buttonUpEvent != null && Time.time - downTime < Button.LONG_TAP_TIME)
 		{
 			button.buttonUpEvent(button.transform);
 		}

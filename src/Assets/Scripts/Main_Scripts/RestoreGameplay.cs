@@ -234,10 +234,12 @@ public class RestoreGameplay : MonoBehaviour
 		}
 	}
 
-	// The menu layer (dialogs, pause menu) is shown over the battle only while it is needed.
+	// The menu layer (dialogs, pause menu) is shown over the battle only while it is needed. While it shows, the battle's
+	// buttons are behind the block mask (as the tutorials keep them under their dialogs); after it, as their count says.
 	public static void EnableMenu()
 	{
 		MenuLayer.SetCamera(enabled: true);
+		GUILibObject.DisableGUIButton2();
 	}
 
 	public static void DisableMenu()
@@ -245,6 +247,10 @@ public class RestoreGameplay : MonoBehaviour
 		if (playing)
 		{
 			MenuLayer.SetCamera(enabled: false);
+		}
+		if (GUILibObject._enableGUIButtonCounter >= 0)
+		{
+			GUILibObject.EnableGUIButton2();
 		}
 	}
 
