@@ -894,6 +894,8 @@ public class Core : MonoBehaviour
 				builder.AddSubView(MenuIcon.Create(MenuIcon.IconType.FRIEND_CONFIRM).gameObject);
 				
 				builder.AddButton(Locale.t("MENU_77"), delegate(){
+					if (!MenuLayer.isShownUI)
+						MenuLayer.OnEnterUI();
 					ViewController.SwitchView(ViewIndex.SOCIAL_FRIENDCONFIRM, delegate(){
 						Game.GetFriendRequests(delegate(){
 							ViewController.waiting = false;
@@ -930,12 +932,15 @@ public class Core : MonoBehaviour
 					builder.AddSubView(MenuIcon.Create(MenuIcon.IconType.REWARD).gameObject);
 					
 					builder.AddButton(Locale.t("MENU_77"), delegate(){
+						if (!MenuLayer.isShownUI)
+							MenuLayer.OnEnterUI();
 						ViewController.SwitchView(delegate() {
 							Game.GetRewardList(delegate() {
 								Game.runtimeData.rewardDisplayType = RewardDisplayType.BASIC;
 								
 								Game.runtimeData.user.newReward = 0;
 								Game.runtimeData.gotoRewardFrom = ViewIndex.WORLDMAP_WORLD_MAP;
+								Game.runtimeData.enterFromGiftBox = true;
 								Game.UserInfoUpdated();
 								Game.runtimeData.questType = QuestType.REWARD;
 								ViewController.SwitchView(ViewIndex.QUEST_MENU);
