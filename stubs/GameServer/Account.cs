@@ -61,10 +61,10 @@ namespace GameServer
 			return SignIn(p, false);
 		}
 
-		// The day's message comes with the first sign-in of a day (dayLength seconds, from UTC midnight); the lucky draw and stage messages with every one.
+		// The day's message and the calendar come with the first sign-in of a day (lastLoginDay: dayLength seconds, from UTC midnight); the lucky draw and stage messages with every one.
 		object SignIn(Player p, bool isNewUser)
 		{
-			bool newDay = p.lastLogin / Data.dayLength < Now / Data.dayLength;
+			bool newDay = p.lastLoginDay < Today;
 			CountLoginDay(p);
 			p.session = NewKey();
 			p.lastLogin = Now;

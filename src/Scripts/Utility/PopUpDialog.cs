@@ -33,11 +33,13 @@ public class PopUpDialog : MonoBehaviour
 	[NonSerialized] public List<Item> subViews = new List<Item>();
 	float _y;
 
+	// A view with a box is centred on it (the calendar's starts at its left edge) and takes its height at least
 	public void Place(GameObject go, float height)
 	{
+		BoxCollider box = go.GetComponent<BoxCollider>();
 		go.transform.parent = content_T;
-		go.transform.localPosition = new Vector3(0f, _y, -10f);
-		_y -= height;
+		go.transform.localPosition = new Vector3(box == null ? 0f : -box.center.x, _y, -10f);
+		_y -= box == null ? height : Mathf.Max(height, box.size.y);
 	}
 
 	public void AddButton(Item item)
