@@ -183,17 +183,18 @@ public class WorldMapJobTests : IDisposable
 	public void J28_TheFirstLoginOfADayShowsTheCalendarOnTheDayReachedAndTheNextDayMovesItOn()
 	{
 		int today = (int)(DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400);
-		using (GamePlayer player = LogInAgain(7, p => { p.lastLogin -= 86400; p.lastLoginDay = today - 1; p.loginDay = 1; }))
+		using (GamePlayer player = LogInAgain(7, p => { p.lastLoginDay = today - 1; p.loginDay = 1; }))
 		{
 			string calendar = Screen(player);
 			Assert.Contains("\"Day 1\"", calendar);
 			Assert.Contains(Locale.t("LABEL_TC_116"), calendar);	// today, day 2
+			Assert.Contains("\"Day 4\"", calendar);	// the ends of the rows, on the screen
+			Assert.Contains("\"Day 7\"", calendar);
 			int friendPoint = Stored.friendPoint;
 			StartJobTests.Run(player, "tap LABEL_TC_32");
 			Assert.Equal(friendPoint + 20, Stored.friendPoint);
 
-			Stored.lastLogin -= 86400;	// the next day
-			Stored.lastLoginDay = today - 1;
+			Stored.lastLoginDay = today - 1;	// the next day
 			Core.DailyUpdate(true);
 			player.Command("frames 200");
 			for (int i = 0; i < 5 && !Screen(player).Contains("CalendarItem"); i++)
