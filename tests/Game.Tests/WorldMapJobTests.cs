@@ -59,6 +59,12 @@ public class WorldMapJobTests : IDisposable
 		p.playedFloorIds = p.completedFloorIds.ToList();
 		p.completedStageIds = server.Data.stages.Where(s => server.Data.FloorsOf(s).All(f => f.floorId <= floors)).Select(s => s.stageId).ToList();
 		if (more != null) more(p);
+		return LogIn();
+	}
+
+	// Boots and logs the stored player in, past the messages as above.
+	GamePlayer LogIn()
+	{
 		GamePlayer again = Boot();
 		StartJobTests.Run(again, "tap LABEL_OK", "tap LABEL_TOUCH_SCREEN_TO_START");
 		for (int i = 0; i < 5 && !Screen(again).Contains("view WorldMap_WorldMap_View") && !screen.ToString().Contains("CalendarItem"); i++)
@@ -202,6 +208,20 @@ public class WorldMapJobTests : IDisposable
 			Assert.Equal(3, Stored.loginDay);
 			Assert.Contains("\"Day 2\"", screen.ToString());
 		}
+	}
+
+	[Fact]
+	public void J32_TheInventorysBadgeCountsTheCardsNotSeenYetAndClearsOnceTheInventoryShowsThemForGood()
+	{
+		using (GamePlayer player = LogInAgain(7))
+		{
+			Assert.Contains("button Inventory \"4\"", Screen(player));	// the starter cards
+			StartJobTests.Run(player, "tap Inventory", "tap WorldMap");
+			Assert.Contains("button Inventory\n", Screen(player));
+		}
+		Stored.cards.Add(new GameServer.Card { cardId = 99, monsterId = 101, level = 1 });
+		using (GamePlayer player = LogIn())
+			Assert.Contains("button Inventory \"1\"", Screen(player));	// the next run: the new card only
 	}
 
 	[Fact]

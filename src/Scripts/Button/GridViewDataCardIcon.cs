@@ -197,6 +197,9 @@ public class GridViewDataCardIcon : GridOption {
 		}
 		if(this._card.isNew && this._viewsWhiteList.Contains(ViewController.currentViewIndex)){
 			addOn.new_GO.SetActive(true);
+			Game.runtimeData.viewedCardId.Add(card.cardId);
+			Game.SetViewed();
+			Game.UserInfoUpdated();
 		}else{
 			addOn.new_GO.SetActive(false);
 		}
