@@ -120,7 +120,7 @@ public class CardJobTests
 			TapCard(player, 6);
 			TapCard(player, 7);
 			StartJobTests.Run(player, "tap LABEL_OK");
-			Assert.Contains("LABEL_17_1", Screen(player));
+			Assert.Contains("\"Cost: 200 coins\"", Screen(player));	// LABEL_17_1 with the cost
 			Assert.Equal(new[] { 6, 7 }, Game.runtimeData.monsterUpgradeChildrens.Where(c => c != null).Select(c => c.cardId));
 
 			StartJobTests.Run(player, "tap LABEL_OK");
