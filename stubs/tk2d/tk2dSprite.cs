@@ -1,4 +1,4 @@
-// Stand-in for 2D Toolkit's sprites and sprite collections: they keep their sprite id, collection, colour, scale and size, and draw nothing.
+// Stand-in for 2D Toolkit's sprites and sprite collections: they keep their sprite id, collection, colour, scale and size (a sliced sprite's size is its mesh's box), and draw nothing.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -121,8 +121,19 @@ public class tk2dAnimatedSprite : tk2dSprite
 
 public class tk2dSlicedSprite : tk2dBaseSprite
 {
-	public Vector2 dimensions = new Vector2(50f, 50f);
+	Vector2 size = new Vector2(50f, 50f);
 	public Anchor anchor = Anchor.LowerLeft;
+
+	// As in 2D Toolkit, a new size rebuilds the mesh: its box spans the size in local units from the anchor, so the renderer's bounds follow it.
+	public Vector2 dimensions
+	{
+		get { return size; }
+		set
+		{
+			size = value;
+			GetComponent<MeshFilter>().mesh.bounds = new Bounds(new Vector3(size.x / 2f, anchor == Anchor.LowerLeft ? size.y / 2f : -size.y / 2f, 0f), new Vector3(size.x, size.y, 0f));
+		}
+	}
 }
 
 [RequireComponent(typeof(MeshRenderer))]

@@ -105,7 +105,7 @@ public class TutorialJobTests : IDisposable
 			Assert.Contains("arrow RIGHT @320,373", game.Type(lesson[..10].Append("screen").ToArray()));
 			string second = game.Type(lesson[10..12].Append("screen").ToArray());	// three stones of the leader's element
 			Assert.Contains("\"TUTORIAL_50\"", second);
-			Assert.Contains("\"150/850\"", second);	// the second wave strikes first
+			Assert.Contains("\"1/850\"", second);	// the second wave strikes first, leaving 1 HP
 			Assert.Contains("arrow DOWN @373,106", game.Type(lesson[12..16].Append("screen").ToArray()));
 			string third = game.Type(lesson[16..18].Append("screen").ToArray());
 			Assert.Contains("\"TUTORIAL_8\"", third);
