@@ -845,6 +845,10 @@ namespace GameJSON
 
 			public int remainFloorCount;
 
+			public string[] stageList;
+
+			public string[] floorList;
+
 			public System.Collections.Generic.List<RankingUser> passThroughUserList = new System.Collections.Generic.List<RankingUser>();
 		}
 	}

@@ -73,8 +73,7 @@ namespace GameServer
 			{
 				p.uid, p.session, isNewUser, isCLoginRewardDialog = newDay && !isNewUser && Data.calendar != null ? 1 : 0, showMessage = false, timeRangeReward = ChestOf(p),
 				dailyMessage = newDay ? Data.messages.daily : null, luckyDrawMessage = Data.messages.luckyDraw, stageMessage = Data.messages.stage,
-				stageList = OpenStages(p).Select(s => Wire.Join(s.stageId, s.startTime, s.endTime)),
-				floorList = OpenFloors(p).Select(f => f.floorId.ToString()),
+				stageList = StageList(p), floorList = FloorList(p),
 				storyList = Data.stories.Select(st => st.ToWire()), asci = new string[0], notifications = new object[0], floorRemainList = new object[0],
 				stageBonus = new { zone = 0, stages = new object[0] },
 				limitations = Data.limitations, diamondConsume = Data.diamondConsume,
@@ -101,6 +100,10 @@ namespace GameServer
 					if (!p.completedFloorIds.Contains(f.floorId)) break;
 				}
 		}
+
+		// The open stages ("id|start|end") and floors (ids), as the login and a floor clear list them.
+		IEnumerable<string> StageList(Player p) { return OpenStages(p).Select(s => Wire.Join(s.stageId, s.startTime, s.endTime)); }
+		IEnumerable<string> FloorList(Player p) { return OpenFloors(p).Select(f => f.floorId.ToString()); }
 
 		object GameStaticData(Dictionary<string, string> q)
 		{

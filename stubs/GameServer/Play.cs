@@ -106,6 +106,7 @@ namespace GameServer
 			return new { e.monsterId, e.level, e.characteristic, extras, child, lootItem };
 		}
 
+		// Grants the floor's rewards and loot; the reply lists the stages and floors open now, as the login does.
 		object ClearFloor(Dictionary<string, string> q)
 		{
 			var p = Me(q);
@@ -125,7 +126,7 @@ namespace GameServer
 			p.diamond += diamonds;
 			p.maxAttack = Math.Max(p.maxAttack, Int(q, "maxAttack"));
 			bool levelUp = AddExp(p, f.exp);
-			return Reply(p, new { expGain = f.exp, coinGain, friendpoint, stageClear, levelUp, diamonds, levelUpCardIds = new int[0], loots });
+			return Reply(p, new { expGain = f.exp, coinGain, friendpoint, stageClear, levelUp, diamonds, levelUpCardIds = new int[0], loots, stageList = StageList(p), floorList = FloorList(p) });
 		}
 
 		// Brings the team of the current battle back for diamondConsume.nextRetryCost diamonds; refused (7) when the player is short.

@@ -199,6 +199,8 @@ for (int i=0;i<SkillUsedTimeSep.Count();i++)
 				ResetCurrentFloorWaves();
 				ResetOverrideTeam();
 				NewSetUser(json, false);
+				if (json.data.floorList != null)
+					NewSetOpenStages(json.data.stageList, json.data.floorList);
 				runtimeData.clearFloorData = json.data;
 				runtimeData.resultLastStageId = stage.stageId;
 				runtimeData.resultNewItemCount = stage.itemCollected - itemsBefore;

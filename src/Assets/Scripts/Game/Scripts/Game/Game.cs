@@ -435,6 +435,20 @@ public partial class Game
         }
     }
 
+    // The stages and floors open now, as a floor clear lists them: the login's lists take them and the stage data is set
+    // again from them as at login; the current stage and floor are then the new ones of the same ids.
+    public static void NewSetOpenStages(string[] stageList, string[] floorList)
+    {
+        var login = JsonReader.Deserialize<GameJSON.NewLogin.Data>(GameStateManager.Read("API_DATA_JSON", true));
+        login.stageList = stageList;
+        login.floorList = floorList;
+        GameStateManager.Write("API_DATA_JSON", JsonWriter.Serialize(login));
+        NewSetStageData(JsonReader.Deserialize<GameJSON.StageData.Data>(GameStateManager.Read("RUNTIME_NEW_STAGE_JSON", true)), login, true);
+        SetCurrentStage(database.stages[runtimeData.currentStage.stageId]);
+        SetCurrentFloor(database.floors[runtimeData.currentFloor.floorId]);
+        GameStateManager.Commit(GameStateManager.CommitLevel.API);
+    }
+
     public static void SetRemainFloorCount(GameJSON.FloorRemainList[] getRemainList)
     {
         foreach (var item in getRemainList)
