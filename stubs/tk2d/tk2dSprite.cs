@@ -1,4 +1,4 @@
-// Stand-in for 2D Toolkit's sprites and sprite collections: they keep their sprite id, collection, colour, scale and size (a sliced sprite's size is its mesh's box), and draw nothing.
+// Stand-in for 2D Toolkit's sprites and sprite collections: they keep their sprite id, collection, colour, scale and size (a sliced sprite's size, in texels, its mesh's box), and draw nothing.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -123,15 +123,18 @@ public class tk2dSlicedSprite : tk2dBaseSprite
 {
 	Vector2 size = new Vector2(50f, 50f);
 	public Anchor anchor = Anchor.LowerLeft;
+	public float texelSize;	// local units per pixel of its sprite collection, where the prefab gives it
 
-	// As in 2D Toolkit, a new size rebuilds the mesh: its box spans the size in local units from the anchor, so the renderer's bounds follow it.
+	// As in 2D Toolkit, a new size rebuilds the mesh: with a texel size known, its box is the size in texels (around the
+	// object), so the renderer's bounds follow it; without one there is no mesh to measure.
 	public Vector2 dimensions
 	{
 		get { return size; }
 		set
 		{
 			size = value;
-			GetComponent<MeshFilter>().mesh.bounds = new Bounds(new Vector3(size.x / 2f, anchor == Anchor.LowerLeft ? size.y / 2f : -size.y / 2f, 0f), new Vector3(size.x, size.y, 0f));
+			if (texelSize > 0f)
+				GetComponent<MeshFilter>().mesh.bounds = new Bounds(Vector3.zero, new Vector3(size.x * texelSize, size.y * texelSize, 0f));
 		}
 	}
 }
