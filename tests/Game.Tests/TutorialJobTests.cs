@@ -151,21 +151,20 @@ public class TutorialJobTests : IDisposable
 		}
 	}
 
-	// Past floor 7 a floor's own step is its lesson: Tower Gate's is a boss lesson, a text before the boss and one after it.
+	// Past floor 7 a floor's own step is its lesson: Tower Gate's is a boss lesson, a text before the boss and one after it
+	// (and its child) is beaten, on the data as it ships.
 	[Fact]
 	public void J16_TowerGatesBossLessonSpeaksBeforeAndAfterTheBoss()
 	{
-		GameServer.EnemyDef boss = server.Data.floors.Single(f => f.name == "Tower Gate").waves[0].enemies[0];
-		boss.HP = 30;	// a match beats it
-		boss.child = null;
 		using (Run game = BattleJobTests.PastTheTutorial(server, GameCollection.NewFolder(), 0))
 		{
 			string before = game.Type(new[] { "tap TOWER", "tap Old Tower", "tap Tower Gate", "tap OK" }.Concat(WithTheHelper).Append("screen").ToArray());
 			Assert.Contains("\"PHASE_SPECIAL_BOSS1_1\"", before);
-			game.Type("tap OK", "frames 60");
-			Assert.DoesNotContain("PHASE_SPECIAL_BOSS1_2", game.Screen());
-			game.Type(BattleJobTests.MatchingDrag(BattleJobTests.Board(game.Screen())), "frames 200");
-			Assert.Contains("\"PHASE_SPECIAL_BOSS1_2\"", game.Screen());
+			string shown = game.Type("tap OK", "frames 60", "screen");
+			Assert.DoesNotContain("PHASE_SPECIAL_BOSS1_2", shown);
+			for (int i = 0; i < 20 && !shown.Contains("PHASE_SPECIAL_BOSS1_2"); i++)
+				shown = game.Type(BattleJobTests.MatchingDrag(BattleJobTests.Board(shown)), "frames 200", "screen");
+			Assert.Contains("\"PHASE_SPECIAL_BOSS1_2\"", shown);
 			Assert.Contains("view WorldMap_GamePlayResult_View", game.Type("tap OK", "frames 300", "screen"));
 		}
 	}
