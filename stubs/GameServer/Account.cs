@@ -48,7 +48,7 @@ namespace GameServer
 			p.lastStaminaRecharge = Now;
 			var starters = new[] { partner }.Concat(n.extraCards).Select(m => Give(p, m, 1).cardId).ToList();
 			p.helperCardId = starters[0];
-			p.teams[0] = string.Join(",", starters.Concat(Enumerable.Repeat(0, 5)).Take(5));
+			p.teams[0] = string.Join(",", starters.Take(n.teamCards).Concat(Enumerable.Repeat(0, 5)).Take(5));
 			state.players.Add(p);
 			return SignIn(p, true);
 		}

@@ -86,6 +86,7 @@ namespace GameServer
 	public class NewUser
 	{
 		public int coin, diamond, friendPoint, maxStamina, staminaPerLevel, teamSize, teamSizePerLevel, teamRoom, inventoryCapacity, friendsCapacity;
+		public int teamCards = 5;	// how many of the starter cards (the partner, then the extra cards) are team 1
 		public Dictionary<int, int> partners = new Dictionary<int, int>();
 		public List<int> extraCards = new List<int>();
 	}

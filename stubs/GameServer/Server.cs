@@ -199,7 +199,7 @@ namespace GameServer
 				p.totalDraw, p.completedStageIds, p.completedFloorIds, p.playedFloorIds, lockedFloorIds = new int[0],
 				p.collectedMonsterIds, p.appearedMonsterIds, team0Array = p.teams[0], team1Array = p.teams[1],
 				team2Array = p.teams[2], team3Array = p.teams[3], team4Array = p.teams[4], servertime = Now,
-				dataArray = new { newFlag = NewFlags(p) },
+				dataArray = new { newFlag = NewFlags(p), reward = new { firstRewardClaimed = Data.rewards.Any(r => r.category == "reward" && Claimed(p, r)) ? 1 : 0 } },
 			};
 		}
 

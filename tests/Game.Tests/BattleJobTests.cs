@@ -217,7 +217,7 @@ public class BattleJobTests : IDisposable
 			for (int i = 0; i < 6 && !game.Type("frames 100", "screen").Contains("TUTORIAL_61"); i++) PlayOut(game, 1);
 			Assert.Contains("TUTORIAL_61", game.Screen());
 			string again = game.Type("tap OK", "frames 100", "screen");
-			Assert.Contains("\"850/850\"", again);
+			Assert.Contains("\"740/740\"", again);
 			Assert.NotEmpty(Board(again));
 		}
 	}
@@ -260,7 +260,7 @@ public class BattleJobTests : IDisposable
 		{
 			var board = Board(game.Screen());
 			game.Type(MatchingDrag(board), "frames 200");
-			hp = game.Screen().Split('\n').First(l => l.EndsWith("/850\""));
+			hp = game.Screen().Split('\n').First(l => l.EndsWith("/740\""));
 		}
 		string copy = GameCollection.NewFolder();
 		CopyFolder(folder, copy);

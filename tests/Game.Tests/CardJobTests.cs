@@ -12,7 +12,7 @@ public class CardJobTests
 	readonly StringWriter screen = new StringWriter();
 
 	// A new player (partner: monster 5, fire) on a server whose game data the test may change first; the starter
-	// cards are the partner and the extra cards, the first five of them in team 1, the partner the helper.
+	// cards are the partner and the extra cards, the first three of them in team 1, the partner the helper.
 	GamePlayer Start(Action<GameServer.GameData> change = null)
 	{
 		var server = new GameServer.Server(GameServer.Server.DefaultDataFile, null);
@@ -103,7 +103,7 @@ public class CardJobTests
 			StartJobTests.Run(player, "tap MENU_39");
 			StartJobTests.Run(player, "tap Inventory");
 			Assert.Contains("view Inventory_Inventory_View", Screen(player));
-			Assert.Equal(new[] { "1,2,3,4,0", "3,0,0,0,0" }, Stored(player).teams.Take(2));
+			Assert.Equal(new[] { "1,2,3,0,0", "3,0,0,0,0" }, Stored(player).teams.Take(2));
 		}
 	}
 
@@ -157,7 +157,7 @@ public class CardJobTests
 		}
 	}
 
-	// Monster 5 at its max level (made 1 here) evolves into 6, eating two 102s.
+	// Monster 5 at its max level (made 1 here) evolves into 6, eating its 103 (card 4, out of the team).
 	[Fact]
 	public void J20_ACardAtItsMaxLevelEvolvesEatingItsMaterialsAndTheEvolvedMonsterIsInTheInventory()
 	{
@@ -167,7 +167,7 @@ public class CardJobTests
 			TapCard(player, 1);
 			StartJobTests.Run(player, "tap MENU_15");
 			Assert.Contains("view Inventory_Evolve_View", Screen(player));
-			Assert.Equal(new[] { "6", "7" }, Game.runtimeData.monsterEvolveSacrificesList);
+			Assert.Equal(new[] { "4" }, Game.runtimeData.monsterEvolveSacrificesList);
 
 			StartJobTests.Run(player, "tap LABEL_OK");
 			if (!Game.tutorialMode) StartJobTests.Run(player, "tap LABEL_OK");	// the confirmation (DIALOG_48), skipped in the tutorial
@@ -177,7 +177,7 @@ public class CardJobTests
 			Assert.Equal(6, Game.runtimeData.user.inventory.GetCard(1).monsterId);
 			Assert.Equal(6, Stored(player).cards.Single(c => c.cardId == 1).monsterId);
 			Assert.Equal(4000, Stored(player).coin);
-			Assert.Equal(5, Stored(player).cards.Count);
+			Assert.Equal(6, Stored(player).cards.Count);
 		}
 	}
 
@@ -194,11 +194,11 @@ public class CardJobTests
 		}
 	}
 
-	// The only 102 is in the team: the evolution has its materials missing, and the server is not asked.
+	// The only 103 is in the team: the evolution has its materials missing, and the server is not asked.
 	[Fact]
 	public void AnEvolutionDoesNotEatACardInATeam()
 	{
-		using (GamePlayer player = Start(data => data.monsters.Single(m => m.monsterId == 5).maxLevel = 1))
+		using (GamePlayer player = Start(data => { data.newUser.teamCards = 4; data.monsters.Single(m => m.monsterId == 5).maxLevel = 1; }))
 		{
 			StartJobTests.Run(player, "tap Inventory");
 			TapCard(player, 1);

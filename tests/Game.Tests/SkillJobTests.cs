@@ -57,7 +57,7 @@ public class SkillJobTests : IDisposable
 
 	static string PlayerHP(string screen)
 	{
-		return screen.Split('\n').First(l => l.EndsWith("/850\"")).Trim('"').Split('/')[0];
+		return screen.Split('\n').First(l => l.EndsWith("/740\"")).Trim('"').Split('/')[0];
 	}
 
 	// The first floor's first wave: its two enemies as strong as given, with the given attributes.
@@ -136,6 +136,7 @@ public class SkillJobTests : IDisposable
 	[Fact]
 	public void J12_TheLeaderSkillAndTheTeamSkillRaiseTheDamage()
 	{
+		server.Data.newUser.teamCards = 4;	// 103 in the team too: the team skill's three
 		FirstWave(30);
 		int both = EnemiesHP(AfterRounds(2));
 		server.Data.monsters.Single(m => m.monsterId == 5).leaderSkill = 0;	// the partner's fire damage x2
@@ -168,7 +169,7 @@ public class SkillJobTests : IDisposable
 		using (BattleJobTests.Game game = InTheBattle())
 		{
 			string start = game.Screen();
-			Assert.NotEqual("850", PlayerHP(start));
+			Assert.NotEqual("740", PlayerHP(start));
 			string boss = Line(start, "enemy MONSTER_101");
 			Assert.Contains("BOSS_DESC_20", game.Type("hold " + At(boss)));
 			Rounds(game, 1);
@@ -184,7 +185,7 @@ public class SkillJobTests : IDisposable
 		using (BattleJobTests.Game game = InTheBattle())
 		{
 			string shown = game.Screen();
-			for (int i = 0; i < 4 && shown.Contains("\"850/850\""); i++)
+			for (int i = 0; i < 4 && shown.Contains("\"740/740\""); i++)
 			{
 				Rounds(game, 1);
 				shown = game.Type("frames 100", "screen");

@@ -28,8 +28,11 @@ public class TutorialJobTests : IDisposable
 		return game;
 	}
 
+	// A new player follows the arrows (and the owl's texts) from the registration: the first floor, then from the world map
+	// the power up and the evolve of the partner, the shop's draw, the drawn card into the team, the gift box, and the next
+	// floor, which the first floor's clear has opened; then no arrow leads.
 	[Fact]
-	public void J33_ArrowsMasksAndTheOwlLeadANewPlayerFromTheWorldMapIntoTheFirstFloor()
+	public void J33_TheArrowsLeadANewPlayerThroughTheMenusToTheEndOfTheTutorial()
 	{
 		using (Run game = NewPlayer())
 		{
@@ -43,30 +46,52 @@ public class TutorialJobTests : IDisposable
 			Assert.Contains("owl", helpers);
 			Assert.Contains("arrow DOWN @535,214", game.Type("tap OK", "tap ScrollMenuOptionHelper(Clone)", "tap MENU_39", "screen"));	// the confirm's start
 			Assert.Contains("board", game.Type("tap MENU_21", "frames 150", "screen"));
+			game.Type(BattleJobTests.TheFirstLesson.Concat(TheFirstLessonsLastWave).ToArray());
+
+			Assert.Contains("arrow DOWN @180,", game.Type("tap WorldMap", "screen"));	// five cards: the inventory
+			Assert.Contains("arrow DOWN @535,213", game.Type("tap Inventory", "screen"));	// power up
+			Assert.Contains("\"TUTORIAL_47\"", game.Type("tap MENU_19", "screen"));
+			Assert.Contains("arrow UP @75,", game.Type("tap OK", "screen"));	// the partner
+			Assert.Contains("arrow UP @71,", game.Type("tap CachedCardIcon - 0", "screen"));	// the first material's place
+			Assert.Contains("arrow UP @75,", game.Type("tap CachedCardIcon - 0", "screen"));	// the dropped card, first in the picker
+			Assert.Contains("arrow DOWN @535,", game.Type("tap CachedCardIcon - 0", "screen"));	// OK
+			Assert.Contains("arrow DOWN @535,", game.Type("tap OK", "screen"));	// OK again, the merge
+			Assert.Contains("arrow DOWN @320,", game.Type("tap OK", "frames 300", "screen"));	// the result, then the world map
+			Assert.Contains("arrow DOWN @180,", game.Type("tap WorldMap", "screen"));	// four cards: the inventory again, to evolve
+			Assert.Contains("arrow LEFT", game.Type("tap Inventory", "tap CachedCardIcon - 0", "screen"));	// the partner's evolve
+			Assert.Contains("\"TUTORIAL_50_3\"", game.Type("tap MENU_15", "screen"));	// at its max level, the power up's drop eaten
+			Assert.Contains("view Inventory_EvolveAnimation_View", game.Type("tap OK", "tap OK", "frames 200", "screen"));
+			Assert.Contains("\"3/20\"", game.Type("tap OK", "screen"));	// the 103 eaten
+
+			Assert.Contains("arrow DOWN @460,", game.Type("tap WorldMap", "screen"));	// three cards: the shop
+			Assert.Contains("arrow UP", game.Type("tap Shop", "tap MENU_10", "screen"));	// the lucky draw, the diamond draw
+			game.Type("tap MENU_14", "tap OK", "tap OK", "frames 100", "drag 320 700 320 500", "frames 120", "tap OK");
+			Assert.Contains("arrow DOWN @60,", game.Type("tap WorldMap", "screen"));	// drawn, three in the team: the team
+			Assert.Contains("arrow UP @441,", game.Type("tap Team", "tap OK", "screen"));	// its free place
+			Assert.Contains("arrow UP @195,", game.Type("tap CachedCardIcon - 3", "tap OK", "screen"));	// the drawn card
+			Assert.Contains("arrow DOWN @320,", game.Type("tap CachedCardIcon - 1", "tap MENU_39", "tap OK", "screen"));	// the world map
+			Assert.Contains("arrow DOWN", game.Type("tap WorldMap", "screen"));	// four in the team: the gift box
+			game.Type("tap Reward", "tap OK", "tap LABEL_58", "tap OK", "tap Welcome gift", "tap OK", "frames 200");
+			Assert.Contains("arrow DOWN @320,180", game.Type("tap OK", "screen"));	// the world map
+			map = game.Type("tap WorldMap", "screen");
+			Assert.StartsWith("arrow DOWN @150,", Assert.Single(map.Split('\n'), l => l.StartsWith("arrow")));	// the next floor's zone, and no arrow left behind
+
+			Assert.Contains("arrow UP", game.Type("tap WATER", "tap Tidal Shore", "screen"));
+			Assert.Contains("\"TUTORIAL_TC_36\"", game.Type("tap Tide Pools", "screen"));	// opened by the first floor's clear
+			game.Type(new[] { "tap OK" }.Concat(WithTheHelper).ToArray());
+			game.Type(TheSecondLesson);
+			BattleJobTests.PlayOut(game);
+			Assert.Contains("view WorldMap_GamePlayResult_View", game.Type("frames 300", "screen"));
+			Assert.DoesNotContain("arrow", game.Type("tap TapDetection", "frames 200", "tap TapDetection", "frames 200", "tap WorldMap", "screen"));
 		}
 	}
 
-	// The step is worked out from the player's progress when the world map shows: cards, draws, team, first floor cleared.
-	[Theory]
-	[InlineData(0, 1, "arrow DOWN @180,", "tap Inventory", "view Inventory_Inventory_View")]	// five cards: the upgrade lesson
-	[InlineData(0, -1, "arrow DOWN @460,", "tap Shop", "view Shop_Menu_View")]	// three cards: the draw
-	[InlineData(1, 0, "arrow DOWN", "tap Reward", "\"TUTORIAL_TC_35\"")]	// drawn, four in the team: the gift box
-	public void J33_TheWorldMapPointsWhereTheProgressLeads(int draws, int moreCards, string arrow, string tap, string next)
-	{
-		string folder = GameCollection.NewFolder();
-		using (NewPlayer(folder)) { }
-		GameServer.Player me = server.Users.Single();
-		me.totalDraw = draws;
-		me.completedFloorIds.Add(1);
-		me.playedFloorIds.Add(1);
-		if (moreCards > 0) me.cards.Add(new GameServer.Card { cardId = 99, monsterId = 101, level = 1 });
-		if (moreCards < 0) me.cards.RemoveAt(me.cards.Count - 1);
-		using (var game = new Run(folder, server.BaseUrl))
-		{
-			Assert.Contains(arrow, game.Type("tap OK", "tap Touch the screen to start", "screen"));
-			Assert.Contains(next, game.Type(tap, "screen"));
-		}
-	}
+	// The first floor's last wave, after its lesson: two matches beat it before its strike.
+	static readonly string[] TheFirstLessonsLastWave = { "drag 53 160 53 266", "frames 200", "drag 266 480 266 373", "frames 200", "frames 300", "tap TapDetection", "frames 200" };
+	// Tide Pools' lesson (SecondTutorial): its texts and three shown moves, then the second wave is the player's.
+	static readonly string[] TheSecondLesson = { "tap OK", "frames 30", "tap OK", "frames 30", "tap OK", "frames 30", "tap OK", "frames 30", "drag 53 480 160 480", "frames 100",
+		"tap OK", "frames 30", "tap OK", "frames 30", "tap OK", "frames 30", "drag 266 373 373 373", "frames 100", "tap OK", "frames 30", "drag 53 160 160 160", "frames 200",
+		"tap OK", "frames 30", "tap OK", "frames 30", "tap OK", "frames 30" };
 
 	[Fact]
 	public void J33_PastTheTutorialNoArrowLeadsAndTheShopListsAllItsRows()
@@ -105,7 +130,7 @@ public class TutorialJobTests : IDisposable
 			Assert.Contains("arrow RIGHT @320,373", game.Type(lesson[..10].Append("screen").ToArray()));
 			string second = game.Type(lesson[10..12].Append("screen").ToArray());	// three stones of the leader's element
 			Assert.Contains("\"TUTORIAL_50\"", second);
-			Assert.Contains("\"1/850\"", second);	// the second wave strikes first, leaving 1 HP
+			Assert.Contains("\"1/740\"", second);	// the second wave strikes first, leaving 1 HP
 			Assert.Contains("arrow DOWN @373,106", game.Type(lesson[12..16].Append("screen").ToArray()));
 			string third = game.Type(lesson[16..18].Append("screen").ToArray());
 			Assert.Contains("\"TUTORIAL_8\"", third);

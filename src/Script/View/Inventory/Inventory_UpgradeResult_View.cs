@@ -18,6 +18,7 @@ public class Inventory_UpgradeResult_View : View {
 		Card before = Game.runtimeData.monsterUpgradeTarget;
 		Card after = Game.runtimeData.user.inventory.GetCard (before.cardId);
 		result.Setup (new UpgradeCardInformation (before), after.exp - before.exp);
+		if (Game.tutorialMode) SetupTutorial ();
 	}
 
 	public override float OnEnter () {
@@ -50,5 +51,15 @@ public class Inventory_UpgradeResult_View : View {
 	public override void BackPressed () {
 		AudioController.sfx.Play (TOS.SfxId.BACK_PRESS);
 		RightPressed ();
+	}
+
+	// The power-up lesson's result: the footer's world map, which leads on to the evolve lesson.
+	public override void SetupTutorial () {
+		switch (TutorialController.currentStep) {
+			case TutorialController.Step.PHASE3_UPGRADE_RESULT:
+				PointAt (new Rect (230, 780, 180, 180), new Vector3 (320, -780, -200), Arrow.direction.DOWN);
+				TutorialController.Continue ();
+				break;
+		}
 	}
 }

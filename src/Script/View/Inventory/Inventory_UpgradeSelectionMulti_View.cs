@@ -50,6 +50,11 @@ public class Inventory_UpgradeSelectionMulti_View : Inventory_Selection_View {
 		_scrollAreaRect = new Rect (15, 260, 625, 490);
 	}
 
+	public override void WillEnter () {
+		if (Game.tutorialMode) SetupTutorial ();
+		base.WillEnter ();
+	}
+
 	protected override List<DataCardIcon> _CreateDataCardList () {
 		List<DataCardIcon> list = new List<DataCardIcon> ();
 		titleBar.SetButtonTitle (Common.GetSortingTypeName (_sortType));
@@ -97,6 +102,7 @@ public class Inventory_UpgradeSelectionMulti_View : Inventory_Selection_View {
 		foreach (var each in gridPrefab.GetAvailableItems ()) {
 			_InitItemState ((DataCardIcon)each.Key, (GridViewDataCardIcon)each.Value);
 		}
+		if (Game.tutorialMode) SetupTutorial ();
 	}
 
 	protected override void _SingleSelected (DataCardIcon data, GridViewDataCardIcon prefab) {
@@ -115,5 +121,20 @@ public class Inventory_UpgradeSelectionMulti_View : Inventory_Selection_View {
 	public override void BackPressed () {
 		AudioController.sfx.Play (TOS.SfxId.BACK_PRESS);
 		ViewController.SwitchView (ViewIndex.INVENTORY_UPGRADE);
+	}
+
+	// The power-up lesson's picker: the first card (free, worth the most exp), then, once it is picked, OK.
+	public override void SetupTutorial () {
+		switch (TutorialController.currentStep) {
+			case TutorialController.Step.PHASE3_UPGRADE_SELECTION_MULTI:
+				PointAt (new Rect (25, 260, 100, 100), new Vector3 (75, -360, -200), Arrow.direction.UP);
+				TutorialController.Continue ();
+				break;
+			case TutorialController.Step.PHASE3_CONFIRM_ADD_MULTI_MONSTER:
+				if (Arrow.instance != null) Arrow.instance.Kill ();
+				PointAt (new Rect (430, 747, 210, 85), new Vector3 (535, -747, -200), Arrow.direction.DOWN);
+				TutorialController.Continue ();
+				break;
+		}
 	}
 }

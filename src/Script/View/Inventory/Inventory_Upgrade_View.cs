@@ -34,6 +34,8 @@ public class Inventory_Upgrade_View : View {
 		foreach (GridViewDataCardIcon sacrifice in powerUpMenu.sacrificeList) {
 			sacrifice.onTap = () => ViewController.SwitchView (ViewIndex.INVENTORY_UPGRADE_SELECTION_MULTI_VIEW);
 		}
+
+		if (Game.tutorialMode) SetupTutorial ();
 	}
 
 	public override float OnEnter () {
@@ -62,6 +64,9 @@ public class Inventory_Upgrade_View : View {
 				openId = authData.openId;
 			}
 			Game.UpgradeMonster (() => {
+				if (TutorialController.currentStep == TutorialController.Step.PHASE3_UPGRADE_BEFORE_SERVER) {
+					TutorialController.Continue ();
+				}
 				ViewController.SwitchView (ViewIndex.INVENTORY_UPGRADE_ANIM);
 			}, openId);
 		});
@@ -71,5 +76,19 @@ public class Inventory_Upgrade_View : View {
 		AudioController.sfx.Play (TOS.SfxId.BACK_PRESS);
 		Game.ResetMonsterUpgradeChildren ();
 		ViewController.SwitchView (ViewIndex.INVENTORY_TAB_LIST);
+	}
+
+	// The power-up lesson: the first material's place (the material picker's lesson follows), then, the material in it, OK.
+	public override void SetupTutorial () {
+		switch (TutorialController.currentStep) {
+			case TutorialController.Step.PHASE3_UPGRADE_MULTI_BUTTON:
+				PointAt (new Rect (11, 499, 120, 120), new Vector3 (71, -619, -200), Arrow.direction.UP);
+				TutorialController.Continue ();
+				break;
+			case TutorialController.Step.PHASE3_UPGRADE_AFTER_SELECTION:
+				PointAt (new Rect (430, 747, 210, 85), new Vector3 (535, -747, -200), Arrow.direction.DOWN);
+				TutorialController.Continue ();
+				break;
+		}
 	}
 }

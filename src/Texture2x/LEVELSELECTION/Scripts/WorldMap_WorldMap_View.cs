@@ -108,6 +108,7 @@ public class WorldMap_WorldMap_View : View
 				_PointAt(new Rect(70, 220, 160, 160), new Vector3(150, -220, -200), Arrow.direction.DOWN);
 				break;
 			case TutorialController.Step.PHASE3_SELECT_INVENTORY:
+			case TutorialController.Step.PHASE3_EVOLVE:
 				_PointAt(new Rect(110, 800, 140, 160), new Vector3(180, -800, -200), Arrow.direction.DOWN);
 				break;
 			case TutorialController.Step.PHASE4_SELECT_SHOP:
@@ -126,14 +127,9 @@ public class WorldMap_WorldMap_View : View
 	private void _PointAt(Rect mask, Vector3 arrow, Arrow.direction direction)
 	{
 		Watchdog.Log(TutorialController.currentStep.ToString());
-		Common.CreateGameMenuMask(mask, true, .8f);
-		onSwitchingView += delegate(){
-			MenuLayer.KillTutorMask();
-			ViewController.waiting = false;
-		};
-		Arrow.instance = Arrow.Create(MenuLayer.dialogLayer_T.position + arrow, direction);
-		Arrow.instance.PlayAnimation();
-		TutorialController.Continue();
+		PointAt(mask, arrow, direction);
+		if (TutorialController.currentStep != TutorialController.Step.PHASE3_EVOLVE)	// the evolve lesson's step is the inventory's own
+			TutorialController.Continue();
 	}
 
 	public override float OnExit()

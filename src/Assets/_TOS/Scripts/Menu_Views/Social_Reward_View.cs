@@ -286,9 +286,7 @@ public class Social_Reward_View : ListView
 				Owl.instance.Kill ();
 				if (Arrow.instance != null)
 					Arrow.instance.Kill ();
-				Common.CreateGameMenuMask (new Rect (230f, 780f, 180f, 180f), true);
-				Arrow.instance = Arrow.Create (MenuLayer.dialogLayer_T.position + new Vector3 (320f, -780f, -200f), Arrow.direction.DOWN);
-				Arrow.instance.PlayAnimation ();		
+				PointAt (new Rect (230f, 780f, 180f, 180f), new Vector3 (320f, -780f, -200f), Arrow.direction.DOWN);	// gone with the view, as the world map's comes
 				TutorialController.Continue ();
 			}, noIcon: true);
 			builder.Show(true);

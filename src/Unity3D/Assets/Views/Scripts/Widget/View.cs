@@ -366,6 +366,19 @@ public class View : iMonoBehaviour
 
     public virtual void SetupTutorial() { }
 
+    // A tutorial step's mask, open on the rect, and its arrow (at a place of the dialog layer), both gone when the view switches.
+    protected void PointAt(Rect mask, Vector3 arrow, Arrow.direction direction)
+    {
+        Common.CreateGameMenuMask(mask, true, 0.8f);
+        Arrow.instance = Arrow.Create(MenuLayer.dialogLayer_T.position + arrow, direction);
+        Arrow.instance.PlayAnimation();
+        onSwitchingView += () => {
+            MenuLayer.KillTutorMask();
+            ViewController.waiting = false;
+            if (Arrow.instance != null) Arrow.instance.Kill();
+        };
+    }
+
     protected ViewData viewData
     {
         get
