@@ -123,7 +123,7 @@ public class Inventory_UpgradeSelectionMulti_View : Inventory_Selection_View {
 		ViewController.SwitchView (ViewIndex.INVENTORY_UPGRADE);
 	}
 
-	// The power-up lesson's picker: the first card (free, worth the most exp), then, once it is picked, OK.
+	// The power-up lesson's picker: the first card (the newest, the floor's drop), then, once it is picked, OK.
 	public override void SetupTutorial () {
 		switch (TutorialController.currentStep) {
 			case TutorialController.Step.PHASE3_UPGRADE_SELECTION_MULTI:
