@@ -195,6 +195,16 @@ public class GamePlayer : IDisposable
 		});
 	}
 
+	// A box seen by a camera: it meets the view of an enabled camera that draws its layer.
+	static bool Meets(Bounds b, int layer, List<Camera> cams)
+	{
+		return cams.Any(c =>
+		{
+			Vector3 lo = c.WorldToViewportPoint(b.min), hi = c.WorldToViewportPoint(b.max);
+			return (c.cullingMask & (1 << layer)) != 0 && lo.x <= 1f && hi.x >= 0f && lo.y <= 1f && hi.y >= 0f;
+		});
+	}
+
 	static bool IsA(object o, string typeName)
 	{
 		for (Type t = o.GetType(); t != null; t = t.BaseType) if (t.Name == typeName) return true;
@@ -283,14 +293,15 @@ public class GamePlayer : IDisposable
 			sb.AppendLine(pad + "button " + t.name + (IsDisabled(t.gameObject) ? " (disabled)" : "") + string.Concat(Texts(t.gameObject).Select(x => " \"" + x + "\"")));
 			inButton = true;
 		}
-		else if (shown && !inButton)
+		else if (!inButton)
 		{
 			var tk = t.GetComponent<tk2dTextMesh>();
 			var tm = t.GetComponent<TextMesh>();
 			var jt = t.GetComponent<JText>();
 			string text = tk != null ? tk.text : tm != null ? tm.text : jt != null ? jt.text : null;
 			var r = t.GetComponent<Renderer>();
-			if (!string.IsNullOrEmpty(text) && (r == null || r.enabled)) sb.AppendLine(pad + "\"" + text + "\"");
+			// a text shows where its box meets the view, though it starts off the screen (the news ticker)
+			if (!string.IsNullOrEmpty(text) && (r == null || r.enabled) && (shown || r != null && Meets(r.bounds, t.gameObject.layer, cams))) sb.AppendLine(pad + "\"" + text + "\"");
 		}
 		for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth, sb, cams, inButton);
 	}

@@ -1,4 +1,6 @@
-// Stand-in for UnityEngine's colliders and Physics raycasts: ray against each active collider's box (a BoxCollider's, or a MeshCollider's mesh bounds).
+// Stand-in for UnityEngine's colliders, rigidbodies and Physics: raycasts against each active collider's box (a BoxCollider's,
+// or a MeshCollider's mesh bounds), and the trigger messages as colliders' boxes start and stop overlapping.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -6,9 +8,13 @@ namespace UnityEngine
 {
 	public class Collider : Component
 	{
+		bool trigger;
 		public bool enabled { get; set; } = true;
+		public bool isTrigger { get { return trigger; } set { trigger = value; Physics.Track(this); } }
 
 		internal virtual Bounds LocalBox() { return new Bounds(Vector3.zero, Vector3.zero); }
+
+		protected internal override void OnAttached() { Physics.Track(this); }
 
 		public Bounds bounds { get { Bounds b = LocalBox(); return Spaces.WorldBox(transform, b.center, b.size); } }
 
@@ -49,6 +55,7 @@ namespace UnityEngine
 		// As in Unity: a box added to an object with a mesh fits the mesh (a copy made by Instantiate keeps its box).
 		protected internal override void OnAttached()
 		{
+			base.OnAttached();
 			MeshFilter f = GetComponent<MeshFilter>();
 			if (!fitted && f != null && f.sharedMesh != null)
 			{
@@ -67,10 +74,19 @@ namespace UnityEngine
 
 		protected internal override void OnAttached()
 		{
+			base.OnAttached();
 			MeshFilter f = GetComponent<MeshFilter>();
 			if (f != null && sharedMesh == null)
 				sharedMesh = f.sharedMesh;
 		}
+	}
+
+	// A body its scripts move by its transform (kinematic): the stand-in applies no forces; its colliders take part in triggers.
+	public class Rigidbody : Component
+	{
+		public bool isKinematic { get; set; }
+
+		protected internal override void OnAttached() { Physics.Track(this); }
 	}
 
 	public struct RaycastHit
@@ -103,6 +119,67 @@ namespace UnityEngine
 					hits.Add(new RaycastHit { collider = c, distance = d, point = ray.origin + ray.direction.normalized * d });
 			}
 			return hits.OrderBy(h => h.distance).ToArray();
+		}
+
+		internal static readonly List<Component> tracked = new List<Component>();	// the trigger colliders and the bodies
+		internal static List<Tuple<Collider, Collider>> touching = new List<Tuple<Collider, Collider>>();
+
+		internal static void Track(Component c)
+		{
+			if ((c is Rigidbody || c is Collider && ((Collider)c).isTrigger) && !tracked.Contains(c))
+				tracked.Add(c);
+		}
+
+		// After each physics step, as in Unity: OnTriggerEnter / OnTriggerExit, with the other collider, to the objects of each pair
+		// of enabled colliders whose boxes start or stop overlapping, where one is a trigger and a Rigidbody (on a collider's
+		// object or above it) holds one and not both. A collider disabled or gone sends no exit.
+		internal static void SendTriggers()
+		{
+			tracked.RemoveAll(c => c.destroyed);
+			List<Component> live = tracked.Where(c => !c.gameObject.IsAsset && (c is Rigidbody ? c.gameObject.activeInHierarchy : Live((Collider)c))).ToList();
+			List<Tuple<Collider, Collider>> now = new List<Tuple<Collider, Collider>>();
+			foreach (Collider a in live.OfType<Collider>().Where(c => c.isTrigger))
+			{
+				// a trigger on a body meets any collider, one without only the bodies' colliders
+				Rigidbody body = Body(a);
+				IEnumerable<Collider> others = body != null ? Object.FindObjectsOfType(typeof(Collider)).Cast<Collider>() : live.OfType<Rigidbody>().SelectMany(r => r.GetComponentsInChildren<Collider>());
+				foreach (Collider b in others.Where(c => c != a && c.enabled && Body(c) != body && !Holds(now, c, a)))
+				{
+					Bounds box = a.bounds, other = b.bounds;
+					if (box.min.x <= other.max.x && box.max.x >= other.min.x && box.min.y <= other.max.y && box.max.y >= other.min.y
+						&& box.min.z <= other.max.z && box.max.z >= other.min.z)
+						now.Add(Tuple.Create(a, b));
+				}
+			}
+			foreach (Tuple<Collider, Collider> p in now.Where(p => !Holds(touching, p.Item1, p.Item2)))
+				Send(p, "OnTriggerEnter");
+			foreach (Tuple<Collider, Collider> p in touching.Where(p => !Holds(now, p.Item1, p.Item2) && Live(p.Item1) && Live(p.Item2)))
+				Send(p, "OnTriggerExit");
+			touching = now;
+		}
+
+		static bool Live(Collider c)
+		{
+			return !c.destroyed && c.enabled && c.gameObject.activeInHierarchy;
+		}
+
+		static Rigidbody Body(Collider c)
+		{
+			for (Transform t = c.transform; t != null; t = t.parent)
+				if (t.GetComponent<Rigidbody>() != null)
+					return t.GetComponent<Rigidbody>();
+			return null;
+		}
+
+		static bool Holds(List<Tuple<Collider, Collider>> pairs, Collider a, Collider b)
+		{
+			return pairs.Any(p => ReferenceEquals(p.Item1, a) && ReferenceEquals(p.Item2, b) || ReferenceEquals(p.Item1, b) && ReferenceEquals(p.Item2, a));
+		}
+
+		static void Send(Tuple<Collider, Collider> pair, string message)
+		{
+			pair.Item1.gameObject.SendMessage(message, pair.Item2, SendMessageOptions.DontRequireReceiver);
+			pair.Item2.gameObject.SendMessage(message, pair.Item1, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }

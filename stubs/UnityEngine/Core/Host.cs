@@ -108,6 +108,7 @@ namespace UnityEngine
 						mb.StartCoroutine(routine);
 				}
 			Pass("FixedUpdate");
+			Physics.SendTriggers();
 			Pass("Update");
 			if (pressed)
 				pressed.SendMessage("OnMouseDrag", SendMessageOptions.DontRequireReceiver);
@@ -240,6 +241,7 @@ namespace UnityEngine
 			Time.timeScale = 1f;
 			Input.Reset();
 			pressed = null;
+			Physics.touching.Clear();
 			guiButtons.Clear();
 			guiTap = null;
 			QuitRequested = false;
