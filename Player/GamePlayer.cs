@@ -41,6 +41,9 @@ public class GamePlayer : IDisposable
 		// A new start: the login calendar's answer of an earlier boot in this process is not kept (the game keeps it in a static)
 		Game.getSevenDaysMessage = null;
 		Host.DataPath = DataFolder;
+		// nor the tutorial's state: its step is the saved one, as a new process reads it (TutorialController keeps them in statics)
+		TutorialController.Init();
+		TutorialController.currentStepIndex = PlayerPrefs.GetInt("MH_GAME_TUTORIAL_CURRENT_STEP", 0);
 		Host.ResourceRoots.Clear();
 		Host.ResourceRoots.Add(Path.Combine(RepoRoot(), "src"));
 		Core.Config.API_Config_Base_URL = ConfigUrl;
@@ -66,7 +69,7 @@ public class GamePlayer : IDisposable
 		switch (words[0])
 		{
 			case "frames": Host.RunFrames(int.Parse(arg)); break;
-			case "tap": Act(arg, go => Host.Tap(go)); break;
+			case "tap": Act(arg, Host.Tap); break;
 			case "hold": Hold(arg); break;
 			case "back": Host.PressKey(KeyCode.Escape); Host.RunFrames(SettleFrames); break;
 			case "type":
@@ -82,13 +85,26 @@ public class GamePlayer : IDisposable
 		return true;
 	}
 
+	// The finger goes to the button's point and lands on the front-most button there: a switched-off collider, a mask or a
+	// dialog's button in front stops it. Colliders that take no touch and a list's drag layer (a Button that only follows the
+	// finger down, to scroll: the lists put it in front of their rows, ListPrefab.cs:50) let it through to what is behind.
 	void Act(string name, Action<GameObject> act)
 	{
 		GameObject go = Find(name);
 		if (go == null && Host.TapGui(name)) { Host.RunFrames(SettleFrames); return; }
 		if (go == null) { output.WriteLine("nothing to tap named '" + name + "'"); return; }
-		act(go);
+		Func<GameObject, bool> takes = g => g.transform.IsChildOf(go.transform) || Takes(g);
+		GameObject at = Host.ScreenPoints(go).Select(p => Host.ObjectAt(p, takes)).FirstOrDefault(g => g != null && g.transform.IsChildOf(go.transform))
+			?? Host.ObjectAt(Host.ScreenPoint(go), takes);
+		if (at == null || !at.transform.IsChildOf(go.transform)) output.WriteLine("'" + name + "' takes no tap: the finger lands on " + (at == null ? "nothing" : "'" + at.name + "'"));
+		if (at != null) act(at);
 		Host.RunFrames(SettleFrames);
+	}
+
+	static bool Takes(GameObject go)
+	{
+		Button button = go.GetComponent<Button>();
+		return button != null && (button.onFingerDown == null || button.onTap != null || button.onLongTap != null);
 	}
 
 	// A long press on a button (by its name) or at a screen pixel ("X Y"): the eyes look while the finger is still down.

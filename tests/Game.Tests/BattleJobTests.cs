@@ -73,17 +73,18 @@ public class BattleJobTests : IDisposable
 		return game;
 	}
 
-	// A player whose stored state is past the tutorial (a first draw, the floors cleared), logged in again on the world map.
-	internal static Game PastTheTutorial(GameServer.Server server, string folder, int diamonds)
+	// A player (registered by the steps given, or the device's) whose stored state is past the tutorial (a first draw, the
+	// floors cleared), logged in again on the world map (with the start's settings given).
+	internal static Game PastTheTutorial(GameServer.Server server, string folder, int diamonds, string[] register = null, params string[] settings)
 	{
-		using (var registering = new Game(folder, server.BaseUrl)) registering.Type(Register);
-		GameServer.Player stored = server.Users.Single();
+		using (var registering = new Game(folder, server.BaseUrl)) registering.Type(register ?? Register);
+		GameServer.Player stored = server.Users.Last();
 		stored.totalDraw = 1;
 		stored.completedFloorIds.AddRange(server.Data.floors.Select(f => f.floorId));
 		stored.playedFloorIds.AddRange(stored.completedFloorIds);
 		stored.completedStageIds.AddRange(server.Data.stages.Select(st => st.stageId));
 		stored.diamond = diamonds;
-		var game = new Game(folder, server.BaseUrl);
+		var game = new Game(folder, server.BaseUrl, settings);
 		game.Type("tap OK", "tap Touch the screen to start");
 		for (int i = 0; i < 5 && !game.Screen().Contains("view WorldMap_WorldMap_View"); i++)
 			game.Type(game.Screen().Contains("\"Later\"") ? "tap Later" : "tap OK");	// the messages, the rewards prompt
@@ -153,13 +154,13 @@ public class BattleJobTests : IDisposable
 	{
 		using (NewPlayer()) { }
 		GameServer.Player friend = server.Users.Single();
-		using (var game = new Game(GameCollection.NewFolder(), server.BaseUrl))
+		string[] byMail = new[] { "tap Touch the screen to start", "tap MENU_106", "tap EMailField", "type pal@example.com", "tap PasswordField", "type secret12", "tap OkButton", "tap OK" }
+			.Concat(Register.Skip(2)).ToArray();
+		using (Game game = PastTheTutorial(server, GameCollection.NewFolder(), 0, byMail))	// in the tutorial, its mask leaves the team's confirm only
 		{
-			game.Type("tap Touch the screen to start", "tap MENU_106", "tap EMailField", "type pal@example.com", "tap PasswordField", "type secret12", "tap OkButton", "tap OK");
-			game.Type(Register.Skip(2).ToArray());
 			string helpers = game.Type("tap WATER", "tap Tidal Shore", "tap Beach", "screen");
 			Assert.Contains("\"Hero\"", helpers);	// the other player is the helper
-			Assert.Contains("DIALOG_58", game.Type("tap OK", "tap ScrollMenuOptionHelper(Clone)", "tap MENU_39", "tap Team2", "tap MENU_21", "screen"));
+			Assert.Contains("DIALOG_58", game.Type("tap ScrollMenuOptionHelper(Clone)", "tap MENU_39", "tap Team2", "tap MENU_21", "screen"));
 			game.Type("tap OK", "tap Team1", "tap MENU_21", "frames 150");
 			GameServer.Player me = server.Users.Single(u => u != friend);
 			Assert.Equal(friend.uid, me.run.helperUid);

@@ -11,17 +11,25 @@ public class CardJobTests
 {
 	readonly StringWriter screen = new StringWriter();
 
-	// A new player (partner: monster 5, fire) on a server whose game data the test may change first; the starter
-	// cards are the partner and the extra cards, the first five of them in team 1, the partner the helper.
+	// A new player (partner: monster 5, fire) on a server whose game data the test may change first, past the tutorial
+	// (whose mask covers the footer) and logged in again; the starter cards are the partner and the extra cards, the
+	// first five of them in team 1, the partner the helper.
 	GamePlayer Start(Action<GameServer.GameData> change = null)
 	{
 		var server = new GameServer.Server(GameServer.Server.DefaultDataFile, null);
 		if (change != null) change(server.Data);
 		server.Start(0);
-		var player = new GamePlayer(GameCollection.NewFolder(), server.BaseUrl, screen) { Server = server };
+		string folder = GameCollection.NewFolder();
+		using (var registering = new GamePlayer(folder, server.BaseUrl, screen))
+		{
+			registering.Boot();
+			StartJobTests.Run(registering, "tap LABEL_TOUCH_SCREEN_TO_START", "tap MENU_67");
+			StartJobTests.Run(registering, StartJobTests.NameAndPartner);
+		}
+		StartJobTests.Cleared(server, server.Users.Single(), 7);
+		var player = new GamePlayer(folder, server.BaseUrl, screen) { Server = server };
 		player.Boot();
-		StartJobTests.Run(player, "tap LABEL_TOUCH_SCREEN_TO_START", "tap MENU_67");
-		StartJobTests.Run(player, StartJobTests.NameAndPartner);
+		StartJobTests.LogInAgain(player);
 		return player;
 	}
 

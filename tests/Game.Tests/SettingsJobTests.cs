@@ -53,9 +53,16 @@ public class SettingsJobTests
 	[Fact]
 	public void J30_ThePlayerChangesTheNameUsesTheContactAndAToggleAndLogsOut()
 	{
-		using (GamePlayer player = Boot(GameCollection.NewFolder()))
+		string folder = GameCollection.NewFolder();
+		using (GamePlayer player = Boot(folder))
 		{
 			Register(player);
+			StartJobTests.Cleared(player.Server, player.Server.Users.Single(), 7);	// past the tutorial, whose mask covers Preferences
+			new System.Net.Http.HttpClient().GetStringAsync(player.Server.BaseUrl + "config/save").Wait();
+		}
+		using (GamePlayer player = Boot(folder))
+		{
+			StartJobTests.LogInAgain(player);
 			StartJobTests.Run(player, "tap Preferences", "tap MENU_24", "type ", "tap OkButton");
 			Assert.Contains("\"" + Locale.t("DIALOG_2") + "\"", Screen(player));	// an empty name is refused
 			StartJobTests.Run(player, "tap LABEL_OK", "tap NameField", "type Zed", "tap OkButton", "tap LABEL_OK");
@@ -68,7 +75,7 @@ public class SettingsJobTests
 			Assert.Contains("Application.OpenURL mailto:support@example.com?", log.ToString());
 
 			bool skillConfirm = Game.Config.skillConfirmOn;
-			StartJobTests.Run(player, "tap MENU_22", "tap SkillConfirm", "tap MenuBackButton(Clone)");	// (no back key in the tutorial)
+			StartJobTests.Run(player, "tap MENU_22", "tap SkillConfirm", "tap MenuBackButton(Clone)");
 			Assert.NotEqual(skillConfirm, Game.Config.skillConfirmOn);
 
 			StartJobTests.Run(player, "drag 320 200 320 700", "tap MENU_115", "tap LABEL_OK", "frames 100");	// the list scrolls to the logout row

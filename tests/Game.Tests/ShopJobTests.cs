@@ -65,8 +65,19 @@ public class ShopJobTests
 	[Fact]
 	public void J24_TheTutorialsFirstDiamondDrawIsPaidByTheFirstDrawBonusAndTheMachineRevealsTheCard()
 	{
-		using (GamePlayer player = Registered(GameCollection.NewFolder()))
+		string folder = GameCollection.NewFolder();
+		using (GamePlayer registering = Registered(folder))
 		{
+			// the tutorial's step to the shop, whose mask leaves the footer's Shop only: the first floor cleared, three cards
+			GameServer.Player me = registering.Server.Users.Single();
+			me.completedFloorIds.Add(1);
+			me.playedFloorIds.Add(1);
+			me.cards.RemoveAt(me.cards.Count - 1);
+			new System.Net.Http.HttpClient().GetStringAsync(registering.Server.BaseUrl + "config/save").Wait();
+		}
+		using (GamePlayer player = Boot(folder))
+		{
+			Run(player, "tap LABEL_OK", "tap LABEL_TOUCH_SCREEN_TO_START");
 			GameServer.Player stored = player.Server.Users.Single();
 			Assert.Contains("\"" + (stored.diamond + 30) + "\"", Screen(player));	// User.diamond: the bonus shows until the first draw
 			Run(player, "tap Shop", "tap MENU_10", "tap MENU_14", "tap LABEL_OK", "tap LABEL_OK", "frames 30");

@@ -23,25 +23,27 @@ public class SocialJobTests : IDisposable
 		server.Stop();
 	}
 
-	// A session of the player of a data folder: a new folder registers an e-mail account under the name (the game keeps
-	// the first device's id for the process), else the player logs in again and closes the messages.
+	// A session of the player of a data folder: a new folder first registers an e-mail account under the name (the game keeps
+	// the first device's id for the process) and is given the progress past the tutorial, whose mask covers the menus; then the
+	// player logs in again and closes the messages.
 	GamePlayer Play(string folder, string name)
 	{
-		bool registered = Directory.Exists(folder);
 		Host.Log = log;
+		if (!Directory.Exists(folder))
+		{
+			using (var registering = new GamePlayer(folder, server.BaseUrl, screen))
+			{
+				registering.Boot();
+				Run(registering, "tap LABEL_TOUCH_SCREEN_TO_START", "tap MENU_106", "tap EMailField", "type " + name + "@example.com", "tap PasswordField", "type secret12", "tap OkButton", "tap LABEL_OK");
+				Run(registering, StartJobTests.NameAndPartner.Select(c => c.Replace("Hero", name)).ToArray());
+			}
+			StartJobTests.Cleared(server, User(name), 7);
+		}
 		var player = new GamePlayer(folder, server.BaseUrl, screen);
 		player.Boot();
-		if (registered)
-		{
-			Run(player, "tap LABEL_OK", "tap LABEL_TOUCH_SCREEN_TO_START");
-			for (int i = 0; i < 3 && !Screen(player).Contains("view WorldMap_WorldMap_View"); i++)
-				Run(player, "tap LABEL_OK", "tap MENU_76");	// the messages of the day, the prompts (later)
-		}
-		else
-		{
-			Run(player, "tap LABEL_TOUCH_SCREEN_TO_START", "tap MENU_106", "tap EMailField", "type " + name + "@example.com", "tap PasswordField", "type secret12", "tap OkButton", "tap LABEL_OK");
-			Run(player, StartJobTests.NameAndPartner.Select(c => c.Replace("Hero", name)).ToArray());
-		}
+		Run(player, "tap LABEL_OK", "tap LABEL_TOUCH_SCREEN_TO_START");
+		for (int i = 0; i < 3 && !Screen(player).Contains("view WorldMap_WorldMap_View"); i++)
+			Run(player, "tap LABEL_OK", "tap MENU_76");	// the messages of the day, the prompts (later)
 		return player;
 	}
 

@@ -47,6 +47,24 @@ public class StartJobTests
 	// J02's steps after the login choice: name, partner (fire), confirm.
 	internal static readonly string[] NameAndPartner = { "tap NameField", "type Hero", "tap OkButton", "tap LABEL_OK", "tap MONSTER_5", "tap OkButton", "frames 200" };
 
+	// A registered player's stored progress: a first draw, floors 1 to n cleared and played, and their stages. From floor 7 on
+	// the player is past the tutorial, whose mask covers all but the step it points at (README's world map paragraph).
+	internal static void Cleared(GameServer.Server server, GameServer.Player stored, int floors)
+	{
+		stored.totalDraw = 1;
+		stored.completedFloorIds = Enumerable.Range(1, floors).ToList();
+		stored.playedFloorIds = stored.completedFloorIds.ToList();
+		stored.completedStageIds = server.Data.stages.Where(s => server.Data.FloorsOf(s).All(f => f.floorId <= floors)).Select(s => s.stageId).ToList();
+	}
+
+	// A login again from the landing screen, past the messages of the day and the prompts (Later), to the world map.
+	internal static void LogInAgain(GamePlayer player)
+	{
+		Run(player, "tap LABEL_OK", "tap LABEL_TOUCH_SCREEN_TO_START");
+		for (int i = 0; i < 5 && !player.Screen().Contains("view WorldMap_WorldMap_View"); i++)
+			Run(player, player.Screen().Contains(Locale.t("MENU_76")) ? "tap MENU_76" : "tap LABEL_OK");
+	}
+
 	[Fact]
 	public void J01_BootLoadsTheRemoteConfigAndTheCoreSceneAndShowsTheLandingScreen()
 	{

@@ -185,7 +185,8 @@ public class TutorialJobTests : IDisposable
 	[Fact]
 	public void J34_ADevelopmentBuildReportsItsLogAndShowsItsDebugRows()
 	{
-		using (Run game = NewPlayer(null, "--development"))
+		// past the tutorial, whose mask covers Preferences
+		using (Run game = BattleJobTests.PastTheTutorial(server, GameCollection.NewFolder(), 0, null, "--development"))
 		{
 			Assert.Contains("gui button \"TEST 1\"", game.Screen());
 			game.Type("tap Report", "frames 60");
@@ -195,7 +196,7 @@ public class TutorialJobTests : IDisposable
 			Assert.NotEmpty(report.file);	// the screenshot
 			Assert.Contains("\"LABEL_TC_1\"", game.Type("tap Preferences", "drag 320 200 320 700", "tap Disk Space", "screen"));
 		}
-		using (Run game = NewPlayer())
+		using (Run game = BattleJobTests.PastTheTutorial(server, GameCollection.NewFolder(), 0))
 		{
 			Assert.DoesNotContain("gui button", game.Screen());
 			Assert.DoesNotContain("Disk Space", game.Type("tap Preferences", "drag 320 200 320 700", "screen"));

@@ -54,10 +54,7 @@ public class WorldMapJobTests : IDisposable
 			Screen(player);
 		}
 		GameServer.Player p = Stored;
-		p.totalDraw = 1;
-		p.completedFloorIds = Enumerable.Range(1, floors).ToList();
-		p.playedFloorIds = p.completedFloorIds.ToList();
-		p.completedStageIds = server.Data.stages.Where(s => server.Data.FloorsOf(s).All(f => f.floorId <= floors)).Select(s => s.stageId).ToList();
+		StartJobTests.Cleared(server, p, floors);
 		if (more != null) more(p);
 		GamePlayer again = Boot();
 		StartJobTests.Run(again, "tap LABEL_OK", "tap LABEL_TOUCH_SCREEN_TO_START");
@@ -69,13 +66,14 @@ public class WorldMapJobTests : IDisposable
 	[Fact]
 	public void J06_AZoneOpensOnceTheStagesBeforeItAreClearedAndTheMapHoldsItsDecorationsAndTheNews()
 	{
-		using (GamePlayer player = LogInAgain(4))
+		using (GamePlayer player = LogInAgain(7))	// past the tutorial: its mask covers the map but for the zone it points at
 		{
 			Assert.Contains("button FIRE (disabled)", seen.ToString());	// the new player's map
 			string map = Screen(player);
 			Assert.Contains("button WATER\n", map);
 			Assert.Contains("button FIRE\n", map);
-			Assert.Contains("button EARTH (disabled)", map);
+			Assert.Contains("button LIGHT\n", map);	// stages 1 to 4 cleared
+			Assert.Contains("button DARK (disabled)", map);
 			Assert.Contains("button Bduck", map);
 			Assert.Contains("button Reward", map);
 			Assert.Contains("All floors are open today.", map);	// the news ticker
@@ -160,6 +158,22 @@ public class WorldMapJobTests : IDisposable
 			Game.RemoveReward(5, rewards => { });
 			player.Command("frames 30");
 			Assert.Contains("5", Stored.claimedRewards);
+		}
+	}
+
+	[Fact]
+	public void ALockedMissionTakesNoTap()
+	{
+		using (GamePlayer player = LogInAgain(7))
+		{
+			StartJobTests.Run(player, "tap Reward", "tap LABEL_TC_108");
+			Assert.Contains("(disabled) \"Clear eight floors\"", Screen(player));	// locked: its collider is off
+			screen.GetStringBuilder().Clear();
+			player.Command("tap Clear eight floors");
+			Assert.Contains("'Clear eight floors' takes no tap", screen.ToString());
+			Assert.Contains("(disabled) \"Clear eight floors\"", Screen(player));	// the missions stay on the screen
+			Assert.Empty(Stored.claimedRewards);
+			Assert.Equal(4, Stored.cards.Count);
 		}
 	}
 

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine's colliders, rigidbodies and Physics: raycasts against each active collider's box (a BoxCollider's,
-// or a MeshCollider's mesh bounds), and the trigger messages as colliders' boxes start and stop overlapping.
+// Stand-in for UnityEngine's colliders, rigidbodies and Physics: raycasts against each active collider's box (a BoxCollider's)
+// or mesh triangles (a MeshCollider's), and the trigger messages as colliders' boxes start and stop overlapping.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,7 +19,7 @@ namespace UnityEngine
 		public Bounds bounds { get { Bounds b = LocalBox(); return Spaces.WorldBox(transform, b.center, b.size); } }
 
 		// Distance along the ray to this collider's box, by slabs in the collider's local space.
-		internal bool Hit(Ray ray, out float distance)
+		internal virtual bool Hit(Ray ray, out float distance)
 		{
 			Vector3 dir = ray.direction.normalized, scale = transform.lossyScale;
 			Vector3 o = transform.InverseTransformPoint(ray.origin);
@@ -71,6 +71,27 @@ namespace UnityEngine
 		public Mesh sharedMesh { get; set; }
 
 		internal override Bounds LocalBox() { return sharedMesh != null ? sharedMesh.bounds : base.LocalBox(); }
+
+		// As in Unity, the ray meets the mesh's triangles (their front faces, clockwise as seen), not its box: a hole in the mesh lets it through.
+		internal override bool Hit(Ray ray, out float distance)
+		{
+			distance = float.PositiveInfinity;
+			Vector3[] v = sharedMesh != null ? sharedMesh.vertices : new Vector3[0];
+			int[] t = sharedMesh != null ? sharedMesh.triangles : new int[0];
+			Vector3 d = ray.direction;
+			for (int i = 0; i + 2 < t.Length; i += 3)
+			{
+				Vector3 a = transform.TransformPoint(v[t[i]]), ab = transform.TransformPoint(v[t[i + 1]]) - a, ac = transform.TransformPoint(v[t[i + 2]]) - a;
+				Vector3 p = Vector3.Cross(d, ac), s = ray.origin - a, q = Vector3.Cross(s, ab);
+				float det = Vector3.Dot(ab, p);
+				if (det <= 1e-9f)
+					continue;
+				float u = Vector3.Dot(s, p) / det, w = Vector3.Dot(d, q) / det, at = Vector3.Dot(ac, q) / det;
+				if (u >= 0f && w >= 0f && u + w <= 1f && at >= 0f)
+					distance = Mathf.Min(distance, at);
+			}
+			return distance < float.PositiveInfinity;
+		}
 
 		protected internal override void OnAttached()
 		{

@@ -172,7 +172,7 @@ namespace UnityEngine
 			return done();
 		}
 
-		// Input: a finger on an object (as on its collider), a drag, a key (Escape is Android's back button).
+		// Input: a finger on an object (at its point on the screen, as on its collider), a drag, a key (Escape is Android's back button).
 		public static void Tap(GameObject go)
 		{
 			Press(go);
@@ -196,13 +196,48 @@ namespace UnityEngine
 				go.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);
 		}
 
-		static Vector2 ScreenPoint(GameObject go)
+		// What a finger at a screen point is on, as Unity picks it: the enabled cameras from the highest depth down, each whose view
+		// holds the point casting a ray through the layers it draws; the nearest hit that takes the touch wins (the others let the
+		// finger through), and a camera that clears the screen behind it (skybox or solid colour) hides those below.
+		public static GameObject ObjectAt(Vector2 point, Func<GameObject, bool> takes)
 		{
-			Camera cam = Camera.main;
+			foreach (Camera cam in Cameras())
+			{
+				if (!cam.pixelRect.Contains(point))
+					continue;
+				RaycastHit hit = Physics.RaycastAll(cam.ScreenPointToRay(point), cam.farClipPlane - cam.nearClipPlane, cam.cullingMask & Physics.DefaultRaycastLayers)
+					.FirstOrDefault(h => takes(h.collider.gameObject));
+				if (hit.collider != null)
+					return hit.collider.gameObject;
+				if (cam.clearFlags == CameraClearFlags.Skybox || cam.clearFlags == CameraClearFlags.SolidColor)
+					return null;
+			}
+			return null;
+		}
+
+		// The centre of an object on the screen.
+		public static Vector2 ScreenPoint(GameObject go) { return ScreenPoints(go).First(); }
+
+		// Where a finger can touch an object on the screen: the centre of its collider (else its position), then points across the
+		// collider's box; through the front-most camera that draws its layer and sees it.
+		public static IEnumerable<Vector2> ScreenPoints(GameObject go)
+		{
+			Collider c = go.GetComponent<Collider>();
+			Bounds b = c != null ? c.bounds : new Bounds(go.transform.position, Vector3.zero);
+			Camera cam = Cameras().FirstOrDefault(k => (k.cullingMask & 1 << go.layer) != 0 && k.pixelRect.Contains(k.WorldToScreenPoint(b.center)));
 			if (cam == null)
-				return new Vector2(Screen.width / 2f, Screen.height / 2f);
-			Vector3 p = cam.WorldToScreenPoint(go.transform.position);
-			return new Vector2(p.x, p.y);
+			{
+				yield return new Vector2(Screen.width / 2f, Screen.height / 2f);
+				yield break;
+			}
+			yield return cam.WorldToScreenPoint(b.center);
+			for (int i = 0; i < 25; i++)
+				yield return cam.WorldToScreenPoint(b.min + Vector3.Scale(b.size, new Vector3(i % 5 * 0.2f + 0.1f, i / 5 * 0.2f + 0.1f, 0.5f)));
+		}
+
+		static IEnumerable<Camera> Cameras()
+		{
+			return Object.FindObjectsOfType(typeof(Camera)).Cast<Camera>().Where(c => c.enabled).OrderByDescending(c => c.depth);
 		}
 
 		public static void SetTouch(Vector2 pos, TouchPhase phase) { Input.Set(pos, phase); }

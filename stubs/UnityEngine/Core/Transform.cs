@@ -52,6 +52,8 @@ namespace UnityEngine
 
 		public Transform root { get { return parentT == null ? this : parentT.root; } }
 
+		public bool IsChildOf(Transform p) { return this == p || parentT != null && parentT.IsChildOf(p); }
+
 		public Transform parent { get { return parentT; } set { SetParent(value, true); } }
 
 		public void SetParent(Transform p) { SetParent(p, true); }

@@ -1,6 +1,7 @@
 using UnityEngine;
 
-// The left or right button of the title bar row: slides in from its screen edge on OnEnter and out on OnExit.
+// The left or right button of a view, at the bottom corners above the footer (where the tutorial's masks leave them open,
+// WorldMap_PlayConfirm_View.cs:367): slides in from its screen edge on OnEnter and out on OnExit.
 public class MenuButton_Prefab : Button
 {
 	private const float SLIDE_DISTANCE = 160f;
@@ -10,17 +11,20 @@ public class MenuButton_Prefab : Button
 	// A title a view sets before its buttons are set up: the next SetUp shows it instead of its own title.
 	public string presetTitle;
 
+	private const float HALF_WIDTH = 105f;
+	private const float Y = -790f;
+
 	private float _originX = 640f + SLIDE_DISTANCE;
-	private float _targetX = 640f;
+	private float _targetX = 640f - HALF_WIDTH;
 
 	public void SetUp(string title, bool isLeft = false, bool forceIn = false)
 	{
 		title_TC.Text = string.IsNullOrEmpty(presetTitle) ? title : presetTitle;
 		presetTitle = null;
-		_targetX = isLeft ? 0f : 640f;
+		_targetX = isLeft ? HALF_WIDTH : 640f - HALF_WIDTH;
 		_originX = isLeft ? -SLIDE_DISTANCE : 640f + SLIDE_DISTANCE;
 		iTween.Stop(gameObject);
-		transform.localPosition = new Vector3(forceIn ? _targetX : _originX, -75f, -180f);
+		transform.localPosition = new Vector3(forceIn ? _targetX : _originX, Y, -180f);
 	}
 
 	public float OnEnter(float delay)

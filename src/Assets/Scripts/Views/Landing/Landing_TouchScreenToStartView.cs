@@ -26,6 +26,10 @@ public class Landing_TouchScreenToStartView : View
 			go.transform.parent = transform;
 			go.transform.localPosition = new Vector3(320f, -800f, -10f);
 			go.AddComponent<TextMesh>().text = Locale.t("LABEL_TOUCH_SCREEN_TO_START");
+			// the whole screen takes the touch
+			BoxCollider screen = go.AddComponent<BoxCollider>();
+			screen.center = new Vector3(0f, 320f, 0f);
+			screen.size = new Vector3(640f, 960f, 1f);
 			_touch_Btn = go.AddComponent<Button>();
 			_touch_Btn.onTap = _Touch;
 		}
