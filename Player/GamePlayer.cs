@@ -45,6 +45,9 @@ public class GamePlayer : IDisposable
 		// A new start: the login calendar's answer of an earlier boot in this process is not kept (the game keeps it in a static)
 		Game.getSevenDaysMessage = null;
 		Host.DataPath = DataFolder;
+		// nor the tutorial's state: its step is the saved one, as a new process reads it (TutorialController keeps them in statics)
+		TutorialController.Init();
+		TutorialController.currentStepIndex = PlayerPrefs.GetInt("MH_GAME_TUTORIAL_CURRENT_STEP", 0);
 		Host.ResourceRoots.Clear();
 		Host.ResourceRoots.Add(Path.Combine(RepoRoot(), "src"));
 		Core.Config.API_Config_Base_URL = ConfigUrl;
@@ -70,7 +73,7 @@ public class GamePlayer : IDisposable
 		switch (words[0])
 		{
 			case "frames": Host.RunFrames(int.Parse(arg)); break;
-			case "tap": Act(arg, go => Host.Tap(go)); break;
+			case "tap": Act(arg, Host.Tap); break;
 			case "hold": Hold(arg); break;
 			case "back": Host.PressKey(KeyCode.Escape); Host.RunFrames(SettleFrames); break;
 			case "type":
@@ -86,13 +89,26 @@ public class GamePlayer : IDisposable
 		return true;
 	}
 
+	// The finger goes to the button's point and lands on the front-most button there: a switched-off collider, a mask or a
+	// dialog's button in front stops it. Colliders that take no touch and a list's drag layer (a Button that only follows the
+	// finger down, to scroll: the lists put it in front of their rows, ListPrefab.cs:50) let it through to what is behind.
 	void Act(string name, Action<GameObject> act)
 	{
 		GameObject go = Find(name);
 		if (go == null && Host.TapGui(name)) { Host.RunFrames(SettleFrames); return; }
 		if (go == null) { output.WriteLine("nothing to tap named '" + name + "'"); return; }
-		act(go);
+		Func<GameObject, bool> takes = g => g.transform.IsChildOf(go.transform) || Takes(g);
+		GameObject at = Host.ScreenPoints(go).Select(p => Host.ObjectAt(p, takes)).FirstOrDefault(g => g != null && g.transform.IsChildOf(go.transform))
+			?? Host.ObjectAt(Host.ScreenPoint(go), takes);
+		if (at == null || !at.transform.IsChildOf(go.transform)) output.WriteLine("'" + name + "' takes no tap: the finger lands on " + (at == null ? "nothing" : "'" + at.name + "'"));
+		if (at != null) act(at);
 		Host.RunFrames(SettleFrames);
+	}
+
+	static bool Takes(GameObject go)
+	{
+		Button button = go.GetComponent<Button>();
+		return button != null && (button.onFingerDown == null || button.onTap != null || button.onLongTap != null);
 	}
 
 	// A long press on a button (by its name) or at a screen pixel ("X Y"): the eyes look while the finger is still down.
@@ -199,6 +215,16 @@ public class GamePlayer : IDisposable
 		});
 	}
 
+	// A box seen by a camera: it meets the view of an enabled camera that draws its layer.
+	static bool Meets(Bounds b, int layer, List<Camera> cams)
+	{
+		return cams.Any(c =>
+		{
+			Vector3 lo = c.WorldToViewportPoint(b.min), hi = c.WorldToViewportPoint(b.max);
+			return (c.cullingMask & (1 << layer)) != 0 && lo.x <= 1f && hi.x >= 0f && lo.y <= 1f && hi.y >= 0f;
+		});
+	}
+
 	static bool IsA(object o, string typeName)
 	{
 		for (Type t = o.GetType(); t != null; t = t.BaseType) if (t.Name == typeName) return true;
@@ -287,14 +313,15 @@ public class GamePlayer : IDisposable
 			sb.AppendLine(pad + "button " + t.name + (IsDisabled(t.gameObject) ? " (disabled)" : "") + string.Concat(Texts(t.gameObject).Select(x => " \"" + x + "\"")));
 			inButton = true;
 		}
-		else if (shown && !inButton)
+		else if (!inButton)
 		{
 			var tk = t.GetComponent<tk2dTextMesh>();
 			var tm = t.GetComponent<TextMesh>();
 			var jt = t.GetComponent<JText>();
 			string text = tk != null ? tk.text : tm != null ? tm.text : jt != null ? jt.text : null;
 			var r = t.GetComponent<Renderer>();
-			if (!string.IsNullOrEmpty(text) && (r == null || r.enabled)) sb.AppendLine(pad + "\"" + text + "\"");
+			// a text shows where its box meets the view, though it starts off the screen (the news ticker)
+			if (!string.IsNullOrEmpty(text) && (r == null || r.enabled) && (shown || r != null && Meets(r.bounds, t.gameObject.layer, cams))) sb.AppendLine(pad + "\"" + text + "\"");
 		}
 		for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth, sb, cams, inButton);
 	}
