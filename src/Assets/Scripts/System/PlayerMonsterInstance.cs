@@ -541,7 +541,9 @@ public class PlayerMonsterInstance : MonoBehaviour
 		if(message == string.Empty)
 			message = mData.mActiveSkill.GetGameplayDescription(activeSkill.GetOverrideDescNum());
 		
+		RestoreGameplay.EnableMenu();
 		DialogBuilder dialogBuilder = new DialogBuilder("<color=yellow>" + title + "</Color>",message);
+		dialogBuilder.AddButton(Locale.t("LABEL_OK"), () => CoroutineControl.instance.StartCoroutine(RestoreGameplay.DisableMenu(0.2f)));
 		dialogBuilder.Show();
 		return dialogBuilder;
 	}
