@@ -235,7 +235,7 @@ public class BattleJobTests : IDisposable
 			Assert.DoesNotContain("view Overlay_GamePlay_MainMenu_View", game.Type("tap Cancel", "screen"));
 
 			PlayOut(game);
-			Assert.Contains("DIALOG_GAMEPLAY_RETRY", game.Type("frames 300", "screen"));
+			Assert.Contains("\"Diamonds for a retry: 1 (you have 1)\"", game.Type("frames 300", "screen"));
 			game.Type("tap Retry", "frames 100");
 			GameServer.Player stored = server.Users.Single();
 			Assert.Equal(0, stored.diamond);	// the retry's one diamond

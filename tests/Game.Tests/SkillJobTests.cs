@@ -78,11 +78,11 @@ public class SkillJobTests : IDisposable
 			string info = game.Type("hold " + At(partner));
 			Assert.Contains("\"NORMAL_2\"", info);
 			Assert.Contains("\"3  /  3\"", info);	// rounds to charge
-			Assert.DoesNotContain("LABEL_TC_111", game.Screen());	// the release of a long press is no tap
+			Assert.DoesNotContain("Rounds until the skill is charged", game.Screen());	// the release of a long press is no tap
 
 			Rounds(game, 2);
 			Assert.DoesNotContain("charged", Line(game.Screen(), "member MONSTER_5"));
-			Assert.Contains("LABEL_TC_111", game.Type(TapOn(partner), "screen"));
+			Assert.Contains("\"<color=yellow>Rounds until the skill is charged: 1</Color>\"", game.Type(TapOn(partner), "screen"));
 			game.Type("tap OK");
 
 			Rounds(game, 1);	// the third round with a match charges it

@@ -50,7 +50,7 @@ public class TutorialJobTests : IDisposable
 
 			Assert.Contains("arrow DOWN @180,", game.Type("tap WorldMap", "screen"));	// five cards: the inventory
 			Assert.Contains("arrow DOWN @535,213", game.Type("tap Inventory", "screen"));	// power up
-			Assert.Contains("\"TUTORIAL_47\"", game.Type("tap MENU_19", "screen"));
+			Assert.Contains("\"Let's power up MONSTER_5: tap it to choose it as the base card.\"", game.Type("tap MENU_19", "screen"));
 			Assert.Contains("arrow UP @75,", game.Type("tap OK", "screen"));	// the partner
 			Assert.Contains("arrow UP @71,", game.Type("tap CachedCardIcon - 0", "screen"));	// the first material's place
 			Assert.Contains("arrow UP @75,", game.Type("tap CachedCardIcon - 0", "screen"));	// the dropped card, first in the picker
