@@ -32,6 +32,7 @@ static class Scenes
 	}
 
 	// The boot camera with BootLoader (its logo and the restore dialog's object), the prefab library and the input listeners.
+	// The boot camera draws its logo over the menus' cameras without clearing them, so a dialog shown during the boot takes the finger.
 	static void BootLoaderScene()
 	{
 		GameObject library = Object.Instantiate(Prefab("Prefabs/Boot_Prefab_Library")) as GameObject;
@@ -43,7 +44,9 @@ static class Scenes
 		input.SetActive(true);
 
 		GameObject boot = Root("BootCam");
-		boot.AddComponent<Camera>().orthographic = true;
+		Camera bootCamera = boot.AddComponent<Camera>();
+		bootCamera.orthographic = true;
+		bootCamera.clearFlags = CameraClearFlags.Depth;
 		BootLoader loader = boot.AddComponent<BootLoader>();
 		loader.MHLogoPrefab = Child(boot, "MHLogo");
 		loader.MHLogoPrefab.AddComponent<tk2dSprite>();

@@ -65,12 +65,23 @@ public class StartJobTests
 			Run(player, player.Screen().Contains(Locale.t("MENU_76")) ? "tap MENU_76" : "tap LABEL_OK");
 	}
 
+	// The boot with no server at its config address offers a Retry, which asks again; once the server answers, the boot goes on.
 	[Fact]
 	public void J01_BootLoadsTheRemoteConfigAndTheCoreSceneAndShowsTheLandingScreen()
 	{
 		Core.Config.isTestingPayment = false;
-		using (GamePlayer player = Boot())
+		var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		Host.Log = log;
+		using (var player = new GamePlayer(GameCollection.NewFolder(), "http://127.0.0.1:" + port + "/", screen) { Server = new GameServer.Server(GameServer.Server.DefaultDataFile, null) })
 		{
+			player.Boot();
+			Run(player, "frames 400", "tap LABEL_RETRY", "frames 400");
+			Assert.Contains(Locale.t("DIALOG_NETWORK_FAILED"), Screen(player));
+			player.Server.Start(port);
+			Run(player, "tap LABEL_RETRY");
 			string shown = Screen(player);
 			Assert.Contains("view Landing_TouchScreenToStartView", shown);
 			Assert.Contains(Locale.t("LABEL_TOUCH_SCREEN_TO_START"), shown);
