@@ -259,8 +259,8 @@ public class BattleJobTests : IDisposable
 		string hp;
 		using (Game game = InTheBattle(folder))
 		{
-			var board = Board(game.Screen());
-			game.Type(MatchingDrag(board), "frames 200");
+			game.Type(MatchingDrag(Board(game.Screen())), "frames 200");	// a round with a match charges MONSTER_102's skill
+			game.Type(MatchingDrag(Board(game.Screen())), "frames 200");
 			hp = game.Screen().Split('\n').First(l => l.EndsWith("/740\""));
 		}
 		GameServer.Player stored = server.Users.Single();
@@ -270,6 +270,11 @@ public class BattleJobTests : IDisposable
 			Assert.Contains("DIALOG_181", game.Screen());	// resume?
 			string resumed = game.Type("tap DIALOG_314", "frames 200", "screen");
 			Assert.Contains(hp, resumed);
+			string member = resumed.Split('\n').First(l => l.StartsWith("member MONSTER_102 @"));
+			Assert.EndsWith(" charged", member);	// still charged, and its skill turns on
+			string at = member.Split('@')[1].Split(' ')[0].Replace(',', ' ');
+			resumed = game.Type("drag " + at + " " + at, "tap OK", "frames 60", "screen");
+			Assert.Matches(@"member MONSTER_102 @\d+,\d+ on", resumed);
 			var board = Board(resumed);
 			game.Type(MatchingDrag(board), "frames 200");
 			Assert.NotEqual(Elements(board), Elements(Board(game.Screen())));	// the move is taken

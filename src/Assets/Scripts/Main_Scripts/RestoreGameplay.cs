@@ -350,6 +350,10 @@ public class RestoreGameplay : MonoBehaviour
 			int round = member.mData.currentActiveSkillRound;
 			S(ref round);
 			member.mData.currentActiveSkillRound = round;
+			if (loading && round == 0 && member.activeSkill != null && member.overrideActiveSkills == null)
+			{
+				member.MakeCDZeroWithEffect();	// charged when saved: the countdown, stopped at 0, would not charge it again
+			}
 			if (member.overrideActiveSkillCD != null)
 			{
 				S(ref member.overrideActiveSkillCD);
