@@ -107,7 +107,7 @@ namespace GameServer
 		public int firstDrawBonus, drawCoin, friendPointDraw, boxExtendSize, friendExtendSize;
 		public List<int> drawPool;
 		public List<object> diamondPacks;
-		public int giftStamina = 1, giftDays = 7, giftSendMaximum = 5, giftClaimMaximum = 5;	// the friends' daily stamina gifts
+		public int giftStamina = 1, giftDays = 2, giftSendMaximum = 5, giftClaimMaximum = 5;	// the friends' daily stamina gifts
 		public Dictionary<string, object> config, limitations, diamondConsume;
 		public int[] expTable;
 		public NewUser newUser;
