@@ -233,8 +233,14 @@ public class GamePlayer : IDisposable
 
 	static IEnumerable<string> Texts(GameObject go)
 	{
-		foreach (var t in go.GetComponentsInChildren<tk2dTextMesh>()) if (!string.IsNullOrEmpty(t.text)) yield return t.text;
-		foreach (var t in go.GetComponentsInChildren<TextMesh>()) if (!string.IsNullOrEmpty(t.text)) yield return t.text;
+		foreach (var t in go.GetComponentsInChildren<tk2dTextMesh>()) if (!string.IsNullOrEmpty(t.text)) yield return Read(t.text);
+		foreach (var t in go.GetComponentsInChildren<TextMesh>()) if (!string.IsNullOrEmpty(t.text)) yield return Read(t.text);
+	}
+
+	// What the player reads of a text: its rich-text tags are drawn as colour, size or style, not as letters.
+	static string Read(string text)
+	{
+		return System.Text.RegularExpressions.Regex.Replace(text, "</?(color|b|i|size|material)(=[^>]*)?>", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 	}
 
 	// The eyes: the active views, dialogs, texts and buttons, in the order of the object tree.
@@ -321,7 +327,7 @@ public class GamePlayer : IDisposable
 			string text = tk != null ? tk.text : tm != null ? tm.text : jt != null ? jt.text : null;
 			var r = t.GetComponent<Renderer>();
 			// a text shows where its box meets the view, though it starts off the screen (the news ticker)
-			if (!string.IsNullOrEmpty(text) && (r == null || r.enabled) && (shown || r != null && Meets(r.bounds, t.gameObject.layer, cams))) sb.AppendLine(pad + "\"" + text + "\"");
+			if (!string.IsNullOrEmpty(text) && (r == null || r.enabled) && (shown || r != null && Meets(r.bounds, t.gameObject.layer, cams))) sb.AppendLine(pad + "\"" + Read(text) + "\"");
 		}
 		for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth, sb, cams, inButton);
 	}

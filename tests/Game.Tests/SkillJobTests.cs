@@ -82,7 +82,7 @@ public class SkillJobTests : IDisposable
 
 			Rounds(game, 2);
 			Assert.DoesNotContain("charged", Line(game.Screen(), "member MONSTER_5"));
-			Assert.Contains("\"<color=yellow>Rounds until the skill is charged: 1</Color>\"", game.Type(TapOn(partner), "screen"));
+			Assert.Contains("\"Rounds until the skill is charged: 1\"", game.Type(TapOn(partner), "screen"));
 			game.Type("tap OK");
 
 			Rounds(game, 1);	// the third round with a match charges it
