@@ -40,6 +40,7 @@ public class BattleJobTests : IDisposable
 			var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
 			foreach (string arg in new[] { typeof(GamePlayer).Assembly.Location, "--data", folder, "--config", config }.Concat(settings)) start.ArgumentList.Add(arg);
 			process = Process.Start(start);
+			if (UnityEngine.Host.ResourceRoots.Count == 0) UnityEngine.Host.ResourceRoots.Add(Path.Combine(GamePlayer.RepoRoot(), "src"));	// the texts the commands name
 			process.ErrorDataReceived += (o, e) => { lock (Log) Log.AppendLine(e.Data); };
 			process.BeginErrorReadLine();
 		}
@@ -50,7 +51,7 @@ public class BattleJobTests : IDisposable
 			var output = new StringBuilder();
 			foreach (string command in commands)
 			{
-				process.StandardInput.WriteLine(command);
+				process.StandardInput.WriteLine(StartJobTests.Typed(command));
 				process.StandardInput.WriteLine("?");
 				for (string line; (line = process.StandardOutput.ReadLine()) != null && !line.StartsWith("commands:");) output.AppendLine(line);
 			}
@@ -160,7 +161,7 @@ public class BattleJobTests : IDisposable
 		{
 			string helpers = game.Type("tap WATER", "tap Tidal Shore", "tap Beach", "screen");
 			Assert.Contains("\"Hero\"", helpers);	// the other player is the helper
-			Assert.Contains("DIALOG_58", game.Type("tap ScrollMenuOptionHelper(Clone)", "tap MENU_39", "tap Team2", "tap MENU_21", "screen"));
+			Assert.Contains(Locale.t("DIALOG_58"), game.Type("tap ScrollMenuOptionHelper(Clone)", "tap MENU_39", "tap Team2", "tap MENU_21", "screen"));
 			game.Type("tap OK", "tap Team1", "tap MENU_21", "frames 150");
 			GameServer.Player me = server.Users.Single(u => u != friend);
 			Assert.Equal(friend.uid, me.run.helperUid);
@@ -215,8 +216,8 @@ public class BattleJobTests : IDisposable
 		using (Game game = NewPlayer())
 		{
 			game.Type(IntoTheFirstFloor.Concat(TheFirstLesson).ToArray());	// the lesson leaves the team weak
-			for (int i = 0; i < 6 && !game.Type("frames 100", "screen").Contains("TUTORIAL_61"); i++) PlayOut(game, 1);
-			Assert.Contains("TUTORIAL_61", game.Screen());
+			for (int i = 0; i < 6 && !game.Type("frames 100", "screen").Contains(Locale.t("TUTORIAL_61")); i++) PlayOut(game, 1);
+			Assert.Contains(Locale.t("TUTORIAL_61"), game.Screen());
 			string again = game.Type("tap OK", "frames 100", "screen");
 			Assert.Contains("\"740/740\"", again);
 			Assert.NotEmpty(Board(again));
@@ -243,9 +244,9 @@ public class BattleJobTests : IDisposable
 
 			PlayOut(game);
 			game.Type("frames 300", "tap Retry", "frames 100");
-			Assert.Contains("DIALOG_80", game.Screen());	// too few diamonds: buy some?
+			Assert.Contains(Locale.t("DIALOG_80"), game.Screen());	// too few diamonds: buy some?
 			Assert.Equal(0, stored.diamond);
-			Assert.Contains("LABEL_TC_21", game.Type("tap Cancel", "tap LABEL_QUIT", "tap OK", "screen"));	// give up: the hints
+			Assert.Contains(Locale.t("LABEL_TC_21"), game.Type("tap Cancel", "tap LABEL_QUIT", "tap OK", "screen"));	// give up: the hints
 			game.Type("tap LABEL_TC_21", "frames 300");	// ... and back to the world map
 			Assert.Null(stored.run);	// floor/fail
 			Assert.Contains("view WorldMap_Stage_View", game.Screen());
@@ -267,14 +268,14 @@ public class BattleJobTests : IDisposable
 		int coin = stored.coin;
 		using (var game = new Game(folder, server.BaseUrl))
 		{
-			Assert.Contains("DIALOG_181", game.Screen());	// resume?
+			Assert.Contains(Locale.t("DIALOG_181"), game.Screen());	// resume?
 			string resumed = game.Type("tap DIALOG_314", "frames 200", "screen");
 			Assert.Contains(hp, resumed);
-			string member = resumed.Split('\n').First(l => l.StartsWith("member MONSTER_102 @"));
+			string member = resumed.Split('\n').First(l => l.StartsWith("member " + Locale.t("MONSTER_102") + " @"));
 			Assert.EndsWith(" charged", member);	// still charged, and its skill turns on
 			string at = member.Split('@')[1].Split(' ')[0].Replace(',', ' ');
 			resumed = game.Type("drag " + at + " " + at, "tap OK", "frames 60", "screen");
-			Assert.Matches(@"member MONSTER_102 @\d+,\d+ on", resumed);
+			Assert.Matches("member " + Locale.t("MONSTER_102") + @" @\d+,\d+ on", resumed);
 			var board = Board(resumed);
 			game.Type(MatchingDrag(board), "frames 200");
 			Assert.NotEqual(Elements(board), Elements(Board(game.Screen())));	// the move is taken
@@ -298,14 +299,14 @@ public class BattleJobTests : IDisposable
 		}
 		using (var game = new Game(folder, server.BaseUrl))
 		{
-			Assert.DoesNotContain("DIALOG_181", game.Screen());
+			Assert.DoesNotContain(Locale.t("DIALOG_181"), game.Screen());
 			game.Type(LogInAgain.Concat(IntoTheFirstFloor).ToArray());
 			game.Type("drag 574 930 574 930", "tap LABEL_66", "tap OK", "frames 300");	// the pause menu's give-up
 			Assert.Null(stored.run);	// floor/fail
 		}
 		using (var game = new Game(folder, server.BaseUrl))
 		{
-			Assert.DoesNotContain("DIALOG_181", game.Screen());
+			Assert.DoesNotContain(Locale.t("DIALOG_181"), game.Screen());
 			Assert.Contains("view Landing_TouchScreenToStartView", game.Screen());
 		}
 	}
@@ -320,7 +321,7 @@ public class BattleJobTests : IDisposable
 		using (var game = new Game(folder, server.BaseUrl))
 		{
 			string shown = game.Screen();
-			Assert.DoesNotContain("DIALOG_181", shown);
+			Assert.DoesNotContain(Locale.t("DIALOG_181"), shown);
 			Assert.Contains("view Landing_TouchScreenToStartView", shown);
 		}
 	}

@@ -76,12 +76,12 @@ public class CardJobTests
 			TapCard(player, 1);	// the partner
 			string options = Screen(player);
 			Assert.Contains(Locale.t("MENU_40"), options);
-			Assert.Contains("\"MENU_15\"", options);	// evolve: monster 5 evolves
+			Assert.Contains("\"" + Locale.t("MENU_15") + "\"", options);	// evolve: monster 5 evolves
 			StartJobTests.Run(player, "tap MENU_40");
 			string detail = Screen(player);
-			Assert.Contains("MONSTER_5", detail);
+			Assert.Contains(Locale.t("MONSTER_5"), detail);
 			Assert.Contains("HP 250  ATK 150  REC 40", detail);
-			Assert.Contains("NORMAL_2 Lv.1", detail);
+			Assert.Contains(Locale.t("NORMAL_2") + " Lv.1", detail);
 
 			StartJobTests.Run(player, "tap LABEL_OK", "tap LABEL_26");
 			Assert.True(Game.runtimeData.user.inventory.GetCard(1).bookmark);
@@ -95,7 +95,7 @@ public class CardJobTests
 		{
 			StartJobTests.Run(player, "tap Team", "tap CachedCardIcon - 0", "tap CachedCardIcon - 0");	// the leader's place, then "remove"
 			StartJobTests.Run(player, "tap Inventory");
-			Assert.Contains("DIALOG_20", Screen(player));
+			Assert.Contains(Locale.t("DIALOG_20"), Screen(player));
 			StartJobTests.Run(player, "tap LABEL_OK");
 			Assert.Contains("view Team_Team_View", Screen(player));
 
@@ -159,7 +159,7 @@ public class CardJobTests
 			TapCard(player, 6);
 			TapCard(player, 7);
 			StartJobTests.Run(player, "tap LABEL_OK", "tap LABEL_OK");
-			Assert.Contains("DIALOG_139", Screen(player));
+			Assert.Contains(Locale.t("DIALOG_139"), Screen(player));
 			Assert.Equal(150, Stored(player).coin);
 			Assert.Equal(7, Stored(player).cards.Count);
 		}
@@ -197,7 +197,7 @@ public class CardJobTests
 			StartJobTests.Run(player, "tap Inventory");
 			TapCard(player, 1);
 			StartJobTests.Run(player, "tap MENU_15", "tap LABEL_OK");
-			Assert.Contains("DIALOG_21", Screen(player));
+			Assert.Contains(Locale.t("DIALOG_21"), Screen(player));
 			Assert.Equal(5, Stored(player).cards.Single(c => c.cardId == 1).monsterId);
 		}
 	}
@@ -214,7 +214,7 @@ public class CardJobTests
 			Assert.Empty(Game.runtimeData.monsterEvolveSacrificesList);
 			Assert.False(Game.runtimeData.user.inventory.GetCard(1).readyForEvolution);
 			StartJobTests.Run(player, "tap LABEL_OK");
-			Assert.Contains("DIALOG_75", Screen(player));
+			Assert.Contains(Locale.t("DIALOG_75"), Screen(player));
 			Assert.Equal(5, Stored(player).cards.Single(c => c.cardId == 1).monsterId);
 		}
 	}
@@ -227,14 +227,14 @@ public class CardJobTests
 			StartJobTests.Run(player, "tap Inventory", "tap MENU_17");
 			Assert.Contains("view Inventory_Sell_View", Screen(player));
 			TapCard(player, 2);	// in the team: its detail, not taken
-			Assert.Contains("MONSTER_101", Screen(player));
+			Assert.Contains(Locale.t("MONSTER_101"), Screen(player));
 			StartJobTests.Run(player, "tap LABEL_OK");
 			TapCard(player, 6);
 			TapCard(player, 7);
 			Assert.Equal(new[] { 6, 7 }, Game.runtimeData.selectionGridView.selectedIds.Where(id => id > 0));
 
 			StartJobTests.Run(player, "tap LABEL_OK");
-			Assert.Contains("DIALOG_9", Screen(player));
+			Assert.Contains(Locale.t("DIALOG_9"), Screen(player));
 			StartJobTests.Run(player, "tap LABEL_OK");
 			Assert.Equal(5000 + 2 * 50, Stored(player).coin);
 			Assert.Equal(5100, Game.runtimeData.user.coin);

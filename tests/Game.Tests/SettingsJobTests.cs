@@ -71,8 +71,12 @@ public class SettingsJobTests
 			Assert.Contains("\"Zed\"", shown);	// the header
 			Assert.Equal("Zed", player.Server.Users.Single().name);
 
-			StartJobTests.Run(player, "tap MENU_72");
-			Assert.Contains("Application.OpenURL mailto:support@example.com?", log.ToString());
+			StartJobTests.Run(player, "tap MENU_72", "tap LABEL_157");	// the contact's topics: a bug report
+			Assert.Contains("Application.OpenURL mailto:support@example.com?subject=%5BBUG_REPORT%5D", log.ToString());
+			StartJobTests.Run(player, "tap LABEL_154");	// purchases: a message, and its button mails
+			Assert.Contains("view Preferences_ContactContent_View", Screen(player));
+			StartJobTests.Run(player, "tap MenuButton(Clone)", "tap MenuBackButton(Clone)", "tap MenuBackButton(Clone)");
+			Assert.Contains("Application.OpenURL mailto:support@example.com?subject=%5BIN_APP_PURCHASE%5D", log.ToString());
 
 			bool skillConfirm = Game.Config.skillConfirmOn;
 			StartJobTests.Run(player, "tap MENU_22", "tap SkillConfirm", "tap MenuBackButton(Clone)");

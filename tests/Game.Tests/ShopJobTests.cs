@@ -89,7 +89,7 @@ public class ShopJobTests
 			Assert.DoesNotContain("Lv.1/", Screen(player));
 			Run(player, Pull, "frames 120");
 			GameServer.Card drawn = stored.cards.Last();
-			Assert.Contains("\"MONSTER_" + drawn.monsterId + "\"", Screen(player));
+			Assert.Contains("\"" + Locale.t("MONSTER_" + drawn.monsterId) + "\"", Screen(player));
 			Assert.True(Game.runtimeData.user.inventory.cards.ContainsKey(drawn.cardId));
 
 			Run(player, "tap LABEL_OK");
@@ -188,7 +188,7 @@ public class ShopJobTests
 				seen += Screen(player);
 				Run(player, "tap LABEL_OK", "frames 30");
 			}
-			Assert.All(stored.cards.Skip(5).Select(c => c.monsterId).Except(collected), id => Assert.Contains("\"MONSTER_" + id + "\"", seen));
+			Assert.All(stored.cards.Skip(5).Select(c => c.monsterId).Except(collected), id => Assert.Contains("\"" + Locale.t("MONSTER_" + id) + "\"", seen));
 		}
 	}
 }

@@ -29,10 +29,18 @@ public class SkillJobTests : IDisposable
 		return game;
 	}
 
-	// The line of a team member ("member MONSTER_5 @55,612 charged on") or of an enemy ("enemy MONSTER_101 WATER 150/150 @282,730").
+	// The line of a team member ("member MONSTER_5 @55,612 charged on") or of an enemy ("enemy MONSTER_101 WATER 150/150 @282,730"),
+	// by its monster's key: the screen shows the monster's name.
 	static string Line(string screen, string start)
 	{
-		return screen.Split('\n').FirstOrDefault(l => l.StartsWith(start + " "));
+		string[] words = start.Split(' ');
+		return screen.Split('\n').FirstOrDefault(l => l.StartsWith(words[0] + " " + Locale.t(words[1]) + " "));
+	}
+
+	// An enemy's HP, before its "/max @x,y"
+	static int HP(string enemy)
+	{
+		return int.Parse(enemy.Split(' ').Reverse().ElementAt(1).Split('/')[0]);
 	}
 
 	static string At(string line)
@@ -52,7 +60,7 @@ public class SkillJobTests : IDisposable
 
 	static int EnemiesHP(string screen)
 	{
-		return screen.Split('\n').Where(l => l.StartsWith("enemy ")).Sum(l => int.Parse(l.Split(' ')[3].Split('/')[0]));
+		return screen.Split('\n').Where(l => l.StartsWith("enemy ")).Sum(HP);
 	}
 
 	static string PlayerHP(string screen)
@@ -76,7 +84,7 @@ public class SkillJobTests : IDisposable
 		{
 			string partner = Line(game.Screen(), "member MONSTER_5");
 			string info = game.Type("hold " + At(partner));
-			Assert.Contains("\"NORMAL_2\"", info);
+			Assert.Contains("\"" + Locale.t("NORMAL_2") + "\"", info);
 			Assert.Contains("\"3  /  3\"", info);	// rounds to charge
 			Assert.DoesNotContain("Rounds until the skill is charged", game.Screen());	// the release of a long press is no tap
 
@@ -157,7 +165,7 @@ public class SkillJobTests : IDisposable
 			Rounds(game, 1);
 			Assert.Contains("\"RD\"\n\"1\"", game.Screen());
 			Rounds(game, 1);	// the last round: the limit's effect takes the player's HP, and the floor allows no retry
-			Assert.Contains("DIALOG_GAMEPLAY_NO_RETRY", game.Type("frames 300", "screen"));
+			Assert.Contains(Locale.t("DIALOG_GAMEPLAY_NO_RETRY"), game.Type("frames 300", "screen"));
 		}
 	}
 
@@ -170,7 +178,7 @@ public class SkillJobTests : IDisposable
 			string start = game.Screen();
 			Assert.NotEqual("740", PlayerHP(start));
 			string boss = Line(start, "enemy MONSTER_101");
-			Assert.Contains("BOSS_DESC_20", game.Type("hold " + At(boss)));
+			Assert.Contains(Locale.t("BOSS_DESC_20"), game.Type("hold " + At(boss)).Replace('\n', ' '));	// the box breaks it into lines
 			Rounds(game, 1);
 			Assert.DoesNotContain(" WATER ", Line(game.Screen(), "enemy MONSTER_101"));
 		}
@@ -189,7 +197,7 @@ public class SkillJobTests : IDisposable
 				Rounds(game, 1);
 				shown = game.Type("frames 100", "screen");
 			}
-			Assert.Contains("DIALOG_GAMEPLAY_RETRY", shown);	// the defeat
+			Assert.Contains(Locale.t("DIALOG_GAMEPLAY_RETRY"), shown);	// the defeat
 		}
 	}
 
@@ -200,7 +208,7 @@ public class SkillJobTests : IDisposable
 		int hp = int.Parse(PlayerHP(AfterRounds(1)));	// a round: the next drops differ
 		FirstWave(30, 0, 17);
 		string shown = AfterRounds(1);
-		int taken = 1765 - int.Parse(Line(shown, "enemy MONSTER_103").Split(' ')[3].Split('/')[0]);
+		int taken = 1765 - HP(Line(shown, "enemy MONSTER_103"));
 		Assert.InRange(hp - int.Parse(PlayerHP(shown)), (int)(taken * 0.15f) - 1, (int)(taken * 0.15f) + 1);
 	}
 }

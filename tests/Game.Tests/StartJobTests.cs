@@ -31,10 +31,14 @@ public class StartJobTests
 	internal static void Run(GamePlayer player, params string[] commands)
 	{
 		foreach (string command in commands)
-		{
-			string[] words = command.Split(new[] { ' ' }, 2);
-			player.Command(words[0] == "tap" && words[1].Contains('_') ? "tap " + Locale.t(words[1]) : command);
-		}
+			player.Command(Typed(command));
+	}
+
+	// A tap or hold on a text named by its key: the text the screen shows (a name with no text is kept).
+	internal static string Typed(string command)
+	{
+		string[] words = command.Split(new[] { ' ' }, 2);
+		return (words[0] == "tap" || words[0] == "hold") && words[1].Contains('_') ? words[0] + " " + Locale.t(words[1]) : command;
 	}
 
 	// Taps OK on the messages of the day, if any, and Later on the rewards prompt, until the world map shows.

@@ -42,7 +42,7 @@ public class TutorialJobTests : IDisposable
 			Assert.Contains("arrow UP", game.Type("tap WATER", "screen"));	// the stage
 			Assert.Contains("arrow UP", game.Type("tap Tidal Shore", "screen"));	// the floor
 			string helpers = game.Type("tap Beach", "screen");
-			Assert.Contains("\"TUTORIAL_TC_6\"", helpers);
+			Assert.Contains("\"" + Locale.t("TUTORIAL_TC_6") + "\"", helpers);
 			Assert.Contains("owl", helpers);
 			Assert.Contains("arrow DOWN @535,214", game.Type("tap OK", "tap ScrollMenuOptionHelper(Clone)", "tap MENU_39", "screen"));	// the confirm's start
 			Assert.Contains("board", game.Type("tap MENU_21", "frames 150", "screen"));
@@ -50,7 +50,7 @@ public class TutorialJobTests : IDisposable
 
 			Assert.Contains("arrow DOWN @180,", game.Type("tap WorldMap", "screen"));	// five cards: the inventory
 			Assert.Contains("arrow DOWN @535,213", game.Type("tap Inventory", "screen"));	// power up
-			Assert.Contains("\"Let's power up MONSTER_5: tap it to choose it as the base card.\"", game.Type("tap MENU_19", "screen"));
+			Assert.Contains("\"" + Locale.t("TUTORIAL_47", "@name", Locale.t("MONSTER_5")) + "\"", game.Type("tap MENU_19", "screen"));
 			Assert.Contains("arrow UP @75,", game.Type("tap OK", "screen"));	// the partner
 			Assert.Contains("arrow UP @71,", game.Type("tap CachedCardIcon - 0", "screen"));	// the first material's place
 			Assert.Contains("arrow UP @75,", game.Type("tap CachedCardIcon - 0", "screen"));	// the dropped card, first in the picker
@@ -59,7 +59,7 @@ public class TutorialJobTests : IDisposable
 			Assert.Contains("arrow DOWN @320,", game.Type("tap OK", "frames 300", "screen"));	// the result, then the world map
 			Assert.Contains("arrow DOWN @180,", game.Type("tap WorldMap", "screen"));	// four cards: the inventory again, to evolve
 			Assert.Contains("arrow LEFT", game.Type("tap Inventory", "tap CachedCardIcon - 0", "screen"));	// the partner's evolve
-			Assert.Contains("\"TUTORIAL_50_3\"", game.Type("tap MENU_15", "screen"));	// at its max level, the power up's drop eaten
+			Assert.Contains("\"" + Locale.t("TUTORIAL_50_3") + "\"", game.Type("tap MENU_15", "screen"));	// at its max level, the power up's drop eaten
 			Assert.Contains("view Inventory_EvolveAnimation_View", game.Type("tap OK", "tap OK", "frames 200", "screen"));
 			Assert.Contains("\"3/20\"", game.Type("tap OK", "screen"));	// the 103 eaten
 
@@ -77,7 +77,7 @@ public class TutorialJobTests : IDisposable
 			Assert.StartsWith("arrow DOWN @150,", Assert.Single(map.Split('\n'), l => l.StartsWith("arrow")));	// the next floor's zone, and no arrow left behind
 
 			Assert.Contains("arrow UP", game.Type("tap WATER", "tap Tidal Shore", "screen"));
-			Assert.Contains("\"TUTORIAL_TC_36\"", game.Type("tap Tide Pools", "screen"));	// opened by the first floor's clear
+			Assert.Contains("\"" + Locale.t("TUTORIAL_TC_36") + "\"", game.Type("tap Tide Pools", "screen"));	// opened by the first floor's clear
 			game.Type(new[] { "tap OK" }.Concat(WithTheHelper).ToArray());
 			game.Type(TheSecondLesson);
 			BattleJobTests.PlayOut(game);
@@ -105,7 +105,7 @@ public class TutorialJobTests : IDisposable
 		using (var game = new Run(folder, server.BaseUrl))
 		{
 			Assert.DoesNotContain("arrow", game.Type(BattleJobTests.LogInAgain.Append("screen").ToArray()));
-			Assert.Contains("MENU_8", game.Type("tap Shop", "screen"));	// stamina, past the tutorial only
+			Assert.Contains(Locale.t("MENU_8"), game.Type("tap Shop", "screen"));	// stamina, past the tutorial only
 		}
 	}
 
@@ -124,16 +124,16 @@ public class TutorialJobTests : IDisposable
 		using (Run game = NewPlayer())
 		{
 			string first = game.Type(BattleJobTests.IntoTheFirstFloor.Append("screen").ToArray());
-			Assert.Contains("\"TUTORIAL_3\"", first);
+			Assert.Contains("\"" + Locale.t("TUTORIAL_3") + "\"", first);
 			Assert.StartsWith("WATER FIRE GRASS LIGHT DARK", Elements(first));
 			string[] lesson = BattleJobTests.TheFirstLesson;
 			Assert.Contains("arrow RIGHT @320,373", game.Type(lesson[..10].Append("screen").ToArray()));
 			string second = game.Type(lesson[10..12].Append("screen").ToArray());	// three stones of the leader's element
-			Assert.Contains("\"TUTORIAL_50\"", second);
+			Assert.Contains("\"" + Locale.t("TUTORIAL_50") + "\"", second);
 			Assert.Contains("\"1/740\"", second);	// the second wave strikes first, leaving 1 HP
 			Assert.Contains("arrow DOWN @373,106", game.Type(lesson[12..16].Append("screen").ToArray()));
 			string third = game.Type(lesson[16..18].Append("screen").ToArray());
-			Assert.Contains("\"TUTORIAL_8\"", third);
+			Assert.Contains("\"" + Locale.t("TUTORIAL_8") + "\"", third);
 			Assert.Contains("arrow UP @341,781", third);	// at the killer icon
 			string free = game.Type(lesson[18..].Append("screen").ToArray());
 			Assert.DoesNotContain("arrow", free);
@@ -157,18 +157,18 @@ public class TutorialJobTests : IDisposable
 			game.Type("tap OK", "tap Touch the screen to start");
 			game.Type(IntoCaveMouth.Append("tap OK").ToArray());	// the owl's text on the helpers
 			string lesson = game.Type(WithTheHelper.Append("screen").ToArray());
-			Assert.Contains("\"TUTORIAL_23\"", lesson);
-			Assert.Contains("enemy MONSTER_103 GRASS 170/170", lesson);	// the lesson's wave, not the floor's own
+			Assert.Contains("\"" + Locale.t("TUTORIAL_23") + "\"", lesson);
+			Assert.Contains("enemy " + Locale.t("MONSTER_103") + " GRASS 170/170", lesson);	// the lesson's wave, not the floor's own
 			string shown = game.Type("tap OK", "frames 60", "tap OK", "frames 60", "tap OK", "frames 60", "screen");
 			Assert.Contains("arrow LEFT @320,266", shown);	// the middle row, from its right end to its left
 
 			string refused = game.Type("drag 586 266 480 266", "frames 60", "screen");
-			Assert.Contains("\"TUTORIAL_62\"", refused);
+			Assert.Contains("\"" + Locale.t("TUTORIAL_62") + "\"", refused);
 			Assert.Equal(Elements(shown), Elements(refused));	// the stones back where they were
 			Assert.Contains("arrow LEFT @320,266", game.Type("tap OK", "screen"));
 
 			string free = game.Type("drag 586 266 480 266 373 266 266 266 160 266 53 266", "frames 300", "screen");
-			Assert.Contains("enemy MONSTER_103 GRASS 225/225", free);	// six combos beat the first wave
+			Assert.Contains("enemy " + Locale.t("MONSTER_103") + " GRASS 225/225", free);	// six combos beat the first wave
 			Assert.DoesNotContain("arrow", free);	// the second is the player's own
 			BattleJobTests.PlayOut(game);
 			Assert.Contains("view WorldMap_GamePlayResult_View", game.Type("frames 300", "screen"));
@@ -184,12 +184,12 @@ public class TutorialJobTests : IDisposable
 		using (Run game = BattleJobTests.PastTheTutorial(server, GameCollection.NewFolder(), 0))
 		{
 			string before = game.Type(new[] { "tap TOWER", "tap Old Tower", "tap Tower Gate", "tap OK" }.Concat(WithTheHelper).Append("screen").ToArray());
-			Assert.Contains("\"PHASE_SPECIAL_BOSS1_1\"", before);
+			Assert.Contains("\"" + Locale.t("PHASE_SPECIAL_BOSS1_1") + "\"", before);
 			string shown = game.Type("tap OK", "frames 60", "screen");
-			Assert.DoesNotContain("PHASE_SPECIAL_BOSS1_2", shown);
-			for (int i = 0; i < 20 && !shown.Contains("PHASE_SPECIAL_BOSS1_2"); i++)
+			Assert.DoesNotContain(Locale.t("PHASE_SPECIAL_BOSS1_2"), shown);
+			for (int i = 0; i < 20 && !shown.Contains(Locale.t("PHASE_SPECIAL_BOSS1_2")); i++)
 				shown = game.Type(BattleJobTests.MatchingDrag(BattleJobTests.Board(shown)), "frames 200", "screen");
-			Assert.Contains("\"PHASE_SPECIAL_BOSS1_2\"", shown);
+			Assert.Contains("\"" + Locale.t("PHASE_SPECIAL_BOSS1_2") + "\"", shown);
 			Assert.Contains("view WorldMap_GamePlayResult_View", game.Type("tap OK", "frames 300", "screen"));
 		}
 	}
@@ -200,8 +200,8 @@ public class TutorialJobTests : IDisposable
 		using (Run game = BattleJobTests.PastTheTutorial(server, GameCollection.NewFolder(), 0))
 		{
 			string battle = game.Type(IntoCaveMouth.Concat(WithTheHelper).Append("frames 60").Append("screen").ToArray());
-			Assert.Equal(2, battle.Split('\n').Count(l => l.StartsWith("enemy MONSTER_101 WATER")));
-			Assert.DoesNotContain("TUTORIAL_", battle);
+			Assert.Equal(2, battle.Split('\n').Count(l => l.StartsWith("enemy " + Locale.t("MONSTER_101") + " WATER")));
+			Assert.DoesNotContain(Locale.t("TUTORIAL_23"), battle);	// Cave Mouth's lesson
 			Assert.DoesNotContain("arrow", battle);
 		}
 	}
@@ -218,7 +218,7 @@ public class TutorialJobTests : IDisposable
 			Assert.Equal("report", report.type);
 			Assert.NotEmpty(report.logmessage);	// the watchdog's log
 			Assert.NotEmpty(report.file);	// the screenshot
-			Assert.Contains("\"LABEL_TC_1\"", game.Type("tap Preferences", "drag 320 200 320 700", "tap Disk Space", "screen"));
+			Assert.Contains("\"" + Locale.t("LABEL_TC_1") + "\"", game.Type("tap Preferences", "drag 320 200 320 700", "tap Disk Space", "screen"));
 		}
 		using (Run game = BattleJobTests.PastTheTutorial(server, GameCollection.NewFolder(), 0))
 		{
