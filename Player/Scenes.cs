@@ -99,7 +99,11 @@ static class Scenes
 		};
 		GameObject cardOptions = Object.Instantiate(Prefab("Prefabs/CardOptions")) as GameObject;
 		cardOptions.name = "CardOptions";
-		cardOptions.transform.parent = menu.transform;
+		// The card options set their own z (2000 shown, CardOptions_View.cs:203): their layer puts them in front of the views and the
+		// menu frame (down to z -180), behind the tutorial's mask (-400), the dialogs (-600) and the arrows (-800).
+		GameObject cardOptionsLayer = Child(menu, "CardOptionsLayer");
+		cardOptionsLayer.transform.localPosition = new Vector3(0, 0, -2400);
+		cardOptions.transform.parent = cardOptionsLayer.transform;
 		cardOptions.SetActive(true);
 		if (Debug.isDebugBuild)
 		{
