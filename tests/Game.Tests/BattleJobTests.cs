@@ -153,18 +153,19 @@ public class BattleJobTests : IDisposable
 	[Fact]
 	public void J07_AFriendHelperJoinsTheTeamAndTheFloorIsEnteredAndAnEmptyTeamIsRefused()
 	{
-		using (NewPlayer()) { }
-		GameServer.Player friend = server.Users.Single();
+		string[] others = { "Mira", "Zed", "Ivy" };	// three helpers listed: the card options lie over the third row
+		foreach (string name in others)
+			using (var other = new Game(GameCollection.NewFolder(), server.BaseUrl)) other.Type(Register.Select(c => c == "type Hero" ? "type " + name : c).ToArray());
 		string[] byMail = new[] { "tap Touch the screen to start", "tap MENU_106", "tap EMailField", "type pal@example.com", "tap PasswordField", "type secret12", "tap OkButton", "tap OK" }
 			.Concat(Register.Skip(2)).ToArray();
 		using (Game game = PastTheTutorial(server, GameCollection.NewFolder(), 0, byMail))	// in the tutorial, its mask leaves the team's confirm only
 		{
 			string helpers = game.Type("tap WATER", "tap Tidal Shore", "tap Beach", "screen");
-			Assert.Contains("\"Hero\"", helpers);	// the other player is the helper
-			Assert.Contains(Locale.t("DIALOG_58"), game.Type("tap ScrollMenuOptionHelper(Clone)", "tap MENU_39", "tap Team2", "tap MENU_21", "screen"));
+			Assert.All(others, name => Assert.Contains("\"" + name + "\"", helpers));	// the other players are the helpers
+			Assert.Contains(Locale.t("DIALOG_58"), game.Type("tap Mira", "tap MENU_39", "tap Team2", "tap MENU_21", "screen"));
 			game.Type("tap OK", "tap Team1", "tap MENU_21", "frames 150");
-			GameServer.Player me = server.Users.Single(u => u != friend);
-			Assert.Equal(friend.uid, me.run.helperUid);
+			GameServer.Player me = server.Users.Last();
+			Assert.Equal(server.Users.First().uid, me.run.helperUid);
 			Assert.Equal(1, me.run.floorId);
 			Assert.NotEmpty(Board(game.Screen()));
 		}
