@@ -645,7 +645,7 @@ public abstract class Tutorial : JO
             Labyrinth.BattleZoneEnemy[1].mData.mAttack = 7200;
             Labyrinth.BattleZoneEnemy[1].mData.mDefence = 160;
             Labyrinth.BattleZoneEnemy[1].mData.mReadyRound = 1;
-            Labyrinth.BattleZoneEnemy[0].mData.mTotalReadyRound = 2;
+            Labyrinth.BattleZoneEnemy[1].mData.mTotalReadyRound = 2;
         }
         else if (tutorNum == 1)
         {
