@@ -1033,6 +1033,10 @@ public class Core : MonoBehaviour
 							DLCManager.CheckForUpdates();
 						});
 				    }
+				    else
+				    {
+						Game.NetworkCompleted();
+				    }
 				    break;
 				case 1:
 				    Debug.Log("Core::Dailyupdate checkinsatll called");
