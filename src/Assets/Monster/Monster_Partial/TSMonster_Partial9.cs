@@ -26,7 +26,7 @@ public class AllDamage1ExceptRecover : EnemyAttribute
 
         if (recoverAttackTS == null)
         {
-            PartySkill.GetSkillByID(26);
+            recoverAttackTS = PartySkill.GetSkillByID(26);
         }
         if (recoverAttackTS != null)
         {
