@@ -22,7 +22,7 @@ public class LabyrinthCamera : MonoBehaviour
 	public static int cameraDirection = 1; 
 	public static void _UpdateCameraDirection(){//use in playerMove and monster forward. cause monser forward often, it cost the most time in this
 		// when dirYaw ==  0, it's moving from down to up, when direction = 45,90,-90,-45, it's turn right, when 180, -180 it's from upd to down
-		if(myT.eulerAngles.y < 10 && myT.eulerAngles.y > -10){
+		if(myT.eulerAngles.y < 10 || myT.eulerAngles.y > 350){
 			cameraDirection = 1;
 		}
 		else if( myT.eulerAngles.y < 100 && myT.eulerAngles.y > 80){
