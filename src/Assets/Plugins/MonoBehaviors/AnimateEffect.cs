@@ -53,14 +53,15 @@ public class AnimateEffect : MonoBehaviour {
 		enabled = true;
 	}
 	
-	// Moves the clock on; true once it reaches timeUntilEnd, where it then stands.
+	// Moves the clock on; true on the frame it reaches timeUntilEnd, where it then stands.
 	protected bool Tick()
 	{
+		float last = timePassed;
 		timePassed += Time.deltaTime;
 		if(timeUntilEnd <= 0 || timePassed < timeUntilEnd - 0.0001f)
 			return false;
 		timePassed = timeUntilEnd;
-		return true;
+		return last < timeUntilEnd;
 	}
 	
 	// Where a looping animation through count values stands at a time: one period runs by the curve from the first value
