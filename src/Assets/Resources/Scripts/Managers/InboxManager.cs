@@ -306,6 +306,14 @@ public class InboxManager : MonoBehaviour, OBDEZA.IMNotificationObserver, IManag
 				}
 				break;
 			}
+			default:
+			{
+				if (onFail != null)
+				{
+					onFail();
+				}
+				break;
+			}
 		}
 	}
 	
