@@ -13,6 +13,7 @@ public class LeaderBoardInBoxDataManager {
 			return;
 		}
 
+        users = new List<LeaderBoardInBoxData>();
         for(int i = 0; i < inboxList.Length; i++) {
 			string userName = inboxList[i].DisplayName; //inbox info name
 			int mainIconId = inboxList[i].monsterID; //inbox info monsterid
