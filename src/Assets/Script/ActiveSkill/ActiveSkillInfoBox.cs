@@ -167,6 +167,7 @@ public class ActiveSkillInfoBox : MonoBehaviour {
 				_monsterNameTKText.text = playerMonster.mData.mName;
 				_elementTKText.text = Locale.t(Element.ELEMENTNAME[playerMonster.mData.mElement]);
 				_elementTKText.renderer.sharedMaterial.color = Element.ELEMENTCOLOR[playerMonster.mData.mElement];
+				_attackTKText.text = ((int)playerMonster.mData.mAttack).ToString();
 				
 				for(int i = 0; i < playerMonster.overrideActiveSkills.Length;i++){
 					_turnLeftTKText[i].text = playerMonster.overrideActiveSkillCD[i] .ToString() + "  /  " + playerMonster.overrideActiveSkillTotalCD[i] .ToString();
