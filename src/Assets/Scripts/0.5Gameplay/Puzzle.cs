@@ -1427,7 +1427,7 @@ public class Puzzle : JO
 		{
 			if(Input.touchCount>0)
 			{
-				if(Input.touches[0].phase == TouchPhase.Ended) // if the mouse is up anywhere, not only downing on the gem
+				if(Input.touches[0].phase == TouchPhase.Ended || Input.touches[0].phase == TouchPhase.Canceled) // if the mouse is up anywhere, not only downing on the gem
 				{
 					endPlayerRound();
 					return;
@@ -1662,7 +1662,7 @@ public class Puzzle : JO
 		int repeatTimes = 1;
 		if (percentRemainder != 0)
 		{
-			repeatTimes = 100 / percentRemainder / MathLib.GCD(elementCount, percentRemainder);
+			repeatTimes = 100 / MathLib.GCD(elementCount * percentRemainder, 100);
 			if (repeatTimes <= 0)
 			{
 				repeatTimes = 1;
