@@ -79,12 +79,13 @@ public class DisplayText : MonoBehaviour {
 	}
 	
 	public void ChangeText(string text){
-		this.text = text;
-		Create();
+		_text = text;
+		ChangeText();
 	}
 	public void ChangeText(){
 		for(int i=0; i<letter_T.Length; i++){
-			Destroy(letter_T[i].gameObject);
+			if(letter_T[i] != null)
+				Destroy(letter_T[i].gameObject);
 		}
 		Create();
 	}
@@ -157,7 +158,8 @@ public class DisplayText : MonoBehaviour {
 		{
 			for(int i=0; i<letter_T.Length; i++)
 			{
-				letter_T[i].localPosition = new Vector3(letter_T[i].localPosition.x-currentLetterWorldStartX/2, 0,0);
+				if(letter_T[i] != null)
+					letter_T[i].localPosition = new Vector3(letter_T[i].localPosition.x-currentLetterWorldStartX/2, 0,0);
 			}
 		}
 	}
