@@ -89,7 +89,7 @@ public class DisplayText_Briviria : MonoBehaviour {
 					Vector3 letterPos = new Vector3(myT.position.x + i*(1+letterSpacing), myT.position.y, myT.position.z);
 					
 					int currentColumnIndex = j%templateStringWidth;	
-					int currentRowIndex = j/templateStringHeight;
+					int currentRowIndex = j/templateStringWidth;
 					
 					Vector2[] uv = new Vector2[4];
 					uv[0] = new Vector2((float)(eachLetterWidth*currentColumnIndex)/texture.width, (float)(eachLetterHeight*currentRowIndex)/texture.height);
