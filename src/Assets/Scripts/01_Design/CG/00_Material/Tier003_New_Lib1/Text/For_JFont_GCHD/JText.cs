@@ -87,7 +87,7 @@ public class JText : JTextParent{
 		int u=0;
 		_currentLetterStartWorldX = 0;
 		
-		for(int i=0; i<_text.Length; i++)
+		for(int i=0; i<Mathf.Min(_text.Length, _maxLength); i++)
 		{
 			for(int j=0; j<4; j++)
 			{
