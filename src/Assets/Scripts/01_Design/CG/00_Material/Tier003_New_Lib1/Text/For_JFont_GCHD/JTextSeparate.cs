@@ -23,7 +23,8 @@ public class JTextSeparate : JTextParent{
 		set{
 			for(int i=0; i<letter_R.Length; i++)
 			{
-				letter_R[i].material.color = value;
+				if(letter_R[i]!=null)
+					letter_R[i].material.color = value;
 			}
 			
 			_color = value;
@@ -73,7 +74,7 @@ public class JTextSeparate : JTextParent{
 				{
 					float _halfWidth =	(jFont[currentFont].jFontColor[fixedColor].letterStartX[j+1] - jFont[currentFont].jFontColor[fixedColor].letterStartX[j])
 											*_widthToWorldWidth/2;
-					currentLetterWorldStartX += _halfWidth+lineSpacing*i;
+					currentLetterWorldStartX += _halfWidth;
 
 					letter_T[i] = CreateRect.Create(_halfWidth, letterHalfHeight, jFont[currentFont].text_Mat,
 						jFont[currentFont].jFontColor[fixedColor].uvArray[j].x, 64)
@@ -81,7 +82,7 @@ public class JTextSeparate : JTextParent{
 					
 					letter_T[i].parent = myT;
 					letter_T[i].localPosition = new Vector3(currentLetterWorldStartX, 0, 0);
-					currentLetterWorldStartX += _halfWidth+lineSpacing*i;
+					currentLetterWorldStartX += _halfWidth+lineSpacing;
 					
 					letter_R[i] = CreateRect.tmpR;
 					letter_Mesh[i] = CreateRect.tmpMesh;
