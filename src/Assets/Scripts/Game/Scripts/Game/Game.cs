@@ -276,7 +276,7 @@ public partial class Game
 
         runtimeData.user = new User(runtimeData.userJson);
 
-        SetDailyUpdateTimer(userInfo.user.dailyUpdateExpire);
+        if (userInfo.user != null) SetDailyUpdateTimer(userInfo.user.dailyUpdateExpire);
 
         if (!restore)
         {
@@ -296,9 +296,9 @@ public partial class Game
                 else runtimeData.materialMonstersCount.Add(card.monsterId, 1);
             }
         }
-        runtimeData.maxLevel = userInfo.user.level;
-        runtimeData.maxCoin = userInfo.user.coin;
-        if(userInfo.user.appearedMonsterIds != null) runtimeData.appearedMonsterCount = userInfo.user.appearedMonsterIds.Length;
+        if (userInfo.user != null) runtimeData.maxLevel = userInfo.user.level;
+        if (userInfo.user != null) runtimeData.maxCoin = userInfo.user.coin;
+        if(userInfo.user != null && userInfo.user.appearedMonsterIds != null) runtimeData.appearedMonsterCount = userInfo.user.appearedMonsterIds.Length;
         UserInfoUpdated();
     }
 
@@ -532,7 +532,7 @@ public partial class Game
         string[] filePaths = Directory.GetFiles(Application.persistentDataPath + "/");
         foreach (string filePath in filePaths) File.Delete(filePath);
         string[] directoryPaths = Directory.GetDirectories(Application.persistentDataPath + "/");
-        foreach (string directoryPath in directoryPaths) Directory.Delete(directoryPath);
+        foreach (string directoryPath in directoryPaths) Directory.Delete(directoryPath, true);
     }
 
     public static void SetSealStageID()
