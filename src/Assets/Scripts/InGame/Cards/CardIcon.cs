@@ -90,7 +90,7 @@ public class CardIcon : Button {
 		if (monsterId < 5000) {
 			index = Mathf.Max (0, Mathf.FloorToInt ((monsterId - 1) / 100));
 		} else {
-			int tmpMonsterId = 5000 - monsterId - 1;
+			int tmpMonsterId = monsterId - 5000 - 1;
 			index = Mathf.Max (0, Mathf.FloorToInt ((tmpMonsterId) / 100)) + 6;
 		}
 		tk2dIcon_Sprite.SetSprite (tk2dIcons [index], string.Format ("{0:0000}", monsterId));
@@ -124,7 +124,7 @@ public class CardIcon : Button {
             if (_card.monsterId < 5000) {
                 index = Mathf.Max (0, Mathf.FloorToInt ((_card.monsterId - 1) / 100));
             } else {
-                int monsterId = 5000 - _card.monsterId - 1;
+                int monsterId = _card.monsterId - 5000 - 1;
                 index = Mathf.Max (0, Mathf.FloorToInt ((monsterId) / 100)) + 6;
             }
             
