@@ -1001,6 +1001,7 @@ public class EnemyInstance : MonoBehaviour {
 					}
 				}
 				--myStatusCounter;
+				i --;
 			}
 		}
 		if (myStatusCounter < 4) {
