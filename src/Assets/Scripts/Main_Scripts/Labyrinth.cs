@@ -2316,7 +2316,7 @@ public class Labyrinth : MonoBehaviour
 
 			if (!ignoreElement)
 			{
-				thisActualDamage = Element.CountElementEffectDamage(damage, element, thisEnemy.mData.mElement);
+				thisActualDamage = Element.CountElementEffectDamage(thisActualDamage, element, thisEnemy.mData.mElement);
 			}
 			if (considerDefence)
 			{
@@ -2363,7 +2363,7 @@ public class Labyrinth : MonoBehaviour
 				if (bestAimTarget == null && predictHp > 0)
 				{
 					bestAimTarget = thisEnemy;
-					bestAimTargetKill = bestAimTargetActualDamage > predictHp;
+					bestAimTargetKill = thisActualDamage > predictHp;
 					
 					bestAimTargetActualDamageRate = thisActualDamageRate;
 					bestAimTargetActualDamage = thisActualDamage;
