@@ -359,7 +359,7 @@ public class RestoreGameplay : MonoBehaviour
 				S(ref member.overrideActiveSkillCD);
 			}
 			ActiveSkill skill = member.activeSkill;
-			Block((int[] a, ref int c) => skill.Save(a, ref c), (int[] a, ref int c) => skill.Load(a, ref c));
+			Block((int[] a, ref int c) => { if (skill != null) skill.Save(a, ref c); }, (int[] a, ref int c) => { if (skill != null) skill.Load(a, ref c); });
 		}
 		Block(OnOffActiveSkill.Save, OnOffActiveSkill.Load);
 
