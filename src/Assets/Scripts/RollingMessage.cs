@@ -136,7 +136,8 @@ public class RollingMessage : MonoBehaviour {
 	private void SetBeginMessageToLabel()
 	{
 		if (_msgr.IsInvertDisplay()) {
-			contentLabel.text = _msgr.GetPadding() + _msgr.GetNextMessage(true).message;
+			MessageObject nextMessage = _msgr.GetNextMessage(true);
+			contentLabel.text = nextMessage == null ? string.Empty : _msgr.GetPadding() + nextMessage.message;
 		}
 		else {
 			MessageObject message = _msgr.GetCurrentMessage();
