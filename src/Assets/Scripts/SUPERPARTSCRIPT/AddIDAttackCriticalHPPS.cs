@@ -34,7 +34,7 @@ public class AddIDAttackCriticalHPPS : PartySkill
 					if (cardIDs[i] == cardIDs[j])
 					{
 						cardIDs.RemoveAt(j);
-						break;
+						j--;
 					}
 				}
 			}
@@ -57,6 +57,7 @@ public class AddIDAttackCriticalHPPS : PartySkill
 
 	public override void DeActivate()
 	{
+		SkillInstance.performPlayerAttackEvent -= new VoidDelegate(this.PerformPlayerAttackFunc);
 	}
 
 	private void PerformPlayerAttackFunc()
