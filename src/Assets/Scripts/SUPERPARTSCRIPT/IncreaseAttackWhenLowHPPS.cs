@@ -24,6 +24,7 @@ public class IncreaseAttackWhenLowHPPS : PartySkill
 
 	public override void DeActivate()
 	{
+		SkillInstance.performPlayerAttackEvent -= new VoidDelegate(this.PerformPlayerAttackFunc);
 	}
 
 	private void PerformPlayerAttackFunc()
