@@ -451,6 +451,7 @@ public partial class Game
             catch (Exception e)
             {
                 Watchdog.LogError("Download and Encrypt error, exception: " + e.ToString());
+                NetworkFailed(request);
             }
 
         }, (type == "register" ? API.Mode.NORMAL : API.Mode.OFFLINE_AVAILABLE));
