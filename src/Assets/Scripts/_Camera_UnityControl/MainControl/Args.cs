@@ -236,6 +236,8 @@ public class MonsterData{
 		mLv = 1;
 		maxLv = maxLevel;
 		mSize = size;		
+		mActiveSkill = ACID;
+		mPassiveSkill = PSID;
 		mRegen = regen;
 		mName = in_Name;
 	}
@@ -249,6 +251,8 @@ public class MonsterData{
 		mLv = 1;
 		maxLv = md.GetMaxLevel();
 		mSize = md.GetSize();		
+		mActiveSkill = md.GetActiveSkill();
+		mPassiveSkill = md.GetPassiveSkill();
 		mRegen = md.GetRegen();
 		mName = md.GetName();
 	}
