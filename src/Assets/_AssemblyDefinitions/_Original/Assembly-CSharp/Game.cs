@@ -244,6 +244,9 @@ public partial class Game
                             break;
                         }
 
+                    default:
+                        onSuccess();
+                        break;
                 }
             });
         }
@@ -316,6 +319,11 @@ public partial class Game
                                 }
                                 MessageManager.GetInstance().SetUpRollingMessage(currentRollingMessage);
 
+                                if (clickOkToContinue != null && (json.data.emergency == null || string.IsNullOrEmpty(json.data.emergency.message)))
+                                    clickOkToContinue();
+                            }
+                            else if (json.data.emergency == null || string.IsNullOrEmpty(json.data.emergency.message))
+                            {
                                 if (clickOkToContinue != null)
                                     clickOkToContinue();
                             }
@@ -331,6 +339,11 @@ public partial class Game
 
                 });
             }, API.Mode.SLIENT);
+        }
+        else
+        {
+            if (clickOkToContinue != null)
+                clickOkToContinue();
         }
     }
 }
