@@ -42,7 +42,7 @@ public class heartEmblemV2ASStatus : PlayerStatus
 		turnLeft = 999999;
 		grouping = StackGroupIdx.StackGroupIdx30;
 		for (int i = 0; i < Labyrinth.LevelPlayerMonster.Count; i++) {
-			Labyrinth.LevelPlayerMonster[i].mData.mRecoverMultiplier *= 2;
+			Labyrinth.LevelPlayerMonster[i].mData.mRecoverMultiplier *= (maxMultiplierMinusOne + 1);
 		}
 		SkillInstance.eatComboEvent += EatComboFunc;
 		SkillInstance.startProcessPlayerRoundEvent += StartProcessPlayerRoundFunc;
@@ -51,7 +51,7 @@ public class heartEmblemV2ASStatus : PlayerStatus
 	public override void DeActivate()
 	{
 		for (int i = 0; i < Labyrinth.LevelPlayerMonster.Count; i++) {
-			Labyrinth.LevelPlayerMonster[i].mData.mRecoverMultiplier /= 2;
+			Labyrinth.LevelPlayerMonster[i].mData.mRecoverMultiplier /= (maxMultiplierMinusOne + 1);
 		}
 		SkillInstance.eatComboEvent -= EatComboFunc;
 		SkillInstance.startProcessPlayerRoundEvent -= StartProcessPlayerRoundFunc;
