@@ -259,7 +259,7 @@ public class DradazoBuildSetting : ScriptableObject
 			setting.buildOption = this.buildOption;
 			setting.buildServer = TCBuildServer.S1_S2_Server;
 			setting.enableDebugConsole = this.isDevelopment;
-			setting.buildMode = BuildMode.DEVELOPMENT_BUILD;
+			setting.buildMode = (this.isDevelopment) ? (BuildMode.DEVELOPMENT_BUILD) : (BuildMode.PRODUCTION_BUILD);
 			setting.isGCM = false;
 			setting.isMyCard = false;
 			setting.isLine = false;
