@@ -189,6 +189,8 @@ public class iBuildSetting : ScriptableObject
 			return importedLanguage.JA;
 		case BuildLanguage.LANG_TH:
 			return importedLanguage.TH;
+		case BuildLanguage.LANG_IN:
+			return importedLanguage.IN;
 		case BuildLanguage.LANG_S8:
 			return importedLanguage.S8;
 		}
