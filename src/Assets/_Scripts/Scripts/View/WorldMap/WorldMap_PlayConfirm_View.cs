@@ -331,7 +331,7 @@ public class WorldMap_PlayConfirm_View : View
 	void _SetHelperSkill (Card card)
 	{
 		if (Game.runtimeData.currentSelectedHelper.anonymous == 1) {
-            friendSkillName.Text = Locale.t("LABEL_15_1", "@name", card.leaderSkill.name);
+            friendSkillName.Text = ( card != null && card.leaderSkill != null ) ? Locale.t("LABEL_15_1", "@name", card.leaderSkill.name) : string.Empty;
 			friendSkillDesc.Text = Locale.t("DIALOG_76");
 			friendSkillName.SetSharedMaterial(PresetAnimation.redBeatText_M);
 			friendSkillDesc.SetSharedMaterial(PresetAnimation.redBeatText_M);
