@@ -212,7 +212,7 @@ public class PuzzleGem : JO {
 		if(lv>1){
 			lv-=1;
 			if(lv==1){
-				mesh.uv=MathLib.FindUV(MaterialLib.lv1GemUV[element]);
+				UpdateAppearance();
 			}
 		}
 	}
