@@ -234,6 +234,9 @@ public class Social_Reward_View : ListView
 						} else if (_reward.rewardType == Reward.Type.INVENTORY) {
 							CutsceneAnimationController.CreateInventory ();
 							_ClaimedReward ();
+						} else if (_reward.rewardType == Reward.Type.RENTAL_HELPER) {
+							CutsceneAnimationController.CreateTCHelper ();
+							_ClaimedReward ();
 						}
 					};
 					TencentManager.GetInstance().TC_RefreshToken(Game.runtimeData.registrationType, TencentManager.STATE_CLAIM_REWARD);
