@@ -4,8 +4,12 @@ public class DecreaseDamageAccordingToHPV2 : PassiveSkill2
 {
 	PlayerMonsterInstance _caster;
 	
+	float _maxDecreaseDamagePercent;
+
 	public DecreaseDamageAccordingToHPV2(float maxDecreaseDamagePercent)
-	{}
+	{
+		_maxDecreaseDamagePercent = maxDecreaseDamagePercent;
+	}
 
 	public override void Activate(PlayerMonsterInstance caster)
 	{
@@ -30,6 +34,6 @@ public class DecreaseDamageAccordingToHPV2 : PassiveSkill2
 			AudioController.sfx.Play(Sound1.instance.mitigateDefenceEachRound);
 			_caster.UsePassiveSkill();
 		}
-		damage *=  1 - (PlayerData.mCurrentHP /  PlayerData.mMaxHP * (PlayerData.mCurrentHP /  PlayerData.mMaxHP) * (PlayerData.mCurrentHP /  PlayerData.mMaxHP) * 0.6f);
+		damage *=  1 - (PlayerData.mCurrentHP /  PlayerData.mMaxHP * (PlayerData.mCurrentHP /  PlayerData.mMaxHP) * (PlayerData.mCurrentHP /  PlayerData.mMaxHP) * _maxDecreaseDamagePercent);
 	}
 }
