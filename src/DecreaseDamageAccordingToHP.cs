@@ -22,6 +22,9 @@ public class DecreaseDamageAccordingToHP : PassiveSkill2
 											int ignoreReduceDamage, bool ignoreIncreaseDamage, 
 											bool ignoreSideEffect, bool isTesting)
 	{
+		if (IgnoreDamageType.IsIgnoreReduceDamageForPassiveSkill(ignoreReduceDamage))
+			return;
+
 		if (!isTesting)
 		{
 			AudioController.sfx.Play(Sound1.instance.mitigateDefenceEachRound);
