@@ -325,6 +325,11 @@ public class FixedTimeRewardManager : MonoBehaviour, IManager, IMNotificationObs
 						CutsceneAnimationController.CreateInventory();
 						this._ClaimedReward();
 					}
+					else if (_rewardType == Reward.Type.RENTAL_HELPER)
+					{
+						CutsceneAnimationController.CreateTCHelper();
+						this._ClaimedReward();
+					}
 				}
 			}, true, loginDataNow); 
         }
