@@ -77,9 +77,9 @@ public class MonstersIntegrationAS : ActiveSkill
 
 
 		Card[] flag = Game.runtimeData.user.currentTeam.cards.Values.ToArray();
-		for(int i=0; i<alreadyActivatedIntegrationID.Length; i++)
+		for(int i=0; i<alreadyActivatedPlayerMonster.Length; i++)
 		{
-			if(alreadyActivatedIntegrationID[i])
+			if(alreadyActivatedPlayerMonster[i])
 			{
 				if(firstPosition==-1)
 				{
