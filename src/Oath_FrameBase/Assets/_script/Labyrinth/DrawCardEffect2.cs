@@ -219,6 +219,8 @@ public class DrawCardEffect2 : MonoBehaviour {
             {
                 _now_pointy -= new Vector3(0, _returnspeed, 0);
 
+                if (_now_pointy.y >= 0) { _now_pointy = Vector3.zero; _returnspeed = 0; }
+
                 card_T.position = new Vector3(card_T.position.x, _card_positiony + _now_pointy.y, card_T.position.z);
 
                 moveDistance += _returnspeed;
