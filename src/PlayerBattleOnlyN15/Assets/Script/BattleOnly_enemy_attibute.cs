@@ -234,6 +234,7 @@ public class SuckBloodHPPercent : EnemyAttribute
 		_enemyInstance = enemyInstance;
 
 		_enemyInstance.dieEvent += DeActivate;
+		SkillInstance.exitGameplayEvent += DeActivate;
 	
 		SkillInstance.separateEnemyAttackEvent += SeparateEnemyAttackFunc;
 
@@ -245,11 +246,13 @@ public class SuckBloodHPPercent : EnemyAttribute
 		if(_enemyInstance.mData.haveEvolution)
 			return;
 		SkillInstance.separateEnemyAttackEvent -= SeparateEnemyAttackFunc;
+		SkillInstance.exitGameplayEvent -= DeActivate;
 	}
 	
 	void SeparateEnemyAttackFunc(EnemyInstance enemyInstance , ref bool enemyStillPerformAttack, ref float additionalSeparateTime)
 	{
-		enemyInstance.Heal(PlayerData.mMaxHP*0.2f);
+		if(enemyInstance == _enemyInstance)
+			enemyInstance.Heal(PlayerData.mMaxHP*0.2f);
 	}
 }
 
