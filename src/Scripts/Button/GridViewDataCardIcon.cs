@@ -163,7 +163,7 @@ public class GridViewDataCardIcon : GridOption {
 
 	private void _SetupCardIcon(int monsterId){
 		if(this._cardIcon != null){
-			this._cardIcon.gameObject.SetActive(true);
+			UnityEngine.Object.Destroy(this._cardIcon.gameObject);
 		}
 		if(this._menuIcon != null){
 			this._menuIcon.gameObject.SetActive(false);
