@@ -236,7 +236,7 @@ public class GridPrefab : ListPrefab {
 		_seenItemDict = new Dictionary<object, GridOption>();
 		for (int i = _firstRowIndex; i < _firstRowIndex + _rowsShowCount; i++) {
 			int index = i;
-			if (index * _rowsShowCount > _itemList.Count) {
+			if (index * _itemsPerRow >= _itemList.Count) {
 				index = 0 + index % _rowsShowCount;
 			}
 			for (int j = 0; j < _itemsPerRow; j++) {
@@ -338,7 +338,7 @@ public class GridPrefab : ListPrefab {
 
 	public override void goTop(System.Action onComplete = null) {
 		if (itemsContainer.transform.localPosition.y == 0)return;
-		_iScroll.Stop();
+		if (_iScroll != null) _iScroll.Stop();
 		iTween.Stop(itemsContainer);
 		iTween.MoveTo(itemsContainer, iTween.Hash("y", 0f, "time", 0.4f, "islocal", true, 
 		                              "onupdate", (System.Action<object>)((newVal) => {
