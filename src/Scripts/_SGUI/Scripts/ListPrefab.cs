@@ -123,6 +123,22 @@ public class ListPrefab : iMonoBehaviour
 	public virtual void Refresh(ListViewAdapter adapter)
 	{
 		_adapter = adapter;
+		if (_itemShowCount < _adapter.Count && _itemTemplatePrefab != null)
+		{
+			int showCount = Mathf.Min((int)Mathf.Ceil(_canvasAreaHeight / _itemHeight) + 1, _adapter.Count);
+			for (int i = _itemList.Count; i < showCount; i++)
+			{
+				GameObject newItem = (Instantiate(_itemTemplatePrefab) as GameObject);
+				newItem.transform.parent = itemsContainer.transform;
+				newItem.transform.localPosition = new Vector3(0, i*-_itemHeight, 0);
+				_itemList.Add(newItem);
+			}
+			if (showCount > _itemShowCount)
+			{
+				_itemShowCount = showCount;
+				_lastItemIndex = _itemShowCount - 1;
+			}
+		}
 		_SetupAllData(_currentCursor);
 		_CheckScrolling(itemsContainer.transform.localPosition.y);
 	}
