@@ -29,6 +29,7 @@ public class MenuTitleBarSize : MonoBehaviour {
 		Text = str;
 		if (spriteName != null && spriteName != string.Empty)
 		{
+			sprite.gameObject.SetActive(true);
 			sprite.SetSprite(isStoryItem ? storyItemCollectionData : normalCollectionData, spriteName);
 			if (isStoryItem)
 			{
