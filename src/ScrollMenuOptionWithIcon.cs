@@ -36,6 +36,9 @@ public class ScrollMenuOptionWithIcon : ScrollMenuOption
 	private Badge badge;
 	private MenuIcon menuIcon;
 	private Content _content;
+	private bool _titleDefaultsSaved;
+	private float _titleCharacterSize;
+	private Vector3 _titleLocalPosition;
 	
 	public string title
 	{
@@ -84,11 +87,21 @@ public class ScrollMenuOptionWithIcon : ScrollMenuOption
 			menuIcon.Init(_content.iconType);
 		}
 		
+		if(!_titleDefaultsSaved)
+		{
+			_titleCharacterSize = title_TC.textmesh.characterSize;
+			_titleLocalPosition = title_TC.gameObject.transform.localPosition;
+			_titleDefaultsSaved = true;
+		}
+		
 		PresetAnimation.TextToggle.Stop(bonus_TC, string.Empty);
 		if(_content.bonus.isAvailable)
 		{
 			bonusConcave_GO.SetActive(true);
 			bonus = _content.bonus.title;
+			
+			title_TC.textmesh.characterSize = _titleCharacterSize;
+			title_TC.gameObject.transform.localPosition = _titleLocalPosition;
 		}
 		else
 		{
