@@ -135,11 +135,8 @@ public class StoryPanel : Button
 	{
 		this.collider.enabled = true;
 		
-		if(this.story == null || data.storyId != this.story.storyId)
-		{
-			this.story = data;
-			activateCover(this.story);
-		}
+		this.story = data;
+		activateCover(this.story);
 	}
 	
 	private void activateCover(Story in_Story)
