@@ -475,7 +475,7 @@ public class UpgradeResult_Prefab : ContainerObject
     {
         _onComplete = onComplete;
         
-        int thisLevelGain = _gainTotalExp > _thisCard.currentLevelMaxExp ? _thisCard.currentLevelMaxExp - _thisCard.currentLevelExp : _gainTotalExp;
+        int thisLevelGain = _gainTotalExp > _thisCard.currentLevelMaxExp - _thisCard.currentLevelExp ? _thisCard.currentLevelMaxExp - _thisCard.currentLevelExp : _gainTotalExp;
         int thisGainExp = _gainExp;
 
         if (thisLevelGain > 0)
