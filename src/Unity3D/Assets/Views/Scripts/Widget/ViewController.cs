@@ -330,7 +330,8 @@ public class ViewController : MonoBehaviour
 		}
 		string className;
 		_viewClasses.TryGetValue(index, out className);
-		GameObject go = Instantiate(Resources.Load("Views/" + (className ?? index.ToString()))) as GameObject;
+		UnityEngine.Object prefab = Resources.Load("Views/" + (className ?? index.ToString()));
+		GameObject go = prefab == null ? new GameObject() : Instantiate(prefab) as GameObject;
 		go.name = index.ToString();
 		go.transform.parent = _views_T;
 		go.transform.localPosition = Vector3.zero;
