@@ -29,6 +29,7 @@ public class Calendar_Prefab : MonoBehaviour {
 	private TextMesh			message_TM;
 	private bool				done;
 	private System.Action		onBannerReady;
+	private bool				bannerReady;
 	public	GameObject			dbObject;
 	private float				_titleHeight;
 	
@@ -73,7 +74,7 @@ public class Calendar_Prefab : MonoBehaviour {
 	}
 	
 	public void OnBannerReady (System.Action onBannerReady){
-		if(_superiorItem == null) {
+		if(_superiorItem == null || bannerReady) {
 			onBannerReady();
 		}else{
 			this.onBannerReady = onBannerReady;
@@ -176,6 +177,7 @@ public class Calendar_Prefab : MonoBehaviour {
 			}, true);
 		} else {
 			_superiorItem.SetupWithOutUrl(superiorData);
+			bannerReady = true;
 		}
 		_superiorItem.transform.localScale *= ((float)superiorHeight/(float)itemHeight);
 		
@@ -191,6 +193,7 @@ public class Calendar_Prefab : MonoBehaviour {
 				SetSuperiorLocalPosition();
 			}
 		}
+		bannerReady = true;
 		if(onBannerReady != null) onBannerReady();
 	}
 	
