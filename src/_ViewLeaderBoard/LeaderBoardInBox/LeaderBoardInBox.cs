@@ -186,7 +186,9 @@ public class LeaderBoardInBox : ListView, IMNotificationObserver
 
                 claimIdList.Add(itemId);
 
-                InboxManager.GetInstance().ClaimInboxWithId(uid, itemId, null, ClaimFailCallback);
+                InboxManager.GetInstance().ClaimInboxWithId(uid, itemId, (List<int> returnClaimIdList) => {
+                    claimIdList.Remove(itemId);
+                }, ClaimFailCallback);
 				
                 UpdateAllItemView();
                 return true;
@@ -319,6 +321,7 @@ public class LeaderBoardInBox : ListView, IMNotificationObserver
     public void ClaimAllFailCallback()
     {
         this.isAllCollected = false;
+        giftRemain += claimIdList.Count;
         RevertClaimed();
         UpdateAllItemView();
     }
