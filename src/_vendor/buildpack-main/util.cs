@@ -188,6 +188,8 @@ public class TeamSkill
 		{
 			skillId = Game.database.teamSkills[skill_id].skillId;
 			type = Game.database.teamSkills[skill_id].type;
+			typeValue = Game.database.teamSkills[skill_id].typeValue;
+			skillType = Game.database.teamSkills[skill_id].skillType;
 		}
 		else
 		{
@@ -439,7 +441,7 @@ public class TeamSkill
 			break;
 		}
 		case Type.SPECIFIC_LEADER_OR_HELPER_AND_TEAM:
-			if (values[0] == cards[0].monsterId.ToString() || (cards.Length > 5 && values[0] == cards[5].monsterId.ToString()))
+			if (values[0] == cards[0].monsterId.ToString() || (cards.Length > 5 && cards[5] != null && values[0] == cards[5].monsterId.ToString()))
 			{
 				for (int l = 1; l <= 4; l++)
 				{
@@ -453,7 +455,7 @@ public class TeamSkill
 				{
 					cardIds.Add(cards[0].cardId);
 				}
-				if (cards.Length > 5 && values[0] == cards[5].monsterId.ToString())
+				if (cards.Length > 5 && cards[5] != null && values[0] == cards[5].monsterId.ToString())
 				{
 					cardIds.Add(cards[5].cardId);
 				}
@@ -1023,6 +1025,6 @@ public class RankingUser : BaseUser
 
 	public override string ToString()
 	{
-		return string.Join("|", rankingUserString);
+		return (rankingUserString == null) ? base.ToString() : string.Join("|", rankingUserString);
 	}
 }
