@@ -286,6 +286,7 @@ public partial class Game
 				{
 					GameCenter.GameCenter_SetAchievement(GameCenter.Achievement.GALLERY_10);
 				}
+				this._appearedMonsterCount = value;
 			}
 		}
 		
