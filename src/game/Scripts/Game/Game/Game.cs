@@ -176,7 +176,9 @@ public partial class Game {
 			runtimeData.user.firstRewardClaimed = userInfo.user.dataArray.reward.firstRewardClaimed == 1;
 		}
 		
-		SetDailyUpdateTimer(userInfo.user.dailyUpdateExpire);
+		if (userInfo.user != null) {
+			SetDailyUpdateTimer(userInfo.user.dailyUpdateExpire);
+		}
 		
 		if (!restore) {
 			GameStateManager.Write("RUNTIME_USER_JSON", JsonFx.Json.JsonWriter.Serialize(runtimeData.userJson));
@@ -205,11 +207,13 @@ public partial class Game {
 		#endregion
 		
 		// Store Max Level
-		runtimeData.maxLevel = userInfo.user.level;
-		runtimeData.maxCoin = userInfo.user.coin;
+		if (userInfo.user != null) {
+			runtimeData.maxLevel = userInfo.user.level;
+			runtimeData.maxCoin = userInfo.user.coin;
+		}
 		
 		// Store AppearedMonsterCount
-		if (userInfo.user.appearedMonsterIds != null) {
+		if (userInfo.user != null && userInfo.user.appearedMonsterIds != null) {
 			runtimeData.appearedMonsterCount = userInfo.user.appearedMonsterIds.Length;
 		}
 
