@@ -19,6 +19,10 @@ public class TencentPlatformAPI : MonoBehaviour
 
 	public static void GetTencentProfile( Action<TencentProfile> CallBackAction) {
 		TencentLoginData tencentLoginData = TencentManager.GetInstance().TC_GetLoginData();
+		if (tencentLoginData == null) {
+			Debug.LogWarning("Login Data expired during get profile.");
+			return;
+		}
 		Hashtable bodyParam = new Hashtable();
 		bodyParam.Add("accessToken", tencentLoginData.openKey);
 
@@ -53,6 +57,10 @@ public class TencentPlatformAPI : MonoBehaviour
 		string url = string.Empty;
 		
 		TencentLoginData tencentLoginData = TencentManager.GetInstance().TC_GetLoginData();
+		if (tencentLoginData == null) {
+			Debug.LogWarning("Login Data expired during get friends profile.");
+			return;
+		}
 		Hashtable bodyParam = new Hashtable();
 		bodyParam.Add("accessToken", tencentLoginData.openKey);
 		if (Game.runtimeData.registrationType == "qq") {
@@ -150,6 +158,11 @@ public class TencentPlatformAPI : MonoBehaviour
 		
 		WWW www = new WWW(url, body, postHeader);
 		yield return www;
+
+		if (!string.IsNullOrEmpty(www.error)) {
+			Debug.LogWarning("Tencent request failed: " + www.error);
+			yield break;
+		}
 
 		if (callbackAction != null)
 			callbackAction.Invoke (www.text);
