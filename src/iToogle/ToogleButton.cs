@@ -57,7 +57,12 @@ public class ToogleButton : MonoBehaviour
 		};
 		
 		iTouch.onGlobalFingerMove += this._OnFingerMove;
-		this.button.onFingerUp = (Vector2 obj) => StartCoroutine(_AutoSwitch());;
+		this.button.onFingerUp = (Vector2 obj) => { active = false; StartCoroutine(_AutoSwitch()); };
+	}
+	
+	private void OnDestroy()
+	{
+		iTouch.onGlobalFingerMove -= this._OnFingerMove;
 	}
 	
 	private void _OnFingerMove(Vector2 vector2)
