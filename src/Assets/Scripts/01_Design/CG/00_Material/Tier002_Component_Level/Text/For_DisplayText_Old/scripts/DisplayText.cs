@@ -49,7 +49,8 @@ public class DisplayText : MonoBehaviour {
 		set{
 			for(int i=0; i<letter_R.Length; i++)
 			{
-				letter_R[i].material.color = value;
+				if(letter_R[i] != null)
+					letter_R[i].material.color = value;
 			}
 			
 			_color = value;
@@ -66,13 +67,15 @@ public class DisplayText : MonoBehaviour {
 			{
 				for(int i=0; i<letter_R.Length; i++)
 				{
-					letter_R[i].enabled = true;
+					if(letter_R[i] != null)
+						letter_R[i].enabled = true;
 				}
 			}else
 			{
 				for(int i=0; i<letter_R.Length; i++)
 				{
-					letter_R[i].enabled = false;
+					if(letter_R[i] != null)
+						letter_R[i].enabled = false;
 				}					
 			}
 		}
