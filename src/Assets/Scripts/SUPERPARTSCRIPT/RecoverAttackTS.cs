@@ -38,6 +38,7 @@ public class RecoverAttackTS : PartySkill
 
 	public override void DeActivate()
 	{
+		SkillInstance.getAlterPlayerHPEvent -= new VoidDelegateF(this.GetAlterPlayerHPFunc);
 	}
 
 	private void GetAlterPlayerHPFunc(float magnitude)
