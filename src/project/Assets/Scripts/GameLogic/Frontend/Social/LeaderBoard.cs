@@ -59,6 +59,7 @@ public class LeaderBoardDataGroup
             return;
         }
 
+        users = new List<LeaderBoardData>();
         for (int i = 0; i < rankList.Length; ++i) {
 
             int idx = i + 1;
