@@ -282,6 +282,7 @@ public class LeaderBoardInBox : ListView, IMNotificationObserver
         if (returnClaimIdList == null || returnClaimIdList.Count == 0)
         {
             isAllCollected = false;
+            giftRemain += claimIdList.Count;
             RevertClaimed();
             UpdateAllItemView();
         }
