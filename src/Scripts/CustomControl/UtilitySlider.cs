@@ -86,7 +86,7 @@ public class UtilitySlider : MonoBehaviour {
 		iTouch.onGlobalFingerMove += FingerMove;
 	}
 
-	public void Destroy(){
+	public void OnDestroy(){
 		iTouch.onGlobalFingerMove -= FingerMove;
 		iTouch.onGlobalFingerUp -= FingerUp;
 	}
