@@ -162,6 +162,10 @@ public class BattleJobTests : IDisposable
 		{
 			string helpers = game.Type("tap WATER", "tap Tidal Shore", "tap Beach", "screen");
 			Assert.All(others, name => Assert.Contains("\"" + name + "\"", helpers));	// the other players are the helpers
+			// opened under the card box's filter, which leaves no (fire) helper, then that filter cleared in the list: all are listed
+			Assert.DoesNotContain("ScrollMenuOptionHelper", game.Type("tap Inventory", "tap LABEL_61", "tap Water", "tap ConfirmButton", "tap WorldMap", "tap WATER", "tap Tidal Shore", "tap Beach", "screen"));
+			helpers = game.Type("tap LABEL_60", "tap Water", "tap ConfirmButton", "screen");
+			Assert.All(others, name => Assert.Contains("\"" + name + "\"", helpers));
 			Assert.Contains(Locale.t("DIALOG_58"), game.Type("tap Mira", "tap MENU_39", "tap Team2", "tap MENU_21", "screen"));
 			game.Type("tap OK", "tap Team1", "tap MENU_21", "frames 150");
 			GameServer.Player me = server.Users.Last();
