@@ -49,7 +49,8 @@ public class DisplayText : MonoBehaviour {
 		set{
 			for(int i=0; i<letter_R.Length; i++)
 			{
-				letter_R[i].material.color = value;
+				if(letter_R[i] != null)
+					letter_R[i].material.color = value;
 			}
 			
 			_color = value;
@@ -66,25 +67,28 @@ public class DisplayText : MonoBehaviour {
 			{
 				for(int i=0; i<letter_R.Length; i++)
 				{
-					letter_R[i].enabled = true;
+					if(letter_R[i] != null)
+						letter_R[i].enabled = true;
 				}
 			}else
 			{
 				for(int i=0; i<letter_R.Length; i++)
 				{
-					letter_R[i].enabled = false;
+					if(letter_R[i] != null)
+						letter_R[i].enabled = false;
 				}					
 			}
 		}
 	}
 	
 	public void ChangeText(string text){
-		this.text = text;
-		Create();
+		_text = text;
+		ChangeText();
 	}
 	public void ChangeText(){
 		for(int i=0; i<letter_T.Length; i++){
-			Destroy(letter_T[i].gameObject);
+			if(letter_T[i] != null)
+				Destroy(letter_T[i].gameObject);
 		}
 		Create();
 	}
@@ -157,7 +161,8 @@ public class DisplayText : MonoBehaviour {
 		{
 			for(int i=0; i<letter_T.Length; i++)
 			{
-				letter_T[i].localPosition = new Vector3(letter_T[i].localPosition.x-currentLetterWorldStartX/2, 0,0);
+				if(letter_T[i] != null)
+					letter_T[i].localPosition = new Vector3(letter_T[i].localPosition.x-currentLetterWorldStartX/2, 0,0);
 			}
 		}
 	}
