@@ -62,7 +62,7 @@ public class ElementAlsoActAsHeart : PassiveSkill2
 	void effectanimation()
 	{
 		if (Puzzle.haveErasedEachRound[_element])
-			Labyrinth.instance.HpERcoverEffectPlay();
+			Labyrinth.instance.HpRecoverEffectPlay();
 	}
 	void _jump(int numEaten, int numEatenLv2, int element, Vector3 pos, PuzzleGem[] eatenGem, ref float percent, ref float additonalPercentToMagnitude)
 	{

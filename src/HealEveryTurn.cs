@@ -35,7 +35,7 @@ public class HealEveryTurn : PassiveSkill2
 				Labyrinth.playerHealingDisplayHandler.GetHeal(_caster.mData.mRecover * _recoverPercent, false, false);
 			}
 			SkillInstance.lab.ApplyEffectToPlayer(_caster.mData.mRecover * _recoverPercent * 1, false);
-			Labyrinth.instance.HpERcoverEffectPlay();
+			Labyrinth.instance.HpRecoverEffectPlay();
 			Labyrinth.playerHealingDisplayHandler.EndDisplay(0.7f);
 		}
 	}

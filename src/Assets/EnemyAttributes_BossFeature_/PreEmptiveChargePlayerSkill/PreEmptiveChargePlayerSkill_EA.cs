@@ -21,7 +21,7 @@ public class PreEmptiveChargePlayerSkill_EA:PreEmptive_EA
 	{
 		GameObject go=GameObject.Instantiate(magicCyclePerfab,_enemyInstance.shadowGO.transform.position,Quaternion.identity) as GameObject;
 		go.transform.Translate(0,0.1f,-0.6f);
-		go.GetComponent<ChargeMagicCycle>().Iint(_enemyInstance.mData.widthPortion,_enemyInstance.mData.heightPortion);
+		go.GetComponent<ChargeMagicCycle>().Init(_enemyInstance.mData.widthPortion,_enemyInstance.mData.heightPortion);
 		
         yield return new WaitForSeconds(1f);
 

@@ -29,7 +29,7 @@ public class OnlyLv2CanDamage : EnemyAttribute
         SkillInstance.alterToEnemyDamageAfterDefenceEvent += _theFunction;
         SkillInstance.useSkillEvent += Effect;
         SkillInstance.performPlayerAttackEvent += Effect3;
-        SkillInstance.finishDamageEnemyEvent += Efefct2;
+        SkillInstance.finishDamageEnemyEvent += Effect2;
 
         CoroutineControl.instance.StartCoroutine(BuildEffect());
 
@@ -65,7 +65,7 @@ public class OnlyLv2CanDamage : EnemyAttribute
         SkillInstance.alterToEnemyDamageAfterDefenceEvent -= _theFunction;
         SkillInstance.useSkillEvent -= Effect;
         SkillInstance.performPlayerAttackEvent -= Effect3;
-        SkillInstance.finishDamageEnemyEvent -= Efefct2;
+        SkillInstance.finishDamageEnemyEvent -= Effect2;
         SkillInstance.endBattleZoneEvent -= DeActivate;
         SkillInstance.exitGameplayEvent -= DeActivate;
     }
@@ -175,7 +175,7 @@ public class OnlyLv2CanDamage : EnemyAttribute
         }
     }
 
-    private void Efefct2(ref float delayTime)
+    private void Effect2(ref float delayTime)
     {
         CoroutineControl.instance.StartCoroutine(RemoveSheild(1.0f));
     }

@@ -359,7 +359,7 @@ public class Labyrinth : MonoBehaviour
 		HPBarVirtualPos		= oHPBarPos;
 
 		if(HPRecoverEffect){
-			HpERcoverEffectStop ();
+			HpRecoverEffectStop ();
 		}
 		StartCoroutine(NextBattleZone(0));
 		
@@ -1666,7 +1666,7 @@ public class Labyrinth : MonoBehaviour
 			RestoreGameplay.totalRecoverTime++;
 			if (PlayerData.mCurrentHP < PlayerData.mMaxHP)
 			{
-				HpERcoverEffectPlay();
+				HpRecoverEffectPlay();
 				AudioController.sfx.Play(Sound1.instance.hpRecover);				
 			}
 		}
@@ -1961,12 +1961,12 @@ public class Labyrinth : MonoBehaviour
 	}
 
 
-	public void HpERcoverEffectPlay() {
+	public void HpRecoverEffectPlay() {
 		HPRecoverEffect.Play();
 		HPRecoverEffect1.Play();
 		HPRecoverEffect2.Play ();
 	}
-	public void HpERcoverEffectStop() {
+	public void HpRecoverEffectStop() {
 		HPRecoverEffect.Stop();
 		HPRecoverEffect1.Stop();
 		HPRecoverEffect2.Stop ();

@@ -11,7 +11,7 @@ public class ChargeMagicCycle : MonoBehaviour
 	private float _time;
 
 	// Width and height in enemy size portions: the circle spreads over the width, its light rises with the height.
-	public void Iint(float widthPortion, float heightPortion)
+	public void Init(float widthPortion, float heightPortion)
 	{
 		transform.localScale = Vector3.Scale(transform.localScale, new Vector3(widthPortion, heightPortion, widthPortion));
 		_renderers = GetComponentsInChildren<Renderer>();

@@ -51,7 +51,7 @@ public class ChargePlayerSkill_EA:EnemyAttribute {
 	IEnumerator DisplayEffect(){
 		GameObject go = (GameObject)Instantiate(magicCyclePerfab, _enemyInstance.shadowGO.transform.position, Quaternion.Euler(BriviriaParticleBank.instance.EffectPos_T.eulerAngles));
 		go.transform.Translate(0, 0.1f, -0.6f);
-		go.GetComponent<ChargeMagicCycle>().Iint(_enemyInstance.mData.widthPortion, _enemyInstance.mData.heightPortion);
+		go.GetComponent<ChargeMagicCycle>().Init(_enemyInstance.mData.widthPortion, _enemyInstance.mData.heightPortion);
 		yield return new WaitForSeconds(1f);
 
 		GameObject[] chargeEffect = new GameObject[6];

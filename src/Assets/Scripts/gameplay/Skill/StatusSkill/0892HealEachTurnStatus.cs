@@ -38,7 +38,7 @@ public class HealEachTurnStatus : PlayerStatus {
 	}
 	
 	IEnumerator HPRecover(float hpr) {
-		Labyrinth.instance.HpERcoverEffectPlay();
+		Labyrinth.instance.HpRecoverEffectPlay();
 		Labyrinth.instance.ApplyEffectToPlayer(hpr);
 		yield return new WaitForSeconds(0.1f);
 	}
