@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 
-public class CardView_CardObjectRoataion : iMonoBehaviour {
+public class CardView_CardObjectRotation : iMonoBehaviour {
     public MeshFilter cardMesh;
 
     private List<Vector3> meshVectors;
