@@ -35,7 +35,7 @@ static class Scenes
 	// The boot camera draws its logo over the menus' cameras without clearing them, so a dialog shown during the boot takes the finger.
 	static void BootLoaderScene()
 	{
-		GameObject library = Object.Instantiate(Prefab("Prefabs/Boot_Prefab_Library")) as GameObject;
+		GameObject library = Object.Instantiate(Prefab("Prefabs/Boot_Prefab_Library"));
 		library.name = "Boot_Prefab_Library";
 
 		GameObject input = Root("Input");
@@ -60,7 +60,7 @@ static class Scenes
 		GameObject core = Root("Core");
 		Core c = core.AddComponent<Core>();
 		c.viewController = core.AddComponent<ViewController>();
-		GameObject menu = Object.Instantiate(Prefab("Prefabs/MenuLayer")) as GameObject;
+		GameObject menu = Object.Instantiate(Prefab("Prefabs/MenuLayer"));
 		menu.name = "MenuLayer";
 		menu.transform.parent = core.transform;
 		c.menulayer = menu.GetComponent<MenuLayer>();
@@ -97,7 +97,7 @@ static class Scenes
 			MenuTitleBarSize = Prefab("Prefabs/MenuTitleBarSize"),
 			Finger = Prefab("Prefabs/Finger"),
 		};
-		GameObject cardOptions = Object.Instantiate(Prefab("Prefabs/CardOptions")) as GameObject;
+		GameObject cardOptions = Object.Instantiate(Prefab("Prefabs/CardOptions"));
 		cardOptions.name = "CardOptions";
 		// The card options set their own z (2000 shown, CardOptions_View.cs:203): their layer puts them in front of the views and the
 		// menu frame (down to z -180), behind the tutorial's mask (-400), the dialogs (-600) and the arrows (-800).

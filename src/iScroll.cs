@@ -161,16 +161,16 @@ public class iScroll {
 		{		
 			//MOUSE DOWN
 			if(this._mouseDown)
-				this._velocity = new Vector2((float)this._velocity.x * this._MOUSE_DOWN_DECAY,
-												(float)this._velocity.y * this._MOUSE_DOWN_DECAY);
+				this._velocity = new Vector2(this._velocity.x * this._MOUSE_DOWN_DECAY,
+												this._velocity.y * this._MOUSE_DOWN_DECAY);
 			
 			//UNTOUCHED ## MOVING with decending speed
 			if(!this._mouseDown)
 			{
 				//MOVE THE CONTROL
 				this._containerStartPosition = this._scrollContainer_T.localPosition;
-				this._velocity = new Vector2((float)this._velocity.x * this._DECAY,
-												(float)this._velocity.y * this._DECAY);
+				this._velocity = new Vector2(this._velocity.x * this._DECAY,
+												this._velocity.y * this._DECAY);
 				
 				//GET THE SCROLLABLE HEIGHT
 				float scrollableHeight = this._scrollContainerHeight < this._canvasHeight ? this._canvasHeight : this._scrollContainerHeight;

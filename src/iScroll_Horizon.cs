@@ -175,8 +175,8 @@ public class iScroll_Horizon {
 				referenceX = 0;
 				moved = 0;
 				
-				this._velocity = new Vector2((float)this._velocity.x * this._MOUSE_DOWN_DECAY,
-												(float)this._velocity.y * this._MOUSE_DOWN_DECAY);
+				this._velocity = new Vector2(this._velocity.x * this._MOUSE_DOWN_DECAY,
+												this._velocity.y * this._MOUSE_DOWN_DECAY);
 				
 				if( this._velocity.x > 420)
 					this._velocity = new Vector2(420,this._velocity.y);
@@ -206,8 +206,8 @@ public class iScroll_Horizon {
 				//MOVE THE CONTROL
 				this._containerPosition = this._scrollContainer_T.localPosition;
 				
-				this._velocity = new Vector2((float)this._velocity.x * this._DECAY,
-												(float)this._velocity.y * this._DECAY);
+				this._velocity = new Vector2(this._velocity.x * this._DECAY,
+												this._velocity.y * this._DECAY);
 				
 				//CHECKING HIT THE REF./CANVAS
 				if((int)this._containerPosition.x < targetX)

@@ -43,13 +43,13 @@ public class CardController : MonoBehaviour{
 	}
 	public void  ChangeToIdle (int rare, int monsterId){//Rare type Card idle
 		
-		int a = (int)(rare) - 1;
+		int a = rare - 1;
 		this.monsterId = monsterId;
 		int begin = 0;
 		float c = 0f;
 		
 		//If ID above 4 C Rare Card will be start at second Row
-		if((int)rare > 3)
+		if(rare > 3)
 		{
 			c = -0.5f;
 			begin = 3;

@@ -54,6 +54,6 @@ public class PreEmptiveHealPlayerHP_EA: PreEmptive_EA
 
     void UpdateEffectScale()
     {
-        effectT.localScale *= 1 + ((float)_enemyInstance.mData.widthPortion * 1/6) * Time.deltaTime;
+        effectT.localScale *= 1 + (_enemyInstance.mData.widthPortion * 1/6) * Time.deltaTime;
     }
 }

@@ -20,7 +20,7 @@ public class Animate_ChangeElementAnimation : AnimateEffect {
 	
 	public void Init(int element)
 	{
-		this.element = (int)element;
+		this.element = element;
 		myT.localScale = new Vector3(0.2f, 0.2f , 0.2f);
 		ENLARGE_TIME = 0.15f;
 		INIT_FAKE_TIME = 0.1f;
@@ -30,7 +30,7 @@ public class Animate_ChangeElementAnimation : AnimateEffect {
 	
 	public void Init(int element, bool oldElement )
 	{
-		this.element2 = (int)element;
+		this.element2 = element;
 		
 		this.oldElement = oldElement;
 		

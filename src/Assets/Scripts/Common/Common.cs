@@ -10,7 +10,7 @@ namespace TOS
             go.transform.localPosition = new Vector3(10000, 20000, 30000);
             go.AddComponent<T>();
 
-            return go.GetComponent<T>() as T;
+            return go.GetComponent<T>();
         }
 
         /// <returns>The main theme bgm id.</returns>

@@ -59,7 +59,7 @@ public class EnemyInstance : MonoBehaviour {
 			else {
 				Labyrinth.DoSingleAttackPredit(- value, this);
 			}
-			newHPBar.ChangeTo(mData.mCurrentHP / (float)mData.mMaxHP);
+			newHPBar.ChangeTo(mData.mCurrentHP / mData.mMaxHP);
 		}
 	}
 	
@@ -256,7 +256,7 @@ public class EnemyInstance : MonoBehaviour {
 				}
 			}
 			else {
-				if (Time.time - createEffectTime[(int)element] > 0.18f) {
+				if (Time.time - createEffectTime[element] > 0.18f) {
 					if (_firstHit) {
 						if (mData.widthPortion >= 3) {
 							GUI3DLib.addGO(centerX + 0.1f, centerY, (Instantiate(mLab.GetEffect(element, true)) as GameObject).transform);
@@ -270,7 +270,7 @@ public class EnemyInstance : MonoBehaviour {
 					else {
 						Instantiate(mLab.GetSmallEffect((int)element, true), GUILib.cameraPosToGUICameraPos(effectPos), Quaternion.identity);
 					}
-					createEffectTime[(int)element] = Time.time;
+					createEffectTime[element] = Time.time;
 				}
 			}
 		}
@@ -293,7 +293,7 @@ public class EnemyInstance : MonoBehaviour {
 			newHPBar.ChangeTo(0);
 		}	
 		else {
-			float realCurrentHP = mData.mCurrentHP / (float)mData.mMaxHP;
+			float realCurrentHP = mData.mCurrentHP / mData.mMaxHP;
 			if (realCurrentHP < 0.02f) {
 				realCurrentHP = 0.02f;
 			}
@@ -542,7 +542,7 @@ public class EnemyInstance : MonoBehaviour {
 		roundLeft_JText.myR.enabled = true;
 		GUILibObject.currentGUIShader = ShaderLib.normalShader;
 
-		mColor = Element.ELEMENTCOLOR[(int)mData.mElement];
+		mColor = Element.ELEMENTCOLOR[mData.mElement];
 		monsterFaceT = theFaceT;
 
  		int shadowIndex = 	mData.mData.shadowType - 1;

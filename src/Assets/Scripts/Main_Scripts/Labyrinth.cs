@@ -943,7 +943,7 @@ public class Labyrinth : MonoBehaviour
 		
 		if (playerHealingDisplayHandler.aimDisplay != 0)
 		{
-			playerHealingDisplayHandler.GetHeal((float)playerHealAmount,false,true);
+			playerHealingDisplayHandler.GetHeal(playerHealAmount,false,true);
 		}
 		
 		Puzzle.EndCountCombo();
@@ -1766,7 +1766,7 @@ public class Labyrinth : MonoBehaviour
 	}
 	public void HealPlayer(float amount,bool isPassiveSkillEffect = false)
 	{
-		playerHealingDisplayHandler.GetHeal((float)amount,false,true);
+		playerHealingDisplayHandler.GetHeal(amount,false,true);
 	}
 	public void CheckEndBattleZone()
 	{

@@ -62,17 +62,17 @@ public class Locale
         //day
         if (Mathf.Abs(diff.Days) >= 1)
         {
-            return plural((int)diff.Days, "LABEL_79");
+            return plural(diff.Days, "LABEL_79");
         }
         //hr
         else if (Mathf.Abs(diff.Hours) >= 1)
         {
-            return plural((int)diff.Hours, "LABEL_78");
+            return plural(diff.Hours, "LABEL_78");
         }
         //min
         else
         {
-            return plural((int)diff.Minutes, "LABEL_77");
+            return plural(diff.Minutes, "LABEL_77");
         }
     }
 
@@ -85,17 +85,17 @@ public class Locale
         //day
         if (Mathf.Abs(diff.Days) >= 1)
         {
-            return plural((int)diff.Days, "LABEL_79");
+            return plural(diff.Days, "LABEL_79");
         }
         //hr
         else if (Mathf.Abs(diff.Hours) >= 1)
         {
-            return plural((int)diff.Hours, "LABEL_78");
+            return plural(diff.Hours, "LABEL_78");
         }
         //min
         else
         {
-            return plural((int)diff.Minutes, "LABEL_77");
+            return plural(diff.Minutes, "LABEL_77");
         }
     }
 

@@ -133,8 +133,8 @@ public class EnemyData{
 		if(theEnemy.monsterId == 129){
 			heightPortion = 3.6f;
 		}
-		width = ONE_PORTION_SIZE * (float)widthPortion;
-		height = ONE_PORTION_SIZE * (float)heightPortion;
+		width = ONE_PORTION_SIZE * widthPortion;
+		height = ONE_PORTION_SIZE * heightPortion;
 	}
 
 	public void CalculateLoot(Loot lootItem){

@@ -115,7 +115,7 @@ public class PresetAnimation : MonoBehaviour {
 				trueColorAdditveMaterial.color = new Color(1, 1, 1, value * 0.2f);
 		})));
 		
-		iTween.ValueTo(gameObject, iTween.Hash("from", (float) 2, "to", (float) 0.3f, "time", 0.6f, 
+		iTween.ValueTo(gameObject, iTween.Hash("from", (float) 2, "to", 0.3f, "time", 0.6f, 
 			"looptype", "pingPong", "onupdate", (Action<object>) ((i)=>{
 				if((float)i >= 0 && (float)i <= 1)
 					trueColorAlphaFadeMaterial.color = new Color(1, 1, 1, (float)i);
@@ -185,7 +185,7 @@ public class PresetAnimation : MonoBehaviour {
 		public BlueYellowBeatText(TextMesh textMesh)
 		{
 			PresetAnimation.ChangeFont(textMesh);
-			iTween.ValueTo(textMesh.gameObject, iTween.Hash("from", (Color) new Color(1, 1, 0.4f), "to", (Color) new Color(1, 1, 1), "time", 0.4f, 
+			iTween.ValueTo(textMesh.gameObject, iTween.Hash("from", new Color(1, 1, 0.4f), "to", new Color(1, 1, 1), "time", 0.4f, 
 				"looptype", iTween.LoopType.pingPong, "onupdate", (Action<object>) ((i)=>{
 				    textMesh.renderer.material.color = (Color)i;
 			})));
@@ -212,7 +212,7 @@ public class PresetAnimation : MonoBehaviour {
 		public static void Start(TextContent textContentObject, Color colorFrom, Color colorTo)
 		{
 			iTween.Stop(textContentObject.gameObject);
-			iTween.ValueTo(textContentObject.gameObject, iTween.Hash("from", (Color) colorFrom, "to", (Color) colorTo, "time", 0.8f, 
+			iTween.ValueTo(textContentObject.gameObject, iTween.Hash("from", colorFrom, "to", colorTo, "time", 0.8f, 
 				"looptype", "pingPong", "onupdate", (Action<object>) ((color)=>{
 					if(textContentObject != null)
 				    	textContentObject.textmesh.renderer.material.color = (Color)color;
@@ -319,7 +319,7 @@ public class PresetAnimation : MonoBehaviour {
 		static void _Start(GameObject gameobject, Action<float> onChange)
 		{
 			iTween.Stop(gameobject);
-			iTween.ValueTo(gameobject, iTween.Hash( "from", (float) 2, "to", (float) 0.3f, "time", 0.6f, 
+			iTween.ValueTo(gameobject, iTween.Hash( "from", (float) 2, "to", 0.3f, "time", 0.6f, 
 				"looptype", "pingPong", "onupdate", (Action<object>) ((i)=>{
 					if((float)i >= 0 && (float)i <= 1)
 						onChange((float)i);
