@@ -88,8 +88,7 @@ public class Icon : iMonoBehaviour {
 	}
 
 	public Icon SetPosition ( int x , int y , float z = 0 ) {
-		Vector3 newPos = new Vector3( x / 640.0f , y / 640.0f , z );
-		transform.localPosition = newPos;
+		transform.localPosition = new Vector3( x / 640.0f , y / 640.0f , z );
 		return this;
 	}
 

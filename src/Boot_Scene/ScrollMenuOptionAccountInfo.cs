@@ -54,8 +54,7 @@ public class ScrollMenuOptionAccountInfo : ScrollMenuOption {
         title = content.name;
         rank = content.level;
 
-        var span = Locale.dateDiff(content.lastLogin, default(DateTime));
-        lastPlay = span;
+        lastPlay = Locale.dateDiff(content.lastLogin, default(DateTime));
         uid = content.uid.ToString();
 
         _cardIcon = (UnityEngine.Object.Instantiate(Core.globalPrefab.GridViewDataCardIcon) as GameObject).GetComponent<GridViewDataCardIcon>();

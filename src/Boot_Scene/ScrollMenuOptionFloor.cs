@@ -113,9 +113,7 @@ public class ScrollMenuOptionFloor : ScrollMenuOption {
         if(floor.maxPlayCount > 0) {
             floorRemainCount_TC.SetActive(true);
 
-            string text = Locale.t("LABEL_TC_125", "@num1", floor.remainCount, "@num2", floor .maxPlayCount);
-
-            floorRemainCount_TC.Text = text;
+            floorRemainCount_TC.Text = Locale.t("LABEL_TC_125", "@num1", floor.remainCount, "@num2", floor .maxPlayCount);
         }
 
         if (rankingIcon == null) {

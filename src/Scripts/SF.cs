@@ -46,8 +46,7 @@ public class SF{
 				result[index] = hit.collider.gameObject;
 				index++;
 			}
-			var orderedResult = result.OrderBy(go => go.transform.position.z).ToArray ();
-			return orderedResult;
+			return result.OrderBy(go => go.transform.position.z).ToArray ();
 		}
 		return null;
 	}

@@ -51,9 +51,7 @@ namespace ResourcesManager
 			string bundlePath = _GetBundlePath(md5);
 
 			if (File.Exists(bundlePath)) {
-				AssetBundle bundle = AssetBundle.CreateFromFile(bundlePath);
-
-				return bundle;
+				return AssetBundle.CreateFromFile(bundlePath);
 			}
 			else {
 				return null;

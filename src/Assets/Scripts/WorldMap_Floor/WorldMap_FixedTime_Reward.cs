@@ -269,13 +269,11 @@ public class WorldMap_FixedTime_Reward : Button
             bool expired = FixedTimeRewardManager.GetInstance().IsExpired();
             if(expired)
             {
-                DialogBuilder builder = new DialogBuilder(Locale.t("LABEL_TC_114"));
-				builder.Show();
+                new DialogBuilder(Locale.t("LABEL_TC_114")).Show();
             }
             else
             {
-                DialogBuilder builder = new DialogBuilder(FixedTimeRewardManager.GetInstance().GetRewardNotReadyToClaimMessage());
-				builder.Show();
+                new DialogBuilder(FixedTimeRewardManager.GetInstance().GetRewardNotReadyToClaimMessage()).Show();
             }
         }
     }

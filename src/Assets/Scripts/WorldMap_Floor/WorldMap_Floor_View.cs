@@ -66,8 +66,7 @@ public class WorldMap_Floor_View : ListView
 		API.Request(method, param, (request) => {
 			RespondChecker.Validate<GameJSON.Ranking>((request), (code, json) =>
 			{
-				var path = json.data.url;
-				onSuccess(path);
+				onSuccess(json.data.url);
 			});
 		}, API.Mode.INSTANT);
 

@@ -20,8 +20,7 @@ public class MoveToTargetPos : JO {
 	public event VoidDelegate eventCalledWhenEnd;
 	
 	public static MoveToTargetPos CreateInstance(){
-		MoveToTargetPos r= new GameObject().AddComponent<MoveToTargetPos>();
-		return r;
+		return new GameObject().AddComponent<MoveToTargetPos>();
 	}
 	
 	public void Init(Transform[] t, Vector3[] targetPos, int numOfItem){

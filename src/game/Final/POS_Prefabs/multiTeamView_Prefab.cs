@@ -112,8 +112,7 @@ public class multiTeamView_Prefab: ContainerObject
 		else
 			this.totalHP.GetComponent<TextContent>().removeSharedMaterial();
 		
-		string strTotalCost = team.totalCost + "/" + Game.runtimeData.user.teamSize;
-		this.totalCost.text = strTotalCost;
+		this.totalCost.text = team.totalCost + "/" + Game.runtimeData.user.teamSize;
 		if (team.totalCost > Game.runtimeData.user.teamSize)
 			this.totalCost.GetComponent<TextContent>().SetSharedMaterial(PresetAnimation.redBeatText_M);
 		else
