@@ -75,9 +75,9 @@ public class RespondCheckerTests : IDisposable
 			Host.RunFrames(30);
 		}
 
-		answer = "{\"respond\":1}";
+		answer = "{\"respond\":" + (int)ResponseType.SUCCESS + "}";
 		bool success = false;
-		API.Request("user/sync", request => RespondChecker.Validate<GameJSON.BaseJson>(request, (code, json) => success = code == 1), API.Mode.SLIENT);
+		API.Request("user/sync", request => RespondChecker.Validate<GameJSON.BaseJson>(request, (code, json) => success = code == (int)ResponseType.SUCCESS), API.Mode.SLIENT);
 		Assert.True(Host.RunUntil(() => success, 300));
 	}
 

@@ -2428,20 +2428,20 @@ public class Labyrinth : MonoBehaviour
 		GameObject theItem = null;
 		if (enemyInstance.mData.lootType == 3)
 		{
-			theItem = Instantiate(card_Prefab,new Vector3(aimPos.x, -1.3f, GUILib.getLayerZPos(-14)),Quaternion.identity) as GameObject;
+			theItem = Instantiate(card_Prefab,new Vector3(aimPos.x, -1.3f, GUILib.getLayerZPos(GUIDepthLayer.droppedCard)),Quaternion.identity) as GameObject;
 			itemHandler = theItem.GetComponent<CardController>();
 			itemToPick = theItem.transform;
 			itemHandler.ChangeToIdle(enemyInstance);
 		}
 		else if (enemyInstance.mData.lootType == 1 && enemyInstance.mData.mTreasureMoney != 0)
 		{
-			theItem = Instantiate(BriviriaParticleBank.instance.Treasure_Prefab,new Vector3(aimPos.x, -1.5f, GUILib.getLayerZPos(-14)),Quaternion.identity) as GameObject;
+			theItem = Instantiate(BriviriaParticleBank.instance.Treasure_Prefab,new Vector3(aimPos.x, -1.5f, GUILib.getLayerZPos(GUIDepthLayer.droppedCard)),Quaternion.identity) as GameObject;
 			theItem.GetComponent<TreasureController>().money = enemyInstance.mData.mTreasureMoney;
 			itemToPick = theItem.transform;
 		}
 		else if (enemyInstance.mData.lootType == 4)
 		{
-			theItem = Instantiate(BriviriaParticleBank.instance.DropItem,new Vector3(aimPos.x, -1.4f, GUILib.getLayerZPos(-14)),Quaternion.identity) as GameObject;
+			theItem = Instantiate(BriviriaParticleBank.instance.DropItem,new Vector3(aimPos.x, -1.4f, GUILib.getLayerZPos(GUIDepthLayer.droppedCard)),Quaternion.identity) as GameObject;
 			theItem.GetComponent<OtherItemController>().SetUp(enemyInstance);
 			itemToPick = theItem.transform;
 		}
@@ -2457,7 +2457,7 @@ public class Labyrinth : MonoBehaviour
 		
 		AudioController.sfx.Play(Sound1.instance.dropCard);
 
-		Vector3 createPos = new Vector3(posX, -1.3f, GUILib.getLayerZPos(-14));
+		Vector3 createPos = new Vector3(posX, -1.3f, GUILib.getLayerZPos(GUIDepthLayer.droppedCard));
 		
 		theItem = Instantiate(card_Prefab,createPos,Quaternion.identity) as GameObject;
 		itemHandler = theItem.GetComponent<CardController>();
@@ -2476,7 +2476,7 @@ public class Labyrinth : MonoBehaviour
 		
 		AudioController.sfx.Play(Sound1.instance.dropCard);
 		
-		Vector3 createPos = new Vector3(posX, -1.5f, GUILib.getLayerZPos(-14));
+		Vector3 createPos = new Vector3(posX, -1.5f, GUILib.getLayerZPos(GUIDepthLayer.droppedCard));
 		theItem = Instantiate(BriviriaParticleBank.instance.Treasure_Prefab,createPos,Quaternion.identity) as GameObject;
 		theItem.GetComponent<TreasureController>().money = amount;
 		itemToPick = theItem.transform;
@@ -2491,7 +2491,7 @@ public class Labyrinth : MonoBehaviour
 		GameObject theItem = null;
 		
 		AudioController.sfx.Play(Sound1.instance.dropCard);
-		Vector3 createPos = new Vector3(posX, -1.4f, GUILib.getLayerZPos(-14));
+		Vector3 createPos = new Vector3(posX, -1.4f, GUILib.getLayerZPos(GUIDepthLayer.droppedCard));
 		theItem = Instantiate(BriviriaParticleBank.instance.DropItem,createPos,Quaternion.identity) as GameObject;
 		
 		theItem.GetComponent<OtherItemController>().SetUp(itemID);
