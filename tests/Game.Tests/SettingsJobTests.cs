@@ -160,6 +160,25 @@ public class SettingsJobTests
 	}
 
 	[Fact]
+	public void ADamagedFileShowsTheDownloadFailedDialogIsNotRecordedAndRetryFetchesIt()
+	{
+		string folder = RegisteredWithBundles(101, 103);
+		using (GamePlayer player = Boot(folder))
+		{
+			byte[] bundle = File.ReadAllBytes(Bundle(folder, 103));
+			PatchManager.onBegin += () => File.WriteAllBytes(Bundle(folder, 103), new byte[] { 1 });	// listed, then changed
+			StartJobTests.Run(player, "tap LABEL_OK", "tap LABEL_TOUCH_SCREEN_TO_START", "frames 400");
+			Assert.Contains(Locale.t("DIALOG_187"), Screen(player));
+			Assert.Equal(1, BundleManager.BundleDatabase.itemCount);
+
+			File.WriteAllBytes(Bundle(folder, 103), bundle);
+			StartJobTests.Run(player, "tap LABEL_6");
+			Assert.DoesNotContain(Locale.t("DIALOG_187"), Screen(player));
+			Assert.Equal(2, BundleManager.BundleDatabase.itemCount);
+		}
+	}
+
+	[Fact]
 	public void ABundleIsPendingWhenItIsNotStoredOrItsHashDiffers()
 	{
 		GameCollection.NewEngine();

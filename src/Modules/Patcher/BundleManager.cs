@@ -356,8 +356,15 @@ namespace ResourcesManager
 				var request = new URLRequest(url, (r) => {
 					try {
 						Save(encryptedName, hash, r.RespondByteArray);
+						ZipUtility.UnzipFile(_GetZipPath(encryptedName), StorageUtility.GetStoragePath());
 
-						if (onSuccess != null) {
+						if (BundleDatabase.GetBundleHash(encryptedName, true) != hash) {
+							BundleDatabase.RemoveBundleHash(encryptedName);
+							if (onError != null) {
+								onError(Error.HASH_ERROR, r);
+							}
+						}
+						else if (onSuccess != null) {
 							onSuccess();
 						}
 					}
