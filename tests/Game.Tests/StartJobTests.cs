@@ -244,6 +244,10 @@ public class StartJobTests
 				System.Threading.Thread.Sleep(2100);	// the server's day turns
 				Run(player, "frames 90", "pause");
 				Assert.Contains(Locale.t("DIALOG_DAILY_UPDATE"), Screen(player));
+
+				Game.runtimeData.serverTimeOffset = 0;	// the game's day is the player's local one, also when the clocks agree
+				Game.runtimeData.user.timeZone = 8;
+				Assert.InRange((Common.Now - DateTime.UtcNow).TotalHours, 7.9, 8.1);
 			}
 		}
 		finally

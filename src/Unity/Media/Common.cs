@@ -209,9 +209,9 @@ public static class Common
             DateTime now = DateTime.UtcNow;
             if (Game.runtimeData != null)
             {
+                now = now.AddHours(Game.runtimeData.user.timeZone);
                 if (Game.runtimeData.serverTimeOffset != 0)
                 {
-                    now = now.AddHours(Game.runtimeData.user.timeZone);
                     now = now.AddSeconds(Game.runtimeData.serverTimeOffset);
                 }
             }
@@ -442,12 +442,13 @@ public static class Common
         int relIndex = 0;
         for (int i = 0; i < array.Length; i++)
         {
-            if (array[i] != searchVal)
-                if (array[i] > 0)
-                    relIndex++;
+            if (array[i] == searchVal)
+                return relIndex;
+            if (array[i] > 0)
+                relIndex++;
         }
 
-        return relIndex;
+        return -1;
     }
 
     /* Related to Login Special ********/
