@@ -23,7 +23,9 @@ public class ElementTests
 		{
 			Assert.True(Element.IsBetterThan(Element.GetBetterElement(e), e));
 			Assert.True(Element.IsWorseThan(Element.GetWorseElement(e), e));
+			Assert.True(Element.IsOpposite(e, Element.GetWorseElement(e)));
 		}
+		Assert.False(Element.IsOpposite(Element.NONE, Element.WATER));
 		Assert.Equal(Element.HEART, Element.GetBetterElement(Element.HEART));
 		Assert.Equal(Element.NONE, Element.GetWorseElement(Element.NONE));
 	}

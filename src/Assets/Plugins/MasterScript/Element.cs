@@ -55,28 +55,28 @@ public class Element {
 		//I add this in Post-v2.8.1, isOpposit is different from IsWorseThan, for IsOppsite will include the same element
 		bool isOpposite = false;
 		switch(comeElement){
-		case 0://no one will attack
-			if(welcomeElement == 1){
+		case WATER:
+			if(welcomeElement == FIRE){
 				isOpposite = true;
 			}
 			break;
-		case 1:
-			if(welcomeElement == 2){
+		case FIRE:
+			if(welcomeElement == GRASS){
 				isOpposite = true;
 			}
 			break;
-		case 2:
-			if(welcomeElement == 0){
+		case GRASS:
+			if(welcomeElement == WATER){
 				isOpposite = true;
 			}
 			break;
-		case 3:
-			if(welcomeElement == 4){
+		case LIGHT:
+			if(welcomeElement == DARK){
 				isOpposite = true;
 			}
 			break;
-		case 4:
-			if(welcomeElement == 3){
+		case DARK:
+			if(welcomeElement == LIGHT){
 				isOpposite = true;
 			}
 			break;
