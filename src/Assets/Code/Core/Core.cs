@@ -91,8 +91,8 @@ public class Core : MonoBehaviour
 		#endregion
 		
 		#region Patch URLs
-		public static string Patch_Server_URL		= "http://patch.example/tos-dev/android";
-		public static string API_Config_Base_URL	= "http://config.example/";
+		public static string Patch_Server_URL		= "https://patch.example/tos-dev/android";
+		public static string API_Config_Base_URL	= "https://config.example/";
 		#endregion
 		
 		#region Debug only

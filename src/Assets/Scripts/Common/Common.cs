@@ -19,7 +19,7 @@ namespace TOS
 			return BgmId.MAIN_THEME_NIGHT;
         }
 
-	    public static void SetSpriteCollectionData(
+	    public static tk2dSpriteCollectionData SetSpriteCollectionData(
 			tk2dSpriteCollectionData cData, 
 			Texture2D texture,
 			Transform parentTransform = null)
@@ -42,6 +42,7 @@ namespace TOS
 					cData.transform.parent = parentTransform;
 				}
 			}
+			return cData;
 	    }
 
         public class GetPath

@@ -29,9 +29,9 @@ public class WorldMap_FixedTime_Reward : Button
             //step 2
             sprite.color = new Color(1f, 1f, 1f, 1f);
             dobuleHighLightSprite.color = new Color(1f, 1f, 1f, 1f);
-            timeLeft_TC.color = new Color(1f, 1f, 1f, 1f);
             if (timeLeft_TC != null)
             {
+                timeLeft_TC.color = new Color(1f, 1f, 1f, 1f);
                 timeLeft_TC.text = String.Empty;
                 timeLeft_TC.Commit();
             }

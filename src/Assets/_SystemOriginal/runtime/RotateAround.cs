@@ -25,8 +25,8 @@ public class RotateAround : MonoBehaviour
 	public bool isClockwise;
 	
 	public void init(float anglePerSecond, float targetAngle, Vector3 axis){
-		this.axis=axis;
 		init(anglePerSecond,targetAngle);
+		this.axis=axis;
 	}
 	
 	public void init(float anglePerSecond, float targetAngle){

@@ -123,6 +123,7 @@ public class MainController : MonoBehaviour
 		FriendManager.GetInstance();
 		SocialPlatformManager.GetInstance();
         FixedTimeRewardManager.GetInstance();
+        RentalCardManager.GetInstance();
 
 		MessageManager.GetInstance();
 

@@ -62,7 +62,7 @@ public class RentalCardManager : MonoBehaviour, IManager
 
     public MainController.Flag GetFlag()
     {
-        return MainController.Flag.kFlag_None;
+        return MainController.Flag.kFlag_UpdateLoop;
     }
 
     public Type ClassType()

@@ -72,6 +72,11 @@ public class DragonAttackUpAndReduceDamageStatus : PlayerStatus{
 		turnLeft = saveArray[saveArrayCounter++];
 		id = saveArray[saveArrayCounter++];
 		_element = saveArray[saveArrayCounter++];
+		_race = saveArray[saveArrayCounter++];
+		_endTurnDamage = saveArray[saveArrayCounter++] == 1;
+		_endTurnAttackPercent = saveArray[saveArrayCounter++]/100f;
+		_considerDefence = saveArray[saveArrayCounter++] == 1;
+		_playerMonster = Labyrinth.LevelPlayerMonster[saveArray[saveArrayCounter++]];
 	}
 		
 	public override void Activate()
@@ -142,5 +147,10 @@ public class DragonAttackUpAndReduceDamageStatus : PlayerStatus{
 		saveArray[saveArrayCounter++] = turnLeft;
 		saveArray[saveArrayCounter++] = id;
 		saveArray[saveArrayCounter++] = _element;
+		saveArray[saveArrayCounter++] = _race;
+		saveArray[saveArrayCounter++] = _endTurnDamage ? 1 : 0;
+		saveArray[saveArrayCounter++] = (int)(_endTurnAttackPercent*100f);
+		saveArray[saveArrayCounter++] = _considerDefence ? 1 : 0;
+		saveArray[saveArrayCounter++] = _playerMonster.arrayIndex;
 	}	
 }

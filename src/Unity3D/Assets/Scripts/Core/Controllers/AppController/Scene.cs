@@ -4,6 +4,7 @@ public class Scene : MonoBehaviour
 {
     void Awake()
     {
-        Application.LoadLevel("BootLoader");
+        if (!BootLoader.coreLoaded)
+            Application.LoadLevel("BootLoader");
     }
 }
