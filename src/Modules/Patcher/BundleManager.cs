@@ -357,6 +357,7 @@ namespace ResourcesManager
 					try {
 						Save(encryptedName, hash, r.RespondByteArray);
 						ZipUtility.UnzipFile(_GetZipPath(encryptedName), StorageUtility.GetStoragePath());
+						File.Delete(_GetZipPath(encryptedName));
 
 						if (BundleDatabase.GetBundleHash(encryptedName, true) != hash) {
 							BundleDatabase.RemoveBundleHash(encryptedName);
